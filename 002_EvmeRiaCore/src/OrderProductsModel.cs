@@ -1,0 +1,258 @@
+using System;
+
+namespace EvmeRia.Core
+{
+    /// <summary>
+    /// 订单产品实体
+    /// </summary>
+    [Serializable]
+    public class OrderProductsModel
+    {
+        /// <summary>
+        /// This class has the same fields as OrderDetailsModel, but RecordCode starts as null here
+        /// rather than "". Code that copies between the two should not rely on matching defaults.
+        /// </summary>
+        private string _recordcode;
+        private int _agentsid;
+        private int _siteid;
+        private string _osn="";
+        private string _usercode="";
+        private string _pcode="";
+        private string _name="";
+        private int _cateid=0;
+        private int _brandid=0;
+        private string _specinfo="";
+        private string _showimg="";
+        /// <summary>
+        /// The price fields start at 0.00M. VipPrice starts at 0, which prints as "0" rather than
+        /// "0.00".
+        /// </summary>
+        private decimal _discountprice=0.00M;
+        private decimal _shopprice=0.00M;
+        private decimal _costprice=0.00M;
+        private decimal _marketprice=0.00M;
+        private decimal _vipprice = 0;
+        private decimal _weight;
+        private decimal _volume;
+        private bool _isreview=false;
+        private int _realcount=0;
+        /// <summary>
+        /// The purchase, real and sent counts are separate values with no relation enforced here.
+        /// </summary>
+        private int _buycount=0;
+        private int _sendcount=0;
+        private int _type=0;
+        /// <summary>
+        /// CommissionMode starts at 1, while every other int field starts at 0.
+        /// </summary>
+        private int _commissionmode = 1;
+        private bool _isdistr=false;
+        private decimal _commissionlev1=0;
+        private decimal _commissionlev2=0;
+        private decimal _commissionlev3=0;
+        private decimal _bonuslev1=0;
+        private decimal _bonuslev2=0;
+        private decimal _bonuslev3=0;
+        /// <summary>
+        /// AddTime is stamped at construction. ModTime, ProductState and SkuCode have no
+        /// initializer and start as MinValue, 0 and null.
+        /// </summary>
+        private DateTime _addtime=DateTime.Now;
+        private DateTime _modtime;
+        private int _productstate;
+        private string _skucode;
+        private int _orderpstate=0;
+        private int _orderchangecount=0;
+        public OrderProductsModel()
+		{}
+		#region Model
+		
+		public string RecordCode
+		{
+			set{ _recordcode=value;}
+			get{return _recordcode;}
+		}
+		public int AgentsId
+		{
+			set{ _agentsid=value;}
+			get{return _agentsid;}
+		}
+		public int SiteID
+		{
+			set{ _siteid=value;}
+			get{return _siteid;}
+		}
+		public string OSN
+		{
+			set{ _osn=value;}
+			get{return _osn;}
+		}
+		public string UserCode
+		{
+			set{ _usercode=value;}
+			get{return _usercode;}
+		}
+		public string PCode
+		{
+			set{ _pcode=value;}
+			get{return _pcode;}
+		}
+		public string Name
+		{
+			set{ _name=value;}
+			get{return _name;}
+		}
+		public int CateId
+		{
+			set{ _cateid=value;}
+			get{return _cateid;}
+		}
+		public int Brandid
+		{
+			set{ _brandid=value;}
+			get{return _brandid;}
+		}
+		public string SpecInfo
+		{
+			set{ _specinfo=value;}
+			get{return _specinfo;}
+		}
+		public string ShowImg
+		{
+			set{ _showimg=value;}
+			get{return _showimg;}
+		}
+		public decimal DiscountPrice
+		{
+			set{ _discountprice=value;}
+			get{return _discountprice;}
+		}
+		public decimal ShopPrice
+		{
+			set{ _shopprice=value;}
+			get{return _shopprice;}
+		}
+		public decimal CostPrice
+		{
+			set{ _costprice=value;}
+			get{return _costprice;}
+		}
+		public decimal MarketPrice
+		{
+			set{ _marketprice=value;}
+			get{return _marketprice;}
+		}
+		public decimal VipPrice
+		{
+			set{ _vipprice=value;}
+			get{return _vipprice;}
+		}
+		public decimal Weight
+		{
+			set{ _weight=value;}
+			get{return _weight;}
+		}
+		public decimal Volume
+		{
+			set{ _volume=value;}
+			get{return _volume;}
+		}
+		public bool IsReview
+		{
+			set{ _isreview=value;}
+			get{return _isreview;}
+		}
+		public int RealCount
+		{
+			set{ _realcount=value;}
+			get{return _realcount;}
+		}
+		public int BuyCount
+		{
+			set{ _buycount=value;}
+			get{return _buycount;}
+		}
+		public int SendCount
+		{
+			set{ _sendcount=value;}
+			get{return _sendcount;}
+		}
+		public int Type
+		{
+			set{ _type=value;}
+			get{return _type;}
+		}
+        public int CommissionMode
+        {
+            set { _commissionmode = value; }
+            get { return _commissionmode; }
+        }
+		public bool IsDistr
+		{
+			set{ _isdistr=value;}
+			get{return _isdistr;}
+		}
+		public decimal CommissionLev1
+		{
+			set{ _commissionlev1=value;}
+			get{return _commissionlev1;}
+		}
+		public decimal CommissionLev2
+		{
+			set{ _commissionlev2=value;}
+			get{return _commissionlev2;}
+		}
+		public decimal CommissionLev3
+		{
+			set{ _commissionlev3=value;}
+			get{return _commissionlev3;}
+		}
+		public decimal BonusLev1
+		{
+			set{ _bonuslev1=value;}
+			get{return _bonuslev1;}
+		}
+		public decimal BonusLev2
+		{
+			set{ _bonuslev2=value;}
+			get{return _bonuslev2;}
+		}
+		public decimal BonusLev3
+		{
+			set{ _bonuslev3=value;}
+			get{return _bonuslev3;}
+		}
+		public DateTime AddTime
+		{
+			set{ _addtime=value;}
+			get{return _addtime;}
+		}
+		public DateTime ModTime
+		{
+			set{ _modtime=value;}
+			get{return _modtime;}
+		}
+		public int ProductState
+		{
+			set{ _productstate=value;}
+			get{return _productstate;}
+		}
+		public string SkuCode
+		{
+			set{ _skucode=value;}
+			get{return _skucode;}
+		}
+		public int OrderPState
+		{
+			set{ _orderpstate=value;}
+			get{return _orderpstate;}
+		}
+		public int OrderChangeCount
+		{
+			set{ _orderchangecount=value;}
+			get{return _orderchangecount;}
+		}
+		#endregion Model
+
+	}
+}

@@ -1,0 +1,400 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace EvmeRia.Core
+{
+    /// <summary>
+    /// 和字符串有关的操作声明
+    /// </summary>
+    public class StringHelper
+    {
+        /// <summary>
+        /// Gets string length, chinese is 2.
+        /// </summary>
+        /// <param name="s">The string which length you want to get.</param>
+        /// <returns></returns>
+        public static int GetStringLength(string s)
+        {
+            if (!string.IsNullOrEmpty(s))
+            {
+                return Encoding.Default.GetBytes(s).Length;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        ///  获取制定char 数目 
+        /// </summary>
+        /// <param name="s"></param>
+        /// <param name="c"></param>
+        /// <returns></returns>
+        public static int GetCharCount(string s, char c)
+        {
+            if (s == null || s.Length == 0)
+            {
+                return 0;
+            }
+            int num = 0;
+            foreach (char ch in s)
+            {
+                if (ch == c)
+                {
+                    num++;
+                }
+            }
+            return num;
+        }
+
+
+        /// <summary>
+        /// 在指定字符串中第n位置
+        /// </summary>
+        /// <param name="s"></param>
+        /// <param name="order"></param>
+        /// <returns></returns>
+        public static int IndexOf(string s, int order)
+        {
+            return IndexOf(s, '-', order);
+        }
+
+        /// <summary>
+        /// 指定字符在字符串中第n次出现的位置
+        /// </summary>
+        /// <param name="s"></param>
+        /// <param name="c"></param>
+        /// <param name="order"></param>
+        /// <returns></returns>
+        public static int IndexOf(string s, char c, int order)
+        {
+            var len = s.Length;
+            for (int i = 0; i < len; i++)
+            {
+                if (c == s[i])
+                {
+                    if (order == 1)
+                    {
+                        return i;
+                    }
+                    order--;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// 按分隔符拆分字符串
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="splitStr"></param>
+        /// <returns></returns>
+        public static string[] SplitString(string sourceStr, string splitStr)
+        {
+            if (string.IsNullOrEmpty(sourceStr) || string.IsNullOrEmpty(splitStr))
+            {
+                return new string[] { };
+            }
+
+            if (sourceStr.IndexOf(splitStr) == -1)
+            {
+                return new string[] { sourceStr };
+            }
+
+            if (splitStr.Length == 1)
+            {
+                return sourceStr.Split(splitStr[0]);
+            }
+            return Regex.Split(sourceStr, Regex.Escape(splitStr), RegexOptions.IgnoreCase);
+        }
+
+        /// <summary>
+        /// 按,分隔字符串
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <returns></returns>
+        public static string[] SplitString(string sourceStr)
+        {
+            return SplitString(sourceStr, ",");
+        }
+
+        /// <summary>
+        /// 从指定字符串截取指定长度字符
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="startIndex"></param>
+        /// <param name="length"></param>
+        /// <returns></returns>
+        public static string SubString(string sourceStr, int startIndex, int length)
+        {
+            if (!string.IsNullOrEmpty(sourceStr))
+            {
+                if (sourceStr.Length >= startIndex + length)
+                {
+                    return sourceStr.Substring(startIndex, length);
+                }
+                else
+                {
+                    return sourceStr.Substring(startIndex);
+                }
+            }
+            else
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// 从指定字符串从头截取指定长度字符
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="length"></param>
+        /// <returns></returns>
+        public static string SubString(string sourceStr, int length)
+        {
+            return SubString(sourceStr, 0, length);
+        }
+
+        /// <summary>
+        /// 去掉字符串开始的指定字符串
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="trimStr"></param>
+        /// <returns></returns>
+        public static string TrimStart(string sourceStr, string trimStr)
+        {
+            return TrimStart(sourceStr, trimStr, true);
+        }
+
+        /// <summary>
+        /// 去掉字符串开始的指定字符串
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="trimStr"></param>
+        /// <param name="ignoreCase"></param>
+        /// <returns></returns>
+        public static string TrimStart(string sourceStr, string trimStr, bool ignoreCase)
+        {
+            if (string.IsNullOrEmpty(sourceStr))
+            {
+                return string.Empty;
+            }
+
+            if (string.IsNullOrEmpty(trimStr) || !sourceStr.StartsWith(trimStr, ignoreCase, System.Globalization.CultureInfo.CurrentCulture))
+            {
+                return sourceStr;
+            }
+
+            return sourceStr.Remove(0, trimStr.Length);
+        }
+
+        /// <summary>
+        /// 去掉字符串结尾的指定字符串
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="trimStr"></param>
+        /// <returns></returns>
+        public static string TrimEnd(string sourceStr, string trimStr)
+        {
+            return TrimEnd(sourceStr, trimStr, true);
+        }
+
+        /// <summary>
+        /// 去掉字符串结尾的指定字符串
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="trimStr"></param>
+        /// <param name="ignoreCase"></param>
+        /// <returns></returns>
+        public static string TrimEnd(string sourceStr, string trimStr, bool ignoreCase)
+        {
+            if (string.IsNullOrEmpty(sourceStr))
+            {
+                return string.Empty;
+            }
+
+            if (string.IsNullOrEmpty(trimStr) || !sourceStr.EndsWith(trimStr, ignoreCase, System.Globalization.CultureInfo.CurrentCulture))
+            {
+                return sourceStr;
+            }
+
+            return sourceStr.Substring(0, sourceStr.Length - trimStr.Length);
+        }
+
+        /// <summary>
+        /// 去掉字符串开始或是结束的指定字符
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="trimStr"></param>
+        /// <returns></returns>
+        public static string Trim(string sourceStr, string trimStr)
+        {
+            return Trim(sourceStr, trimStr, true);
+        }
+
+        /// <summary>
+        /// 去掉字符串开始或是结束的指定字符
+        /// </summary>
+        /// <param name="sourceStr"></param>
+        /// <param name="trimStr"></param>
+        /// <param name="ignoreCase"></param>
+        /// <returns></returns>
+        public static string Trim(string sourceStr, string trimStr, bool ignoreCase)
+        {
+            if (string.IsNullOrEmpty(sourceStr))
+            {
+                return string.Empty;
+            }
+            if (string.IsNullOrEmpty(trimStr))
+            {
+                return sourceStr;
+            }
+
+            if (sourceStr.StartsWith(trimStr, ignoreCase, System.Globalization.CultureInfo.CurrentCulture))
+            {
+                sourceStr = sourceStr.Remove(0, trimStr.Length);
+            }
+
+            if (sourceStr.EndsWith(trimStr, ignoreCase, System.Globalization.CultureInfo.CurrentCulture))
+            {
+                sourceStr = sourceStr.Substring(0, sourceStr.Length - trimStr.Length);
+            }
+
+            return sourceStr;
+        }
+
+
+        /// <summary>
+        /// 返回字符串的 MD5 值
+        /// </summary>
+        /// <returns></returns>
+        public static string GetMD5Hash(string input)
+        {
+            if ((object)input == null)
+            {
+                input = "";
+            }
+            MD5CryptoServiceProvider md5Hasher = new MD5CryptoServiceProvider();
+
+            // Convert the input string to a byte array and compute the hash.
+            byte[] data = md5Hasher.ComputeHash(Encoding.UTF8.GetBytes(input));
+
+            StringBuilder sBuilder = new StringBuilder();
+
+            // Loop through each byte of the hashed data  
+            // and format each one as a hexadecimal string.
+            foreach (var b in data)
+            {
+                sBuilder.AppendFormat("{0:X2}", b);
+            }
+
+            // Return the hexadecimal string.
+            return sBuilder.ToString();
+        }
+
+        /// <summary>
+        /// 返回字符串的 SHA1 值
+        /// </summary>
+        /// <returns></returns>
+        public static string GetSHA1Hash(string input)
+        {
+            if ((object)input == null)
+            {
+                input = "";
+            }
+            SHA1CryptoServiceProvider sha1Hasher = new SHA1CryptoServiceProvider();
+
+            // Convert the input string to a byte array and compute the hash.
+            byte[] data = sha1Hasher.ComputeHash(Encoding.UTF8.GetBytes(input));
+
+            StringBuilder sBuilder = new StringBuilder();
+
+            // Loop through each byte of the hashed data  
+            // and format each one as a hexadecimal string.
+            foreach (var b in data)
+            {
+                sBuilder.AppendFormat("{0:X2}", b);
+            }
+
+            // Return the hexadecimal string.
+            return sBuilder.ToString();
+        }
+
+        /// <summary>
+        /// RC2 加密，返回十六进制字符串
+        /// </summary>
+        /// <param name="input">The input.</param>
+        /// <returns></returns>
+        public static string RC2Encrypt(string input, string key, string iv = null)
+        {
+            if ((object)input == null)
+            {
+                input = "";
+            }
+
+            var rc2 = new RC2CryptoServiceProvider();
+            var decryptedBytes = Encoding.UTF8.GetBytes(input);
+            if (string.IsNullOrWhiteSpace(iv))
+            {
+                iv = key;
+            }
+            rc2.Key = Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(key).Substring(0, 8));
+            rc2.IV = Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(iv).Substring(0, 8));
+
+            var memte = new MemoryStream();
+            var csTransform = new CryptoStream(memte, rc2.CreateEncryptor(), CryptoStreamMode.Write);
+
+            csTransform.Write(decryptedBytes, 0, decryptedBytes.Length);
+            csTransform.FlushFinalBlock();
+
+            // convert the byte array to HEX string
+            var sBuilder = new StringBuilder();
+
+            // Loop through each byte of the hashed data  
+            // and format each one as a hexadecimal string.
+            foreach (var b in memte.ToArray())
+            {
+                sBuilder.AppendFormat("{0:X2}", b);
+            }
+
+            // Return the hexadecimal string.
+            return sBuilder.ToString();
+        }
+
+        /// <summary>
+        /// RC2 解密十六进制字符串
+        /// </summary>
+        /// <param name="input">The input.</param>
+        /// <returns></returns>
+        public static string RC2Decrypt(string input, string key, string iv = null)
+        {
+            var rc2 = new RC2CryptoServiceProvider();
+
+            var byteCount = input.Length / 2;
+            byte[] inputByteArray = new byte[byteCount];
+            for (int x = 0; x < byteCount; x++)
+            {
+                int i = Convert.ToInt32(input.Substring(x * 2, 2), 16);
+                inputByteArray[x] = (byte)i;
+            }
+
+            if (string.IsNullOrWhiteSpace(iv))
+            {
+                iv = key;
+            }
+            rc2.Key = System.Text.Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(key).Substring(0, 8));
+            rc2.IV = System.Text.Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(iv).Substring(0, 8));
+
+            var memte = new MemoryStream();
+            var csStream = new CryptoStream(memte, rc2.CreateDecryptor(), CryptoStreamMode.Write);
+
+            csStream.Write(inputByteArray, 0, inputByteArray.Length);
+            csStream.FlushFinalBlock();
+            return Encoding.UTF8.GetString(memte.ToArray());
+        }
+
+    }
+}
