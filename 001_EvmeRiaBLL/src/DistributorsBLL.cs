@@ -162,10 +162,10 @@ namespace EvmeRia.BLL
             // The access token is requested with empty app id and secret, so the result depends
             // entirely on how GetAccessToken treats empty credentials. QR_LIMIT_SCENE asks for a
             // permanent code keyed by the scene string.
-            ALRITRA.ClassLibrary.QrcodeModel model = ALRITRA.ClassLibrary.WechatApi.CreateQrCode(ALRITRA.ClassLibrary.WechatApi.GetAccessToken(appId,appSecret), 0, ALRITRA.ClassLibrary.QrcodeActionName.QR_LIMIT_SCENE, sceneId);
+            ALRITRA.ClassLibrary.QrcodeParameter model = ALRITRA.ClassLibrary.WechatApi.CreateQrCode(ALRITRA.ClassLibrary.WechatApi.GetAccessToken(appId,appSecret), 0, ALRITRA.ClassLibrary.QrcodeActionName.qr_limit_scene, sceneId);
             string imgName = string.Empty;
-            // model.ticket is read without a null check, so a failed CreateQrCode surfaces as an
-            // exception here.
+            // A failed CreateQrCode leaves model.ticket null, which gives a showqrcode URL with an
+            // empty ticket.
             imgName = ALRITRA.ClassLibrary.WechatApi.GetQrCode(model.ticket);
             return imgName;
         }

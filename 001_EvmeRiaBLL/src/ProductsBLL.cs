@@ -5,7 +5,7 @@ namespace EvmeRia.BLL
     using System.Data;
     using System.Data.SqlClient;
     using System.Runtime.CompilerServices;
-    using SelveNo.Tools;
+    using AooFu.Tools;
     using EvmeRia.Core;
     using EvmeRia.DAL;
     using ALRITRA.ClassLibrary;

@@ -1,4 +1,5 @@
 using System;
+using ALRITRA.ClassLibrary;
 
 
 namespace EvmeRia.Core

@@ -1,37 +1,10 @@
 namespace EvmeRia.Core
 {
-    /// <summary>
-    /// 佣金行为枚举
-    /// </summary>
-    public enum CommissionActionType
-    {
-        /// <summary>
-        /// 通过销售赚取
-        /// </summary> 
-        Sales,
-        /// <summary>
-        /// 管理员手动调整
-        /// </summary>
-        AdminAdjust,
-        /// <summary>
-        /// 管理员扣除佣金
-        /// </summary>
-        Deduct,
-        /// <summary>
-        /// 升级奖励
-        /// </summary>
-        UpgradeBonus,
-        /// <summary>
-        /// 提现
-        /// </summary>
-        Cash
-    }
 
 
     /// <summary>
-    /// Gives the display text for a stored CommissionActionType value. The stored integer is the
-    /// member's position in the enum, so adding members anywhere but the end changes the text of
-    /// existing records.
+    /// Gives the display text for a stored CommissionActionType value (Enums.cs: Sales 10,
+    /// AdminAdjust 40, Deduct 90, Cash 100, UpgradeBonus 110).
     /// </summary>
     public class CommissionActionTypeText
     {
@@ -62,37 +35,10 @@ namespace EvmeRia.Core
     }
 
 
-    /// <summary>
-    /// 佣金状态枚举
-    /// </summary>
-    public enum CommissionStatus
-    {
-
-        /// <summary>
-        /// 等待商家确认
-        /// </summary> 
-        Checking,
-        /// <summary>
-        /// 商家拒绝发放
-        /// </summary> 
-        Refuse,
-        /// <summary>
-        /// 使用中
-        /// </summary>
-        Using,
-        /// <summary>
-        /// 冻结
-        /// </summary>
-        Frozen,
-        /// <summary>
-        /// 已注销
-        /// </summary>
-        Destroy
-    }
 
     /// <summary>
-    /// Gives the display text for a stored CommissionStatus value. Only 0 to 4 have texts; anything
-    /// else gets the unknown-status text.
+    /// Gives the display text for a stored CommissionStatus value (Enums.cs: Checking 0, Using 1,
+    /// Frozen 2, Destroy 3, Refuse 11); anything else gets the unknown-status text.
     /// </summary>
     public class CommissionStatusText
     {
@@ -121,33 +67,11 @@ namespace EvmeRia.Core
     }
 
 
-    /// <summary>
-    /// 提现账户类型
-    /// </summary>
-    public enum DistriAccoutType
-    {
-        /// <summary>
-        /// 所有的账户类型
-        /// </summary> 
-        All,
-        /// <summary>
-        /// 微信
-        /// </summary>
-        WeChat,
-        /// <summary>
-        /// 支付宝
-        /// </summary>
-        AliPay,
-        /// <summary>
-        /// 银行卡
-        /// </summary>
-        BackCard
-    }
 
 
     /// <summary>
-    /// All (0) is a filter value, not a real account type. It falls into the default branch and
-    /// shows the same unknown-type text as out-of-range values.
+    /// Gives the display text for a stored account type (Enums.cs: WeChat 10, AliPay 20,
+    /// BackCard 30); other values show the unknown-type text.
     /// </summary>
     public class DistriAccoutTypeText
     {
@@ -171,56 +95,10 @@ namespace EvmeRia.Core
     }
 
 
-    /// <summary>
-    /// 提现状态
-    /// </summary>
-    public enum CommissionCashState
-    {
-        /// <summary>
-        /// 审核中
-        /// </summary>
-        Checking,
-        /// <summary>
-        /// 已取消
-        /// </summary>
-        Cancle,
-        /// <summary>
-        /// 已接受
-        /// </summary>
-        Accept,
-        /// <summary>
-        /// 已拒绝
-        /// </summary>
-        Refuse,
-        /// <summary>
-        /// 已打款
-        /// </summary>
-        PayMoney,
-        /// <summary>
-        /// 打款失败
-        /// </summary>
-        PayFail,
-        /// <summary>
-        /// 打款成功
-        /// </summary>
-        PaySuccess,
-        /// <summary>
-        /// 确认到账
-        /// </summary>
-        PayMakeSure,
-        /// <summary>
-        /// 已成功
-        /// </summary>
-        Success,
-        /// <summary>
-        /// 已失败
-        /// </summary>
-        Failed
-    }
 
     /// <summary>
-    /// Gives the display text for a payout state. Only values 0 to 9 are mapped, and the order of
-    /// CommissionCashState members fixes which stored integer means which state.
+    /// Gives the display text for a payout state, by the values Enums.cs gives CommissionCashState
+    /// (1 to 10).
     /// </summary>
     public class CommissionCashStateText
     {

@@ -145,6 +145,31 @@ namespace ALRITRA.ClassLibrary
         }
 
         /// <summary>
+        /// 生成数字、英文小写和英文大写组成的随机字符串
+        /// </summary>
+        /// <param name="length">字符串长度</param>
+        public string GetRandomString(int length)
+        {
+            return GetRandomString(length, 10);
+        }
+
+        /// <summary>
+        /// 用调用方的随机数生成数字和英文大写组成的随机字符串
+        /// </summary>
+        /// <param name="length">字符串长度</param>
+        /// <param name="random">随机数</param>
+        public string GetRandom(int length, Random random)
+        {
+            string fullString = "1234567890ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            string temp = string.Empty;
+            for (int i = 0; i < length; i++)
+            {
+                temp += fullString[random.Next(0, fullString.Length)];
+            }
+            return temp;
+        }
+
+        /// <summary>
         /// 随机排序数组
         /// </summary>
         /// <typeparam name="T">数据类型</typeparam>

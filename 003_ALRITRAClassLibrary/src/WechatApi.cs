@@ -53,6 +53,26 @@ namespace ALRITRA.ClassLibrary
         }
 
         /// <summary>
+        /// 获取基础AccessToken，不读写缓存；失败时返回空串，errcode 为微信返回的错误码
+        /// </summary>
+        /// <param name="appid">公众号的唯一标识</param>
+        /// <param name="secret">公众号的secret</param>
+        /// <param name="errcode">错误码，成功时为空</param>
+        /// <param name="expiresIn">有效期（秒）</param>
+        public static string GetAccessToken(string appid, string secret, ref string errcode, ref int expiresIn)
+        {
+            string url = string.Format("https://api.weixin.qq.com/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", appid, secret);
+            string result = NetHelper.CreateGetHttpResult(url);
+            errcode = JsonHelper.GetJsonResult(result, "errcode");
+            if (TypeParse.ToInt(errcode, 0) != 0)
+            {
+                return "";
+            }
+            expiresIn = TypeParse.ToInt(JsonHelper.GetJsonResult(result, "expires_in"), 0);
+            return JsonHelper.GetJsonResult(result, "access_token");
+        }
+
+        /// <summary>
         /// 验证微信签名。
         /// </summary>
         /// <param name="signature">微信加密签名。signature结合了开发者填写的token参数和请求中的timestamp参数、nonce参数。</param>

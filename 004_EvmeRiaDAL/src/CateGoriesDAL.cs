@@ -3,7 +3,7 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using SelveNo.Tools;
+using AooFu.Tools;
 using EvmeRia.Core;
 
 

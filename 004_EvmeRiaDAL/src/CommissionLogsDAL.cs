@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Data.SqlClient;
 using System.Data;
-using SelveNo.Tools;
+using AooFu.Tools;
 using EvmeRia.Core;
 
 namespace EvmeRia.DAL

@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 using EvmeRia.Core;
-using SelveNo.Tools;
+using AooFu.Tools;
 
 namespace EvmeRia.DAL
 {

@@ -1817,7 +1817,7 @@ namespace EvmeRia.DAL
                 var setModel = Set_DistrShopDAL.Instance.GetDistrShopInfo(orderInfo.SiteID);
                 commissionModel.AgentsId = orderInfo.AgentsId;
                 commissionModel.SiteId = orderInfo.SiteID;
-                commissionModel.ActionType = (int)CommissionActionEnum.DistributionOrder;
+                commissionModel.ActionType = (int)CommissionActionType.Sales;
                 commissionModel.Osn = orderInfo.OSN;
                 commissionModel.OrderPayFee = orderInfo.PayFee;
                 commissionModel.Distribution1Code = orderInfo.DistroId1;
@@ -1894,7 +1894,7 @@ namespace EvmeRia.DAL
                             if (dis3 != null)
                             {
                                 dis3.ModTime = DateTime.Now;
-                                dis3.CountCommissions = commissionModel.CommissionStatus3 == (int)CommissionStatusEnum.Effective ? dis3.CountCommissions + commissionModel.CommissionLev3 : dis3.CountCommissions;
+                                dis3.CountCommissions = commissionModel.CommissionStatus3 == (int)CommissionStatus.Using ? dis3.CountCommissions + commissionModel.CommissionLev3 : dis3.CountCommissions;
                                 dis3.DistrBalance += orderInfo.ProductAmount;
                                 Instance.Update(dis3);
                             }
@@ -1939,7 +1939,7 @@ namespace EvmeRia.DAL
                 var setModel = Set_DistrShopDAL.Instance.GetDistrShopInfo(orderInfo.SiteID);
                 commissionModel.AgentsId = orderInfo.AgentsId;
                 commissionModel.SiteId = orderInfo.SiteID;
-                commissionModel.ActionType = (int)CommissionActionEnum.DistributionOrder;
+                commissionModel.ActionType = (int)CommissionActionType.Sales;
                 commissionModel.Osn = orderInfo.OSN;
                 commissionModel.OrderPayFee = orderInfo.PayFee;
                 commissionModel.Distribution1Code = orderInfo.DistroId1;
@@ -2016,7 +2016,7 @@ namespace EvmeRia.DAL
                             if (dis3 != null)
                             {
                                 dis3.ModTime = DateTime.Now;
-                                dis3.CountCommissions = commissionModel.CommissionStatus3 == (int)CommissionStatusEnum.Effective ? dis3.CountCommissions + commissionModel.CommissionLev3 : dis3.CountCommissions;
+                                dis3.CountCommissions = commissionModel.CommissionStatus3 == (int)CommissionStatus.Using ? dis3.CountCommissions + commissionModel.CommissionLev3 : dis3.CountCommissions;
                                 dis3.DistrBalance += orderInfo.ProductAmount;
                                 Instance.Update(dis3);
                             }

@@ -5,7 +5,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 using EvmeRia.Core;
-using SelveNo.Tools;
+using AooFu.Tools;
 
 #endregion
 

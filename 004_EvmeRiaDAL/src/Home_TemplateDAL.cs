@@ -2,8 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using System.Data.SqlClient;
-using EvmeRia.Core.InterFace;
-using SelveNo.Tools;
+using AooFu.Tools;
 using EvmeRia.Core;
 
 namespace EvmeRia.DAL

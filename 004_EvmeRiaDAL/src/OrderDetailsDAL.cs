@@ -5,7 +5,7 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Data;
 using EvmeRia.Core;
-using Tools = SelveNo.Tools;
+using Tools = AooFu.Tools;
 
 namespace EvmeRia.DAL
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
-using SelveNo.Tools;
+using AooFu.Tools;
 using EvmeRia.Core;
 namespace EvmeRia.DAL
 {

@@ -19,7 +19,7 @@ namespace EvmeRia.DAL
         public static OrdersDAL Instance
         {
             // All instance calls inside the class go through this shared instance from DALFactory.
-            get { return EvmeRia.Core.DALFactory<OrdersDAL>.Instance; }
+            get { return DALFactory<OrdersDAL>.Instance; }
         }
 
         public OrdersDAL()

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
-using SelveNo.Tools;
+using AooFu.Tools;
 using EvmeRia.Core;
 
 namespace EvmeRia.DAL

@@ -3,7 +3,7 @@ using System.Data;
 using System.Text;
 using System.Data.SqlClient;
 using EvmeRia.Core;
-using SelveNo.Tools;
+using AooFu.Tools;
 
 namespace EvmeRia.DAL
 {

@@ -4,7 +4,7 @@ using System.Text;
 using System.Data.SqlClient;
 using EvmeRia.Core;
 using System.Collections.Generic;
-using SelveNo.Tools;
+using AooFu.Tools;
 
 namespace EvmeRia.DAL
 {

@@ -1,4 +1,4 @@
-using SelveNo.Tools;
+using AooFu.Tools;
 using System;
 using System.Text;
 using System.Data;

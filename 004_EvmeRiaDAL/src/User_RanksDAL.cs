@@ -21,7 +21,7 @@ namespace EvmeRia.DAL
         {
             get
             {
-                return AooFu.Tools.DALFactory<User_RanksDAL>.Instance;
+                return DALFactory<User_RanksDAL>.Instance;
             }
         }
 

@@ -1,4 +1,4 @@
-using SelveNo.Tools.Helpers;
+using AooFu.Tools;
 using System.IO;
 using System.Web;
 

@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace EvmeRia.Core
+namespace ALRITRA.ClassLibrary
 {
     /// <summary>
     /// 和字符串有关的操作声明
@@ -396,5 +396,118 @@ namespace EvmeRia.Core
             return Encoding.UTF8.GetString(memte.ToArray());
         }
 
+        /// <summary>
+        /// 把全角转成半角
+        /// </summary>
+        public static string ConvertSemiangle(string input)
+        {
+            if (string.IsNullOrEmpty(input)) return input;
+            char[] c = input.ToCharArray();
+            for (int i = 0; i < c.Length; i++)
+            {
+                if (c[i] == 12288) c[i] = (char)32;
+                else if (c[i] > 65280 && c[i] < 65375) c[i] = (char)(c[i] - 65248);
+            }
+            return new string(c);
+        }
+
+        /// <summary>
+        /// 把半角转成全角
+        /// </summary>
+        public static string ConvertHolomorph(string input)
+        {
+            if (string.IsNullOrEmpty(input)) return input;
+            char[] c = input.ToCharArray();
+            for (int i = 0; i < c.Length; i++)
+            {
+                if (c[i] == 32) c[i] = (char)12288;
+                else if (c[i] < 127) c[i] = (char)(c[i] + 65248);
+            }
+            return new string(c);
+        }
+
+        /// <summary>
+        /// HTML转换成文本：去掉脚本、样式和标签，还原实体
+        /// </summary>
+        public static string ConvertText(string html)
+        {
+            if (string.IsNullOrEmpty(html)) return html;
+            string text = Regex.Replace(html, @"<(script|style)[^>]*>.*?</\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            text = Regex.Replace(text, @"<br\s*/?>|</p>", "\n", RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, @"<[^>]+>", "");
+            return ConvertHtmlFormat(text);
+        }
+
+        /// <summary>
+        /// 去除空格、换行、制表符
+        /// </summary>
+        public static string FilterSpace(string input)
+        {
+            if (string.IsNullOrEmpty(input)) return input;
+            return Regex.Replace(input, @"[\s\u3000]+", "");
+        }
+
+        /// <summary>
+        /// 把文本转换成HTML格式
+        /// </summary>
+        public static string ConvertHtmlCode(string input)
+        {
+            if (string.IsNullOrEmpty(input)) return input;
+            return input.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&#39;").Replace(" ", "&nbsp;").Replace("\r\n", "<br />").Replace("\n", "<br />");
+        }
+
+        /// <summary>
+        /// 还原HTML代码为文本格式
+        /// </summary>
+        public static string ConvertHtmlFormat(string input)
+        {
+            if (string.IsNullOrEmpty(input)) return input;
+            string text = Regex.Replace(input, @"<br\s*/?>", "\n", RegexOptions.IgnoreCase);
+            return text.Replace("&nbsp;", " ").Replace("&quot;", "\"").Replace("&#39;", "'").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&amp;", "&");
+        }
+
+        /// <summary>
+        /// 主体字符串是否包含任一元素，空元素不算
+        /// </summary>
+        public static bool IsContains(string input, bool isCaseSensitive, params string[] arr)
+        {
+            if (input == null || arr == null) return false;
+            StringComparison comparison = isCaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            return arr.Any(item => !string.IsNullOrEmpty(item) && input.IndexOf(item, comparison) >= 0);
+        }
+
+        /// <summary>
+        /// 按字节宽度截取（中文占2），ellipsis 为 true 且被截断时末尾加 "..."
+        /// </summary>
+        public static string CutString(string input, int startIndex, int? length = null, bool ellipsis = false)
+        {
+            if (string.IsNullOrEmpty(input)) return input;
+            StringBuilder result = new StringBuilder();
+            int width = 0, position = 0;
+            foreach (char c in input)
+            {
+                int w = c > 255 ? 2 : 1;
+                if (position >= startIndex)
+                {
+                    if (length.HasValue && width + w > length.Value)
+                    {
+                        if (ellipsis) result.Append("...");
+                        break;
+                    }
+                    result.Append(c);
+                    width += w;
+                }
+                position += w;
+            }
+            return result.ToString();
+        }
+
+        /// <summary>
+        /// 从头按字节宽度截取
+        /// </summary>
+        public static string CutString(string input, int length, bool ellipsis)
+        {
+            return CutString(input, 0, length, ellipsis);
+        }
     }
 }
