@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Hosting;
 using System.Xml.Serialization;
 
 namespace EvmeRia.Core
@@ -15,11 +16,11 @@ namespace EvmeRia.Core
     public static class IOHelper
     {
         /// <summary>
-        /// 把站点路径（如 /upload/1/）映射为物理路径；不在 Web 请求中时相对于应用目录
+        /// 把站点路径（如 /upload/1/）映射为物理路径；不在站点的 Web 请求中时相对于应用目录
         /// </summary>
         public static string GetMapPath(string path)
         {
-            if (HttpContext.Current != null)
+            if (HttpContext.Current != null && HostingEnvironment.IsHosted)
             {
                 return HttpContext.Current.Server.MapPath(path);
             }
