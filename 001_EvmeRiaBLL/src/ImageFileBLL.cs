@@ -89,7 +89,7 @@ namespace EvmeRia.BLL
         /// <returns></returns>
         public DataTable GetImageFileListByParentCode(int siteId, string parentCode)
         {
-            return GetImageFileListByParentCode(siteId, parentCode);
+            return ImageFileDAL.Instance.GetImageFileListByParentCode(siteId, parentCode);
         }
 
         /// <summary>
