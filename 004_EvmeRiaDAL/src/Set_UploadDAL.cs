@@ -24,11 +24,10 @@ namespace EvmeRia.DAL
         {
             StringBuilder strSql=new StringBuilder();
             strSql.Append("insert into "+ConfigHelper.GetRDBSConfig().RDBSTablePre+"Set_Upload(");
-            // Only the seven columns listed here are written. Any column not in this list gets the
-            // table's own default.
-            strSql.Append("SiteId,AgentsId,UploadServer,UploadimgType,UploadimgSize,WatermarkType,AddTime)");
+            // Any column not in this list gets the table's own default.
+            strSql.Append("SiteId,AgentsId,UploadServer,UploadimgType,UploadimgSize,WatermarkType,WatermarkQuality,WatermarkPosition,WatermarkText,WatermarkTextFont,WatermarkTextSize,AddTime)");
             strSql.Append(" values (");
-            strSql.Append("@SiteId,@AgentsId,@UploadServer,@UploadimgType,@UploadimgSize,@WatermarkType,@AddTime)");
+            strSql.Append("@SiteId,@AgentsId,@UploadServer,@UploadimgType,@UploadimgSize,@WatermarkType,@WatermarkQuality,@WatermarkPosition,@WatermarkText,@WatermarkTextFont,@WatermarkTextSize,@AddTime)");
             // A parameter is matched to the SQL by its name, not by its position in this array.
             // The index assignments below, however, depend on this declaration order.
             SqlParameter[] parameters = {

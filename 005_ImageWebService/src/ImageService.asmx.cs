@@ -841,8 +841,8 @@ namespace ImageWebService
             string destFileName = string.Format("fr_{0}{1}", DateTime.Now.ToString("yyMMddHHmmssfffffff"), extension);
             if (dirName == "UploadFile")
             {
-                sourceDirPath = IOHelper.GetMapPath("/UploadFile/" + siteId + "/");
-                dirPath = IOHelper.GetMapPath("/UploadFile/" + siteId + "/");
+                sourceDirPath = IOHelper.GetMapPath("/UpLoadFile/" + siteId + "/");
+                dirPath = IOHelper.GetMapPath("/UpLoadFile/" + siteId + "/");
                 destFileName = string.Format("{0}{1}", AooFu.Tools.MsgUtils.GetFolder_Y_M_ByDataTime(), extension);
                 Log.Info("dirPath=" + sourceDirPath + ",newdirPath=" + dirPath + ",newFileName=" + destFileName);
             }
@@ -942,7 +942,7 @@ namespace ImageWebService
 
             if (dirName == "UploadFile")
             {
-                dirPath = IOHelper.GetMapPath("/UploadFile/" + siteId + "/");
+                dirPath = IOHelper.GetMapPath("/UpLoadFile/" + siteId + "/");
             }
             string filePath = string.Format("{0}{1}", dirPath, imageSrc);
             if (!IsInsideDirectory(dirPath, filePath)) { return; }

@@ -16,18 +16,41 @@ namespace EvmeRia.Tests
         public static readonly XNamespace Tempuri = "http://tempuri.org/";
 
         /// <summary>
+        /// The site's folder on disk (005_ImageWebService): SITE_ROOT, or found from the test output folder.
+        /// </summary>
+        public static readonly string Folder = System.Environment.GetEnvironmentVariable("SITE_ROOT")
+            ?? Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_ImageWebService"));
+
+        /// <summary>
         /// Sends a SOAP call and returns the envelope of the reply.
         /// </summary>
         public static XDocument SoapCall(string method, params object[] nameValues)
         {
+            return SoapCallWithCookie(null, method, nameValues);
+        }
+
+        /// <summary>
+        /// SoapCall with a Cookie header; byte[] values go as base64.
+        /// </summary>
+        public static XDocument SoapCallWithCookie(string cookie, string method, params object[] nameValues)
+        {
             XElement call = new XElement(Tempuri + method);
             for (int i = 0; i < nameValues.Length; i += 2)
             {
-                call.Add(new XElement(Tempuri + (string)nameValues[i], nameValues[i + 1]));
+                object value = nameValues[i + 1] is byte[] ? System.Convert.ToBase64String((byte[])nameValues[i + 1]) : nameValues[i + 1];
+                call.Add(new XElement(Tempuri + (string)nameValues[i], value));
             }
             XDocument envelope = new XDocument(new XElement(Soap + "Envelope", new XElement(Soap + "Body", call)));
-            string reply = Send("ImageService.asmx", "text/xml; charset=utf-8", envelope.ToString(), "\"http://tempuri.org/" + method + "\"");
+            string reply = Send("ImageService.asmx", "text/xml; charset=utf-8", envelope.ToString(), "\"http://tempuri.org/" + method + "\"", cookie);
             return XDocument.Parse(reply);
+        }
+
+        /// <summary>
+        /// The &lt;method&gt;Response element: &lt;method&gt;Result and any ref values (e.g. htmlText).
+        /// </summary>
+        public static XElement SoapReply(string method, params object[] nameValues)
+        {
+            return SoapCall(method, nameValues).Root.Element(Soap + "Body").Element(Tempuri + method + "Response");
         }
 
         /// <summary>
@@ -35,17 +58,21 @@ namespace EvmeRia.Tests
         /// </summary>
         public static string SoapResult(string method, params object[] nameValues)
         {
-            XElement result = SoapCall(method, nameValues).Root.Element(Soap + "Body").Element(Tempuri + method + "Response").Element(Tempuri + method + "Result");
+            XElement result = SoapReply(method, nameValues).Element(Tempuri + method + "Result");
             return result == null ? null : result.Value;
         }
 
-        public static string Send(string path, string contentType, string body, string soapAction = null)
+        public static string Send(string path, string contentType, string body, string soapAction = null, string cookie = null)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Root + path);
             request.Method = body == null ? "GET" : "POST";
             if (soapAction != null)
             {
                 request.Headers["SOAPAction"] = soapAction;
+            }
+            if (cookie != null)
+            {
+                request.Headers["Cookie"] = cookie;
             }
             if (body != null)
             {
