@@ -164,12 +164,9 @@ namespace EvmeRia.DAL
 			try
 			{
 				strSql.Append("select  top 1 ID,ShortID,Cid,CName,TempNo,Name,ISActive from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "TemplateMessageList ");
-				// The query filters on SiteId, but only @ID gets a value below, so @SiteId is sent
-				// with no value.
-				strSql.Append(" where ID=@ID and SiteId=@SiteId" );
+				strSql.Append(" where ID=@ID" );
 				SqlParameter[] parameters = {
-						new SqlParameter("@ID", SqlDbType.Int,4),
-						new SqlParameter("@SiteId", SqlDbType.Int,4)
+						new SqlParameter("@ID", SqlDbType.Int,4)
 			};
 				parameters[0].Value = ID;
 
