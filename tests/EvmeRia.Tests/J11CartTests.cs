@@ -52,6 +52,17 @@ namespace EvmeRia.Tests
             var page = OrderProductsBLL.Instance.GetPageList2("bsp_OrderProducts_01", "SiteID=411 and OSN='0' and UserCode='" + user + "'", "order by PCode desc", 1, 2, ref records);
             Assert.Equal(2, records);
             Assert.Equal("P1", page.Rows.Cast<System.Data.DataRow>().Single()["PCode"]);
+
+            // asking to exchange a line marks the line and its order and records who asked
+            using (new FakeRequest("agentsID", "1", "headname", "张三"))
+            {
+                OrdersModel order = J12OrderTests.Order(site, J12OrderTests.Osn(site, DateTime.Now.Year), user, 10m, 1);
+                Assert.Equal(1, OrdersBLL.Instance.AddOrder(order, J12OrderTests.Line(order, "P1", null, 1, 10m)));
+                Assert.Equal(1, OrderProductsBLL.Instance.UpdateOrderProductsProductState(order.OSN, red.RecordCode, site, 170, "换货", red.Name));
+                Assert.Equal(170, OrderProductsBLL.Instance.GetModel(red.RecordCode, site).OrderPState);
+                Assert.Equal(230, OrdersBLL.Instance.GetModel(order.OSN, site).OrderState);
+                Assert.Equal("张三申请商品【商品P1】换货", OrderActionsBLL.Instance.GetOrderActionsByOsn("bsp_OrderActions_01", "OSN='" + order.OSN + "'", "order by ActionTime desc", "order by ActionTime desc", 1, 1, ref records).Rows[0]["ActionDes"]);
+            }
         }
     }
 }
