@@ -1029,7 +1029,7 @@ namespace EvmeRia.DAL
             nickName = AooFu.Tools.FitInput.CheckStr(nickName);
             distroLev = AooFu.Tools.FitInput.CheckStr(distroLev);
             orderBy = AooFu.Tools.FitInput.CheckStr(orderBy);
-             var globset=Set_DistrShopDAL.Instance.GetModel(siteId);
+             var globset=Set_DistrShopDAL.Instance.GetDistrShopInfo(siteId);
              int upcon = globset.UpgrandCondition;
              DistriLevelModel model = new DistriLevelModel();
              DistriLevelModel model1 = new DistriLevelModel();

@@ -155,17 +155,26 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void ReturnedLineIsRestockedAndOnlyTheRestCountsAsSpending()
+        public void ReturnedLineIsRestockedAndOnlyTheRestCountsAsSpendingAndCommission()
         {
             const int site = 425;
             string user = J14MemberTests.NewUser(site, "退货人", DateTime.Now).UserCode;
+            J15DistributorTests.Settings(site, false);
+            DistributorsModel shop1 = J15DistributorTests.Member(site, "一级", "", "一级店");
+            DistributorsModel shop3 = J15DistributorTests.Member(site, "三级", shop1.UserCode, "三级店");
             Product(site, "PA", 10);
             string skb = Product(site, "PB", 10, true);
             using (Staff())
             {
                 OrdersModel order = Order(site, Osn(site, DateTime.Now.Year), user, 50m, 1);
+                order.DistroId1 = shop1.DistributionCode;
+                order.DistroId3 = shop3.DistributionCode;
+                order.CommissionLev1 = 3m;
+                order.CommissionLev3 = 6m;
                 OrderDetailsModel a = Line(order, "PA", null, 2, 10m);
                 OrderDetailsModel b = Line(order, "PB", skb, 1, 30m);
+                b.BonusLev1 = 1m;
+                b.BonusLev3 = 2m;
                 bool over = false;
                 Assert.Equal(1, OrdersBLL.Instance.SelectedShoppingCarPay(order, J11CartTests.CartLine(site, user, "PA", "", 2, 10m).RecordCode, order.OSN, site, new List<OrderDetailsModel> { a, b }, Action(order, "下单"), ref over));
                 Assert.Equal(1, OrderDetailsBLL.Instance.UpdateOrderProductsProductState(order.OSN, b.RecordCode, site, 160, "退货", b.Name));
@@ -178,6 +187,9 @@ namespace EvmeRia.Tests
                 Assert.Equal(140, done.OrderState);
                 Assert.Equal(20m, done.PayFee);
                 Assert.Equal(20m, UsersBLL.Instance.GetModel(user, site).PayBalance);
+                // commission is paid on what was kept: the returned line's share is taken off each level
+                Assert.Equal(new[] { 2m, 4m }, new[] { shop1, shop3 }.Select(d => DistributorsBLL.Instance.GetDistributorInfoByCode(site, d.DistributionCode).CountCommissions));
+                Assert.Equal(20m, DistributorsBLL.Instance.GetDistributorInfoByCode(site, shop3.DistributionCode).CountSales);
             }
         }
 
