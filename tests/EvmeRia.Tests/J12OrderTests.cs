@@ -120,8 +120,9 @@ namespace EvmeRia.Tests
                 DataTable page2 = OrdersBLL.Instance.GetOrderPageList4("bsp_Orders_01", "OSN,OrderState", "UserCode='" + user + "'", "order by OSN", "order by OSN", 5, 1, 2, ref records);
                 Assert.Equal(new[] { second.OSN, third.OSN }, page2.Rows.Cast<DataRow>().Select(r => (string)r["OSN"]));
                 Assert.Equal(first.OSN, OrdersBLL.Instance.GetOrderPageList3("bsp_Orders_01", "OSN", "UserCode='" + user + "'", "order by OSN", "order by OSN", 1, 1, ref records).Rows[0]["OSN"]);
+                Assert.True(OrderActionsBLL.Instance.Add(Action(first, "回访")));
                 DataTable actions = OrderActionsBLL.Instance.GetOrderActionsByOsn("bsp_OrderActions_01", "OSN='" + first.OSN + "'", "order by ActionTime", "order by ActionTime", 10, 1, ref records);
-                Assert.Equal(new[] { "店长已提交订单", "完成" }, actions.Rows.Cast<DataRow>().Select(r => (string)r["ActionDes"]));
+                Assert.Equal(new[] { "店长已提交订单", "完成", "回访" }, actions.Rows.Cast<DataRow>().Select(r => (string)r["ActionDes"]));
             }
         }
 

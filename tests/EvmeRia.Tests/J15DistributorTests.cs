@@ -73,7 +73,8 @@ namespace EvmeRia.Tests
             Assert.Equal(1, DistributorsBLL.Instance.GetDistributorsByState(1, site, "", "", "", "", 0, 10, 1, ref record).Rows.Count);
             Assert.True(DistributorsBLL.Instance.UpdateDistributorState(site, applicant.DistributionCode, 1));
             Assert.Equal(0, DistributorsBLL.Instance.GetDistributorsByState(1, site, "", "", "", "", 0, 10, 1, ref record).Rows.Count);
-            Assert.True(DistriLevelBLL.Instance.AddDistriLevelInfo(new DistriLevelModel { DistriLevel = CodeHelper.GetCode(site, new Random()), SiteId = site, AgentsId = 1, LevelName = "银牌", LevelWeight = 1, TotalCommission = 0 }));
+            DistriLevelModel silver = new DistriLevelModel { DistriLevel = CodeHelper.GetCode(site, new Random()), SiteId = site, AgentsId = 1, LevelName = "银牌", LevelWeight = 1, TotalCommission = 0 };
+            Assert.True(DistriLevelBLL.Instance.AddDistriLevelInfo(silver));
             DistriLevelModel gold = new DistriLevelModel { DistriLevel = CodeHelper.GetCode(site, new Random()), SiteId = site, AgentsId = 1, LevelName = "金牌", LevelWeight = 2, TotalCommission = 100, TotalDistrOrderMoney = 100 };
             Assert.True(DistriLevelBLL.Instance.AddDistriLevelInfo(gold));
             Assert.Equal(new[] { "金牌", "银牌" }, DistriLevelBLL.Instance.GetDistriLevelListBySiteId(site).Rows.Cast<DataRow>().Select(r => (string)r["LevelName"]));
@@ -95,6 +96,16 @@ namespace EvmeRia.Tests
             Assert.Equal("甲店", DistributorsBLL.Instance.GetDistributorsList(1, site, "", "", gold.DistriLevel, "", "", "", 1, 10, 1, ref record).Rows.Cast<DataRow>().Single()["ShopName"]);
             Assert.Equal("乙店", DistributorsBLL.Instance.GetDistriCommissionInfo(1, site, "", 100m, 0m, 1, 10, 1, ref record).Rows.Cast<DataRow>().Single()["ShopName"]);
             Assert.Equal(3, DistributorsBLL.Instance.GetDistriListByOtherDistriCode(1, site, top.DistributionCode, "", "", "", "", 10, 1, ref record).Rows.Count);
+
+            gold.LevelName = "金卡";
+            Assert.True(DistriLevelBLL.Instance.UpdateDistriLevelInfo(gold));
+            Assert.True(DistriLevelBLL.Instance.DeleteDistriLevelByCode(site, silver.DistriLevel));
+            Assert.Equal("金卡", DistriLevelBLL.Instance.GetDistriLevelCodeAndNameList(site).Rows.Cast<DataRow>().Single()["LevelName"]);
+
+            // deleting a member who is a distributor takes the shop and its count at the parent
+            Assert.True(UsersBLL.Instance.DeleteUserInfo(1, site, low.UserCode));
+            Assert.Null(Read(low));
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { Read(top).CountSubDistro, Read(top).CountDistro2, Read(top).CountDistro3 });
         }
 
         [Fact]
