@@ -157,12 +157,12 @@ namespace EvmeRia.BLL
             }
             string appId = string.Empty;
             string appSecret = string.Empty;
-            
+            W_SitesBLL.Instance.GetAppId_AppSecret(siteId, ref appId, ref appSecret);
 
-            // The access token is requested with empty app id and secret, so the result depends
-            // entirely on how GetAccessToken treats empty credentials. QR_LIMIT_SCENE asks for a
-            // permanent code keyed by the scene string.
-            ALRITRA.ClassLibrary.QrcodeParameter model = ALRITRA.ClassLibrary.WechatApi.CreateQrCode(ALRITRA.ClassLibrary.WechatApi.GetAccessToken(appId,appSecret), 0, ALRITRA.ClassLibrary.QrcodeActionName.qr_limit_scene, sceneId);
+            // The access token is requested with the site's stored app id and secret (both empty
+            // when the site has no W_Sites row). QR_LIMIT_STR_SCENE asks for a permanent code
+            // keyed by the scene string.
+            ALRITRA.ClassLibrary.QrcodeParameter model = ALRITRA.ClassLibrary.WechatApi.CreateQrCode(ALRITRA.ClassLibrary.WechatApi.GetAccessToken(appId,appSecret), 0, ALRITRA.ClassLibrary.QrcodeActionName.qr_limit_str_scene, sceneId);
             string imgName = string.Empty;
             // A failed CreateQrCode leaves model.ticket null, which gives a showqrcode URL with an
             // empty ticket.

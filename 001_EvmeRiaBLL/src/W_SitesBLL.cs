@@ -208,7 +208,7 @@ namespace EvmeRia.BLL
                 // Credentials are loaded first because the token request needs them.
                 Instance.GetAppId_AppSecret(siteId, ref appId, ref appSecret);
                 // A request is made only when the cache lookup under this key comes back empty.
-                if (TypeHelper.To_String(WebHelper.GetCache("appid", null), "") == "")
+                if (TypeHelper.To_String(WebHelper.GetCache(appId, null), "") == "")
                 {
                     str = WechatApi.GetAccessToken(appId, appSecret, ref errcode, ref expiresIn);
                     // Kept for 1 hour 30 minutes, keyed by the site's appId.

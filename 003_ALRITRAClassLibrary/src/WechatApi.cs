@@ -1517,10 +1517,6 @@ namespace ALRITRA.ClassLibrary
             {
                 dic.Add("detail", detail);
             }
-            if (!TypeParse.IsNull(device_info))
-            {
-                dic.Add("device_info", device_info);
-            }
             if (!TypeParse.IsNull(fee_type))
             {
                 dic.Add("fee_type", fee_type);

@@ -3,7 +3,9 @@
 #   1. makes a CA and a server certificate for the stand-in's host names with openssl
 #      (into the folder given, default stubs/Outside/.certs: ca.crt, ca.key, server.pfx with an empty password);
 #   2. trusts the CA system-wide (update-ca-certificates), and in Mono's store (cert-sync) when Mono is here;
-#   3. maps the host names to 127.0.0.1 in /etc/hosts — the setting that points the code at this machine.
+#   3. maps the host names to 127.0.0.1 in /etc/hosts — the setting that points the code at this machine;
+#   4. makes the merchant's client certificate that the Pay calls with a certificate send (red packets,
+#      coupons): apiclient_cert.p12, password = the merchant id in data.json, in the PKCS#12 form Mono reads.
 # Usage: bash stubs/Outside/setup.sh [certs-folder]
 set -euo pipefail
 
@@ -37,7 +39,15 @@ if [ ! -s "$certs/server.pfx" ] || [ "$(cat "$certs/server.sans" 2>/dev/null)" !
   echo "$sans" > "$certs/server.sans"
   rm -f "$certs/server.csr" "$certs/server.ext"
 fi
-echo "certificates: $certs (server.pfx, ca.crt)"
+mch_id=1490000101
+if [ ! -s "$certs/apiclient_cert.p12" ]; then
+  openssl req -x509 -newkey rsa:2048 -nodes -sha256 -days 3650 -keyout "$certs/apiclient.key" -out "$certs/apiclient.crt" \
+    -subj "/CN=$mch_id/O=WeChat Pay merchant" 2>/dev/null
+  openssl pkcs12 -export -inkey "$certs/apiclient.key" -in "$certs/apiclient.crt" -out "$certs/apiclient_cert.p12" \
+    -passout pass:$mch_id -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1
+  rm -f "$certs/apiclient.key" "$certs/apiclient.crt"
+fi
+echo "certificates: $certs (server.pfx, ca.crt, apiclient_cert.p12)"
 
 # 2. Trust the CA. With ca-certificates-mono installed, update-ca-certificates' hook also runs cert-sync;
 #    cert-sync is run here as well so Mono's store is right even when the hook did not run.
