@@ -397,7 +397,7 @@ namespace ALRITRA.ClassLibrary
             // 是否有条件
             if (!string.IsNullOrWhiteSpace(condition))
             {
-                cmdText = string.Format("select top {0} * from (select row_number() over(order by {2}) as rownumber,* from {1})A where rownumber>{3} and {4}", count, tableName, sort, totalRows, condition);
+                cmdText = string.Format("select top {0} * from (select row_number() over(order by {2}) as rownumber,* from {1} where {4})A where rownumber>{3}", count, tableName, sort, totalRows, condition);
             }
             return ExecuteQuery(cmdText);
         }
@@ -419,7 +419,7 @@ namespace ALRITRA.ClassLibrary
             if (pageIndex < 0) { pageIndex = 0; }
             int totalRows = pageIndex * count;
             // 拼接语句
-            string cmdText = string.Format("select top {0} * from (select row_number() over(order by {2}) as rownumber,* from {1})A where rownumber>{3} and {4}", count, tableName, sort, totalRows, condition);
+            string cmdText = string.Format("select top {0} * from (select row_number() over(order by {2}) as rownumber,* from {1} where {4})A where rownumber>{3}", count, tableName, sort, totalRows, condition);
             return ExecuteQuery(cmdText, CommandType.Text, cmdParms);
         }
 

@@ -111,6 +111,12 @@ sealed class Db : IDisposable
         foreach (var k in Stores.Names.Keys)
             if (k != MainKey)
                 Stores.Exec(h, $"ATTACH DATABASE '{Stores.PathOf(k).Replace("'", "''")}' AS \"{Stores.Names[k]}\"");
+        // What a table or column lookup names: sysobjects, syscolumns, object_id, OBJECTPROPERTY
+        // (an object's id is its table name in lower case).
+        conn.CreateFunction("object_id", (string n) => n?.Replace("[", "").Replace("]", "").Split('.').Last().ToLowerInvariant());
+        conn.CreateFunction("objectproperty", (string id, string p) => id != null && string.Equals(p, "IsUserTable", StringComparison.OrdinalIgnoreCase) ? 1 : 0);
+        Stores.Exec(h, "CREATE TEMP VIEW sysobjects AS SELECT lower(name) AS id, name, 'U' AS xtype FROM main.sqlite_master WHERE type = 'table'");
+        Stores.Exec(h, "CREATE TEMP VIEW syscolumns AS SELECT lower(m.name) AS id, p.name COLLATE NOCASE AS name FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table'");
     }
 
     public string SchemaOf(string dbName)
@@ -224,7 +230,8 @@ sealed class Db : IDisposable
             else allInt = allNum = false;
         }
         bool any = rows.Any(r => r[i] != null);
-        if (count && allInt && fitsInt) return new Col { Kind = Kind.Int, Size = 4 };
+        bool asInt = Regex.IsMatch(expr, @"^cast\s*\(.+\s+as\s+int\s*\)$", RegexOptions.IgnoreCase);
+        if ((count || asInt) && allInt && fitsInt) return new Col { Kind = Kind.Int, Size = 4 };
         if (ident && allNum) return new Col { Kind = Kind.Dec, Prec = 38, Scale = 0 };
         if (allInt && any) return new Col { Kind = Kind.Int, Size = 8 };
         if (allNum && any) return new Col { Kind = Kind.Float, Size = 8 };

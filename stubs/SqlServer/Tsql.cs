@@ -25,9 +25,11 @@ static class Tsql
         // STUFF((SELECT ','+convert(varchar(max),X) FROM ... FOR XML PATH('')),1,1,'') -> group_concat
         m = Regex.Replace(m, @"\bstuff\s*\(\s*\(\s*select\s+(" + Lit + @")\s*\+\s*convert\s*\(\s*n?varchar\s*\(\s*max\s*\)\s*,\s*([\w\.\[\]]+)\s*\)\s*from\s+(.+?)\s+for\s+xml\s+path\s*\(\s*" + Lit + @"\s*\)\s*\)\s*,\s*1\s*,\s*1\s*,\s*" + Lit + @"\s*\)",
             x => "(select group_concat(" + x.Groups[2].Value + ", " + x.Groups[1].Value + ") from " + x.Groups[3].Value + ")", I);
+        // LINQ to SQL's insert: "INSERT ... VALUES (...) SELECT CONVERT(Int,SCOPE_IDENTITY()) AS [value]", no ';'
+        m = Regex.Replace(m, @"\s+select\s+convert\s*\(\s*int\s*,\s*scope_identity\s*\(\s*\)\s*\)", ";select cast(last_insert_rowid() as int)", I);
         // '+' next to a string literal joins strings: '%'+@p+'%' -> '%'||@p||'%'
         m = Regex.Replace(m, @"(" + Lit + @")\s*\+(?!=)", "$1||");
-        m = Regex.Replace(m, @"(?<![+=<>!])\+\s*(" + Lit + ")", "||$1");
+        m = Regex.Replace(m, @"(?<![+=<>!])\+\s*([Nn]?" + Lit + ")", "||$1");
 
         var list = new List<Stmt>();
         foreach (var part in SplitTop(m, ';'))
