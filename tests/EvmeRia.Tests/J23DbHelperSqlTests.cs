@@ -62,11 +62,11 @@ namespace EvmeRia.Tests
         [Fact]
         public void FailingBatchRollsBackAndInjectionIsFlagged()
         {
-            Db.ExecuteCommand("delete from bsp_Brands where SiteID = @site", CommandType.Text, Site(624));
+            Db.ExecuteCommand("delete from bsp_Brands where SiteID = @site", CommandType.Text, Site(626));
             Assert.ThrowsAny<SqlException>(() => Db.ExecuteCommand(
-                "insert into bsp_Brands (SiteID, Title) values (624, 'kept?')",
-                "insert into bsp_Colours (SiteID) values (624)"));
-            Assert.Equal(0, Db.TableRowsCount("bsp_Brands", "SiteID = 624"));
+                "insert into bsp_Brands (SiteID, Title) values (626, 'kept?')",
+                "insert into bsp_Colours (SiteID) values (626)"));
+            Assert.Equal(0, Db.TableRowsCount("bsp_Brands", "SiteID = 626"));
 
             Assert.True(Db.DataIsInjection("1; DROP TABLE bsp_Brands"));
             Assert.True(Db.DataIsInjection("O'Brien"));
