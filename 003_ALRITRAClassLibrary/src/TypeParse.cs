@@ -195,7 +195,7 @@ namespace ALRITRA.ClassLibrary
             }
             // Unparseable input gives 0 rather than defaultValue; only null reaches the default.
             // digits must be between 0 and 15 or Math.Round throws.
-            return Math.Round(aim.ToDouble(0), digits);
+            return Math.Round(aim.ToDouble(0d), digits);
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace ALRITRA.ClassLibrary
                 return defaultValue;
             }
             // Unparseable input rounds to 0 here instead of returning the null default.
-            return Math.Round(aim.ToDouble(0), digits);
+            return Math.Round(aim.ToDouble(0d), digits);
         }
 
 
