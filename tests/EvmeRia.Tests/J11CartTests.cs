@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using EvmeRia.BLL;
 using EvmeRia.Core;
+using System.Web;
 using Xunit;
 
 namespace EvmeRia.Tests
@@ -54,7 +55,7 @@ namespace EvmeRia.Tests
             Assert.Equal("P1", page.Rows.Cast<System.Data.DataRow>().Single()["PCode"]);
 
             // asking to exchange a line marks the line and its order and records who asked
-            using (new FakeRequest("agentsID", "1", "headname", "张三"))
+            using (new FakeRequest("cart.aspx", cookie: "agentsID=1; headname=" + HttpUtility.UrlEncode("张三")))
             {
                 OrdersModel order = J12OrderTests.Order(site, J12OrderTests.Osn(site, DateTime.Now.Year), user, 10m, 1);
                 Assert.Equal(1, OrdersBLL.Instance.AddOrder(order, J12OrderTests.Line(order, "P1", null, 1, 10m)));

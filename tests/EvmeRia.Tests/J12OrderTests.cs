@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using EvmeRia.BLL;
 using EvmeRia.Core;
+using System.Web;
 using Xunit;
 
 namespace EvmeRia.Tests
@@ -59,7 +60,7 @@ namespace EvmeRia.Tests
 
         private static FakeRequest Staff()
         {
-            return new FakeRequest("agentsID", "1", "headname", "店长");
+            return new FakeRequest("order.aspx", cookie: "agentsID=1; headname=" + HttpUtility.UrlEncode("店长"));
         }
 
         [Fact]

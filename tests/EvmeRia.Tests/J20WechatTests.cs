@@ -50,7 +50,7 @@ namespace EvmeRia.Tests
             Assert.Equal("invalid credential", WechatApi.GetTicket("no-such-token"));
             Assert.Null(HttpRuntime.Cache["no-such-token"]);
 
-            using (SiteRequest.Begin("pay.aspx", "order=500"))
+            using (new FakeRequest("pay.aspx", "order=500"))
             {
                 JObject config = JObject.Parse(WechatApi.GetJsConfigJson(false, Wx.App, ticket, "chooseWXPay", "scanQRCode"));
                 string url = HttpContext.Current.Request.Url.ToString();
@@ -138,7 +138,7 @@ namespace EvmeRia.Tests
             using (Bitmap bitmap = new Bitmap(64, 64)) bitmap.Save(Path.Combine(folder, "cover.png"), System.Drawing.Imaging.ImageFormat.Png);
             File.WriteAllBytes(Path.Combine(folder, "clip.mp4"), new byte[] { 0, 0, 0, 24, 0x66, 0x74, 0x79, 0x70 });
             File.WriteAllText(Path.Combine(folder, "note.txt"), "not an image");
-            using (SiteRequest.Begin("admin.aspx"))
+            using (new FakeRequest("admin.aspx"))
             {
                 string image = WechatApi.UploadFile(token, "/upload/500/cover.png", MediaType.image);
                 string video = WechatApi.UploadFile(token, "/upload/500/clip.mp4", MediaType.video);
@@ -216,15 +216,15 @@ namespace EvmeRia.Tests
 
             const string head = "<xml><ToUserName><![CDATA[gh_5f3a9c1e7b2d]]></ToUserName><FromUserName><![CDATA[" + Wx.Fan + "]]></FromUserName><CreateTime>1500000000</CreateTime>";
             CallbackData scan, text;
-            using (SiteRequest.Begin("wx.ashx", "", head + "<MsgType><![CDATA[event]]></MsgType><Event><![CDATA[SCAN]]></Event><EventKey><![CDATA[mall_qrshop_500]]></EventKey></xml>"))
+            using (new FakeRequest("wx.ashx", body: head + "<MsgType><![CDATA[event]]></MsgType><Event><![CDATA[SCAN]]></Event><EventKey><![CDATA[mall_qrshop_500]]></EventKey></xml>"))
             {
                 scan = WechatApi.GetCallbackData(HttpContext.Current);
             }
-            using (SiteRequest.Begin("wx.ashx", "", head + "<MsgType><![CDATA[text]]></MsgType><Content><![CDATA[订单500]]></Content><MsgId>500</MsgId></xml>"))
+            using (new FakeRequest("wx.ashx", body: head + "<MsgType><![CDATA[text]]></MsgType><Content><![CDATA[订单500]]></Content><MsgId>500</MsgId></xml>"))
             {
                 text = WechatApi.GetCallbackData(HttpContext.Current);
             }
-            using (SiteRequest.Begin("wx.ashx", "", head + "</xml>"))
+            using (new FakeRequest("wx.ashx", body: head + "</xml>"))
             {
                 Assert.Throws<NullReferenceException>(() => WechatApi.GetCallbackData(HttpContext.Current));
             }
