@@ -1,7 +1,7 @@
 -- Tables of this project's three catalogs, as the DAL reads and writes them (plain T-SQL).
 -- Main and order tables carry the RDBSTablePre prefix bsp_; the tables the DAL routes by site
 -- (GeneralRoute: "_" + siteId % RDBSModulo) exist once per remainder, here _00 and _01 for RDBSModulo 2.
--- WeiSite tables have no prefix. No data here: reference data is loaded separately.
+-- WeiSite tables have no prefix. The only data here is the region reference rows at the end.
 -- Order tables live in ShoppingOrder; connections to ShoppingOrder_<year> reach them.
 
 CREATE DATABASE NewShopping;
@@ -503,8 +503,7 @@ CREATE TABLE bsp_Express (
     MinFreePrice decimal(18,2),
     IsActive bit,
     AddTime datetime,
-    ModTime datetime,
-    IS_Moren bit NOT NULL DEFAULT 0
+    ModTime datetime
 );
 
 CREATE TABLE bsp_ExpressArea (
@@ -1697,4 +1696,18 @@ CREATE TABLE Payment_WeiXinConfig (
     IsSLOpen int NOT NULL DEFAULT 0
 );
 
+GO
+
+-- Regions (reference data): a province's code ends in 0000 and its ParentCode is empty;
+-- a city's code ends in 00 and its ParentCode is the province; a district's ParentCode is the city.
+USE NewShopping;
+GO
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (1, N'北京市', N'', N'110000');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (2, N'市辖区', N'110000', N'110100');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (3, N'东城区', N'110100', N'110101');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (4, N'浙江省', N'', N'330000');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (5, N'杭州市', N'330000', N'330100');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (6, N'西湖区', N'330100', N'330106');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (7, N'滨江区', N'330100', N'330108');
+INSERT INTO bsp_Regions (RegionId, Name, ParentCode, Code) VALUES (8, N'台湾省', N'', N'710000');
 GO

@@ -186,16 +186,13 @@ namespace EvmeRia.DAL
 
 
         }
-        /// <summary>
-        /// This sets IS_Moren, not IsActive, which is the column cleared by UpdateNotMorenTrans.
-        /// </summary>
         public void UpdateMorenTrans(ref SqlCommand cmd, int SiteID, int Eid)
         {
             StringBuilder strSql = new StringBuilder();
             try
             {
                 strSql.AppendFormat("update {0}Express set ", ConfigHelper.GetRDBSConfig().RDBSTablePre);
-                strSql.Append("IS_Moren=1");
+                strSql.Append("IsActive=1");
                 strSql.Append(" where  SiteID=@SiteID and Eid=@Eid");
                 SqlParameter[] parameters ={
 						 new SqlParameter("@SiteID", SqlDbType.Int,4),
@@ -727,6 +724,7 @@ namespace EvmeRia.DAL
                                 }
                             }
                         }
+                        minMymoney = Mymoney;
                     }
                     else
                     {

@@ -2774,7 +2774,7 @@ namespace EvmeRia.DAL
                         obj = -6;
                     }
                     cmd.Parameters.Clear();
-                    ProductSkusDAL.Instance.DeleteSkuTrans(ref cmd, SiteID, ProductCode, ref oldskuimg);
+                    ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref cmd, SiteID, ProductCode);
                     result = cmd.ExecuteNonQuery();
                     if (result == null || result.ToString().Trim().Length <= 0)
                     {
@@ -2784,7 +2784,7 @@ namespace EvmeRia.DAL
                     }
 
                     cmd.Parameters.Clear();
-                    ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref cmd, SiteID, ProductCode);
+                    ProductSkusDAL.Instance.DeleteSkuTrans(ref cmd, SiteID, ProductCode, ref oldskuimg);
                     result = cmd.ExecuteNonQuery();
                     if (result == null || result.ToString().Trim().Length <= 0)
                     {
@@ -2880,7 +2880,7 @@ namespace EvmeRia.DAL
                             obj = -6;
                         }
                         cmd.Parameters.Clear();
-                        ProductSkusDAL.Instance.DeleteSkuTrans(ref cmd, SiteID, strId, ref oldskuimg);
+                        ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref cmd, SiteID, strId);
                         result = cmd.ExecuteNonQuery();
                         if (result == null || result.ToString().Trim().Length <= 0)
                         {
@@ -2889,7 +2889,7 @@ namespace EvmeRia.DAL
                             obj = -6;
                         }
                         cmd.Parameters.Clear();
-                        ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref cmd, SiteID, strId);
+                        ProductSkusDAL.Instance.DeleteSkuTrans(ref cmd, SiteID, strId, ref oldskuimg);
                         result = cmd.ExecuteNonQuery();
                         if (result == null || result.ToString().Trim().Length <= 0)
                         {

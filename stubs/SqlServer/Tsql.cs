@@ -56,7 +56,7 @@ static class Tsql
         return list;
     }
 
-    // Schema.sql statement (CREATE TABLE etc.) -> SQLite DDL.
+    // Schema.sql statement (CREATE TABLE etc., INSERT of reference rows) -> SQLite.
     public static string TranslateDdl(string s)
     {
         var lits = new List<string>();
@@ -66,6 +66,7 @@ static class Tsql
         s = Regex.Replace(s, @"\bn?(?:var)?char\s*\(\s*max\s*\)", "ntext", I);
         s = Regex.Replace(s, @"(?<=[(,]\s*\[?\w+\]?\s+)(?:n?(?:var)?char\s*\(\s*\d+\s*\)|(?:ntext|text|xml)\b)", "$0 COLLATE NOCASE", I);
         s = Regex.Replace(s, @"\b(?:nonclustered|clustered)\b", "", I);
+        s = Regex.Replace(s, @"(?<!\w)[Nn](?=\x01)", "");   // N'...' literals of the reference rows
         return Unmask(s, lits);
     }
 
