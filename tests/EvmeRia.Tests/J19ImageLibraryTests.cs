@@ -42,6 +42,12 @@ namespace EvmeRia.Tests
             DataTable page2 = UploadImageBLL.Instance.GetImageList(site, album, "", 2, 2, ref record);
             Assert.Equal(5, record);
             Assert.Equal(new[] { "shoe2.jpg", "shoe1.jpg" }, new[] { page2.Rows[0]["ImageFileName"].ToString(), page2.Rows[1]["ImageFileName"].ToString() });
+            // The last page holds what is left, a page past the end is empty, and page 0 is page 1;
+            // the total stays the number of matching rows.
+            Assert.Equal("shoe0.jpg", UploadImageBLL.Instance.GetImageList(site, album, "", 2, 3, ref record).Rows[0]["ImageFileName"]);
+            Assert.Equal(0, UploadImageBLL.Instance.GetImageList(site, album, "", 2, 4, ref record).Rows.Count);
+            Assert.Equal(5, record);
+            Assert.Equal("shoe4.jpg", UploadImageBLL.Instance.GetImageList(site, album, "", 2, 0, ref record).Rows[0]["ImageFileName"]);
             Assert.Equal(1, UploadImageBLL.Instance.GetImageList(site, "-1", "hat" + root.Substring(9), 10, 1, ref record).Rows.Count);
             Assert.Equal(1, record);
 

@@ -15,6 +15,10 @@ namespace EvmeRia.Tests
             {
                 Assert.Equal(1, Set_SiteBLL.Instance.Add(new Set_SiteModel { SiteID = site, AgentsID = 1, ShopTitle = "店铺" + site, ShopName = "Shop" + site, Islicensed = true, Script = new string('s', 3000), AddTime = DateTime.Now }));
             }
+            // A second row for the same site is refused by the database: the DAL logs the failed
+            // statement and returns 0, and the first row stays as it was.
+            string logged = Wx.Logged(() => Assert.Equal(0, Set_SiteBLL.Instance.Add(new Set_SiteModel { SiteID = 101, AgentsID = 1, ShopTitle = "重复", AddTime = DateTime.Now })));
+            Assert.Contains("insert into bsp_Set_Site", logged);
             Set_SiteModel model = Set_SiteBLL.Instance.GetModel(101);
             Assert.Equal("店铺101", model.ShopTitle);
             Assert.True(model.Islicensed);
