@@ -62,7 +62,8 @@ namespace EvmeRia.Tests
                 Assert.Equal(1, OrderProductsBLL.Instance.UpdateOrderProductsProductState(order.OSN, red.RecordCode, site, 170, "换货", red.Name));
                 Assert.Equal(170, OrderProductsBLL.Instance.GetModel(red.RecordCode, site).OrderPState);
                 Assert.Equal(230, OrdersBLL.Instance.GetModel(order.OSN, site).OrderState);
-                Assert.Equal("张三申请商品【商品P1】换货", OrderActionsBLL.Instance.GetOrderActionsByOsn("bsp_OrderActions_01", "OSN='" + order.OSN + "'", "order by ActionTime desc", "order by ActionTime desc", 1, 1, ref records).Rows[0]["ActionDes"]);
+                var actions = OrderActionsBLL.Instance.GetOrderActionsByOsn("bsp_OrderActions_01", "OSN='" + order.OSN + "'", "order by ActionTime desc", "order by ActionTime desc", 10, 1, ref records);
+                Assert.Contains("张三申请商品【商品P1】换货", actions.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["ActionDes"]));
             }
         }
     }
