@@ -13,7 +13,7 @@ namespace EvmeRia.Tests
     /// <summary>J21: WeChat Pay through the stand-in, which answers unpaid and refuses red packets and coupons.</summary>
     public class J21PayTests
     {
-        private static readonly string Cert = Path.Combine(Wx.Repo, "stubs", "Outside", ".certs", "apiclient_cert.p12");
+        private static readonly string Cert = Path.Combine(Site.Repo, "stubs", "Outside", ".certs", "apiclient_cert.p12");
 
         private static string No(string tag)
         {

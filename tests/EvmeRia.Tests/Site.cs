@@ -15,11 +15,13 @@ namespace EvmeRia.Tests
         private static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         public static readonly XNamespace Tempuri = "http://tempuri.org/";
 
+        /// <summary>The checkout, found from the test output folder (tests/EvmeRia.Tests/bin/Release/net48).</summary>
+        public static readonly string Repo = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+
         /// <summary>
-        /// The site's folder on disk (005_ImageWebService): SITE_ROOT, or found from the test output folder.
+        /// The site's folder on disk (005_ImageWebService): SITE_ROOT, or the one in the checkout.
         /// </summary>
-        public static readonly string Folder = System.Environment.GetEnvironmentVariable("SITE_ROOT")
-            ?? Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_ImageWebService"));
+        public static readonly string Folder = System.Environment.GetEnvironmentVariable("SITE_ROOT") ?? Path.Combine(Repo, "005_ImageWebService");
 
         /// <summary>
         /// Sends a SOAP call and returns the envelope of the reply.

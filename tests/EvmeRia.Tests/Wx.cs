@@ -17,8 +17,7 @@ namespace EvmeRia.Tests
         public const string Branch = "wx81c2d3e4f5a6b7c8", BranchSecret = "9a8b7c6d5e4f3a2b1c0d9e8f7a6b5c4d";
         public const string Fan = "oAbC1dEf2GhI3jKl4MnO5pQr6StU", Fan2 = "oXyZ9wVu8TsR7qPo6NmL5kJi4HgF", NotFan = "oNoTfOlLoWeR000000000000000A";
         public const string Mch = "1490000101", MchKey = "Q7wE9rT2yU4iO6pA8sD0fG1hJ3kL5zX7", SubMch = "1490000202";
-        public static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
-        public static readonly string Data = Path.Combine(Repo, ".run", "outside");
+        public static readonly string Data = Path.Combine(Site.Repo, ".run", "outside");
 
         public static string Token(string app = App, string secret = Secret)
         {
