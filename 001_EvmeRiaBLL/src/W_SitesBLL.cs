@@ -193,8 +193,8 @@ namespace EvmeRia.BLL
         }
 
         /// <summary>
-        /// Returns a new access token for the site, or an empty string when no new token was
-        /// requested or the request failed; exceptions are logged and never rethrown.
+        /// Returns the site's access token: the cached one while it lasts, else a newly requested
+        /// one; an empty string when the request failed; exceptions are logged and never rethrown.
         /// </summary>
         public string GetAccessToken(int siteId)
         {
@@ -207,8 +207,9 @@ namespace EvmeRia.BLL
             {
                 // Credentials are loaded first because the token request needs them.
                 Instance.GetAppId_AppSecret(siteId, ref appId, ref appSecret);
-                // A request is made only when the cache lookup under this key comes back empty.
-                if (TypeHelper.To_String(WebHelper.GetCache(appId, null), "") == "")
+                // A request is made only when the cache holds no token under this key.
+                str = TypeHelper.To_String(WebHelper.GetCache(appId, null), "");
+                if (str == "")
                 {
                     str = WechatApi.GetAccessToken(appId, appSecret, ref errcode, ref expiresIn);
                     // Kept for 1 hour 30 minutes, keyed by the site's appId.

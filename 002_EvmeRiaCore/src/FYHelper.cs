@@ -20,7 +20,7 @@ namespace EvmeRia.Core
             {
                 records = Count(connectionString, tableName, where);
             }
-            return Page(connectionString, tableName, fields, where, order, null, Start(pageSize, pageIndex), pageSize);
+            return Page(connectionString, tableName, fields, where, order, Start(pageSize, pageIndex), pageSize);
         }
 
         public static DataTable GetPageList2(string connectionString, string tableName, string fields, string where, string orderBy, int pageSize, int pageIndex, ref int records)
@@ -29,12 +29,12 @@ namespace EvmeRia.Core
         }
 
         /// <summary>
-        /// orderBy 用于行号（可引用表别名），outerOrderBy 用于结果（只能用列名）
+        /// orderBy 决定行号（可引用表别名），每页按行号返回；outerOrderBy 不改变顺序
         /// </summary>
         public static DataTable GetPageList3(string connectionString, string tableName, string fields, string where, string orderBy, string outerOrderBy, int pageSize, int pageIndex, ref int records)
         {
             records = Count(connectionString, tableName, where);
-            return Page(connectionString, tableName, fields, where, orderBy, outerOrderBy, Start(pageSize, pageIndex), pageSize);
+            return Page(connectionString, tableName, fields, where, orderBy, Start(pageSize, pageIndex), pageSize);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace EvmeRia.Core
         {
             records = Count(connectionString, tableName, where);
             int start = pageIndex <= 1 ? 1 : firstPageSize + (pageIndex - 2) * pageSize + 1;
-            return Page(connectionString, tableName, fields, where, orderBy, outerOrderBy, start, pageIndex <= 1 ? firstPageSize : pageSize);
+            return Page(connectionString, tableName, fields, where, orderBy, start, pageIndex <= 1 ? firstPageSize : pageSize);
         }
 
         private static int Start(int pageSize, int pageIndex)
@@ -73,10 +73,10 @@ namespace EvmeRia.Core
             return TypeHelper.ObjectToInt(obj);
         }
 
-        private static DataTable Page(string connectionString, string tableName, string fields, string where, string orderBy, string outerOrderBy, int start, int size)
+        private static DataTable Page(string connectionString, string tableName, string fields, string where, string orderBy, int start, int size)
         {
-            string sql = string.Format("select * from (select row_number() over ({0}) as RowNumber,{1} from {2}{3}) fy where RowNumber between {4} and {5} {6}",
-                OrderBy(orderBy), fields, tableName, Where(where), start, start + size - 1, OrderBy(outerOrderBy ?? "order by RowNumber"));
+            string sql = string.Format("select * from (select row_number() over ({0}) as RowNumber,{1} from {2}{3}) fy where RowNumber between {4} and {5} order by RowNumber",
+                OrderBy(orderBy), fields, tableName, Where(where), start, start + size - 1);
             return SQLHelper.ExecuteDataTable(connectionString, CommandType.Text, sql);
         }
     }

@@ -338,7 +338,7 @@ namespace EvmeRia.Core
             PagerPage pager = this;
             DataTable dt = GetListByPage(ref pager).Tables[0];
             this.rowCount = dt.Rows.Count;
-            this.pageCount = TypeHelper.ObjectToInt(Math.Ceiling(Convert.ToDouble(dt.Rows.Count) / Convert.ToDouble(this.pageSize)));
+            this.pageCount = TypeHelper.ObjectToInt(Math.Ceiling(Convert.ToDouble(this.recordCount) / Convert.ToDouble(this.pageSize)));
             return dt;
         }
         /// <summary>
@@ -365,8 +365,8 @@ namespace EvmeRia.Core
             {
                 cmdText.Append(" where " + pager.whereCondition);
             }
-            int startIndex = (pageIndex) * pageSize + 1;
-            int endIndex = (pageIndex + 1) * pageSize;
+            int startIndex = (pageIndex - 1) * pageSize + 1;
+            int endIndex = pageIndex * pageSize;
             cmdText.Append(")tt where rowid between " + startIndex + " and " + endIndex + " ");
             DataSet DS = SQLHelper.ExecuteDataset(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, cmdText.ToString());
             return DS;

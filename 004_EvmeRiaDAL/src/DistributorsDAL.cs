@@ -1535,7 +1535,7 @@ namespace EvmeRia.DAL
                     }
 
                     //父分销商编号
-                    var superStoreCode = User_RelationshipDAL.Instance.GetUser_RelationPartendCode(model.UserCode, siteId);
+                    var superStoreCode = globeModel.RelationRule == 1 ? fatherCode : User_RelationshipDAL.Instance.GetUser_RelationPartendCode(model.UserCode, siteId);
                     DistributorsModel dis2 = Instance.GetDistributionModel(superStoreCode, siteId);
                     //爷分销商编号
                     string superStoreCode2 = User_RelationshipDAL.Instance.GetUser_RelationPartendCode(superStoreCode, siteId) == null ? "" : User_RelationshipDAL.Instance.GetUser_RelationPartendCode(superStoreCode, siteId);

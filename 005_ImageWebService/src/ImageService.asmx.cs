@@ -326,7 +326,7 @@ namespace ImageWebService
                 IOHelper.GenerateThumb(filename, destDirectoryPath1 + destFileName, TypeHelper.StringToInt(sizeArr[0]), TypeHelper.StringToInt(sizeArr[1]), "H");
             }
 
-            return HttpContext.Current.Request.Url.Host + "/" + filename;
+            return destFileName;
         }
 
         /// <summary>
@@ -639,6 +639,7 @@ namespace ImageWebService
                 string destDirectoryPath = dirPath;
                 if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
                 string filename = destDirectoryPath + destFileName;
+                File.Copy(IOHelper.GetMapPath("/upload/" + siteId + "/source/") + fileName, filename, true);
                 EvmeRia.Core.ShopUtils.WriteLogFile(string.Format("当前选择水印状态：{0}",model.WatermarkType));
                 //若开启了图片水印
                 if (model.WatermarkType == 1)
@@ -710,7 +711,7 @@ namespace ImageWebService
                 }
                 int dataLength = fs.Length;
                 if (dataLength > model.UploadimgSize) { return "-3"; }
-                string dirPath = IOHelper.GetMapPath("/upload/" + WebHelper.GetCookie("SiteId") + "/shoplogo/");
+                string dirPath = IOHelper.GetMapPath("/upload/" + siteId + "/shoplogo/");
                 string destFileName = string.Format("fr_{0}{1}", DateTime.Now.ToString("yyMMddHHmmssfffffff"), extension);
                 string destDirectoryPath = dirPath;
                 if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
@@ -927,6 +928,7 @@ namespace ImageWebService
                     dirName = "ShopLogo";
                     break;
                 case UploadStatus.HomeColumnsImg:
+                    imageSize = StringHelper.SplitString(RunTimeConfig.ShopLogImageSize);
                     dirName = "Home";
                     break;
                 case UploadStatus.DisShopLogo:
@@ -1013,14 +1015,14 @@ namespace ImageWebService
         public void DeleteHomeImage(string htmlText, string xml1Text, string xml2Text, string xml3Text, int siteId)
         {
             var src = GetHtmlImageUrlList(htmlText);
-            var editor1 = GetHtmlImageUrlList(htmlText);
-            var editor2 = GetHtmlImageUrlList(htmlText);
-            var editor3 = GetHtmlImageUrlList(htmlText);
+            var editor1 = GetHtmlImageUrlList(xml1Text) ?? new string[0];
+            var editor2 = GetHtmlImageUrlList(xml2Text) ?? new string[0];
+            var editor3 = GetHtmlImageUrlList(xml3Text) ?? new string[0];
             if (src != null && src.Length > 0)
             {
                 foreach (var s in src)
                 {
-                    if (s.Contains("Product/") || !s.Contains("Home/"))
+                    if (!s.Contains("Product/") && s.Contains("Home/"))
                     {
                         bool isY = false;
                         if (editor1.Length > 0)

@@ -144,5 +144,33 @@ namespace EvmeRia.Tests
             Assert.Equal("6222000033334444", DistroAccountsBLL.Instance.GetModel(account.DistroAccountCode, site).AccountNo);
             Assert.Equal(2, DistroAccountsBLL.Instance.GetDistroAccountsList("bsp_DistroAccounts_01", "DistributionCode='" + shop.DistributionCode + "'", "order by AddTime desc", 10, 1, ref record).Rows.Count);
         }
+
+        [Fact]
+        public void SetDistributionUnderRelationRuleOneCountsAtTheNewFather()
+        {
+            const int site = 701;
+            Settings(site, false, 1);
+            DistributorsModel li = Member(site, "李", "", "李店");
+            DistributorsModel wang = Member(site, "王", "", "王店");
+            DistributorsModel sun = Member(site, "孙", li.UserCode, null);
+            sun.ShopName = "孙店";
+            Assert.True(DistributorsBLL.Instance.SetDistribution(1, site, wang.UserCode, sun));
+            Assert.Equal(wang.UserCode, User_RelationshipBLL.Instance.GetUser_RelationPartendCode(sun.UserCode, site));
+            Assert.Equal(new[] { 1, 1, 0 }, new[] { Read(wang).CountSubDistro, Read(wang).CountDistro2, Read(wang).CountDistro3 });
+            Assert.Equal(0, Read(li).CountSubDistro);
+        }
+
+        [Fact]
+        public void CommissionListComesBackInTheOrderAsked()
+        {
+            const int site = 702;
+            Settings(site, false, 0);
+            foreach (var shop in new[] { Tuple.Create("甲店", 30m), Tuple.Create("乙店", 10m), Tuple.Create("丙店", 20m) })
+            {
+                Assert.True(DistributorsBLL.Instance.UpdateDistriCommission(site, Member(site, shop.Item1, "", shop.Item1).DistributionCode, shop.Item2));
+            }
+            int record = 0;
+            Assert.Equal(new[] { "乙店", "丙店", "甲店" }, DistributorsBLL.Instance.GetDistriCommissionInfo(1, site, "", 0m, 0m, 0, 10, 1, ref record).Rows.Cast<DataRow>().Select(r => (string)r["ShopName"]));
+        }
     }
 }

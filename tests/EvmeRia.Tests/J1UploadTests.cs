@@ -39,21 +39,21 @@ namespace EvmeRia.Tests
         [InlineData(3, "brand/source", "")]
         [InlineData(4, "userrank/source", "userrank/thumb60_60")]
         [InlineData(5, "user/source", "user/thumb60_60,user/thumb120_120")]
-        [InlineData(6, null, "")]
+        [InlineData(6, "homecolumns", "")]
         [InlineData(7, "homecolumns", "")]
         [InlineData(8, "imagetext", "")]
-        [InlineData(10, "../207/shoplogo", "")]
-        [InlineData(13, "../207/shoplogo", "")]
+        [InlineData(10, "shoplogo", "")]
+        [InlineData(13, "shoplogo", "")]
         [InlineData(14, "propaganda", "")]
         [InlineData(15, null, "source/thumb100_100")]
         public void SaveUploadImageHandsEachTypeToItsSaver(int uploadType, string folder, string thumbFolders)
         {
-            // Brand and Category work on a file already in source/ (by name); the shop-logo savers take the site from the cookie.
+            // Brand, Category and home columns work on a file already in source/ (by name); a SiteId cookie changes no folder.
             string source = ImageSite.Upload(201);
             string result = Site.SoapCallWithCookie("SiteId=207", "SaveUploadImage", "fs", ImageSite.Jpeg, "fileName", source, "siteId", 201, "uploadType", uploadType)
                 .Descendants(Site.Tempuri + "SaveUploadImageResult").Single().Value;
             Assert.StartsWith("127.0.0.1_", result);
-            string name = Path.GetFileName(result.Substring("127.0.0.1_".Length).Split('|').Last());
+            string name = result.Substring("127.0.0.1_".Length).Split('|').Last();
             Assert.Matches(@"^[a-z]+_\d{19}\.jpg$", name);
             if (folder != null)
             {
@@ -64,10 +64,6 @@ namespace EvmeRia.Tests
                 // "H" thumbnails: the folder's height, the width kept in proportion (the image is 400x200).
                 int height = int.Parse(thumbs.Split('_').Last());
                 Assert.Equal(new Size(2 * height, height), ImageSite.SizeOf(ImageSite.Disk("upload/201", thumbs, name)));
-            }
-            if (uploadType == 6)
-            {
-                Assert.False(File.Exists(ImageSite.Disk("upload/201/homecolumns", name)));   // as written: it never receives the bytes
             }
         }
 

@@ -33,8 +33,8 @@ namespace EvmeRia.Tests
             {
                 string token = W_SitesBLL.Instance.GetAccessToken(501);
                 Assert.Equal("张小明", WechatApi.GetWechatUser(token, Wx.Fan).nickname);
-                // Cached under the site's AppId: no new token now, and the client finds this one.
-                Assert.Equal("", W_SitesBLL.Instance.GetAccessToken(501));
+                // Cached under the site's AppId: the same token again, and the client finds this one.
+                Assert.Equal(token, W_SitesBLL.Instance.GetAccessToken(501));
                 Assert.Equal(token, WechatApi.GetAccessToken(Wx.App, ""));
             }));
         }

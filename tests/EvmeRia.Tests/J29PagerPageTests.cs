@@ -17,15 +17,16 @@ namespace EvmeRia.Tests
             {
                 SQLHelper.ExecuteNonQuery(db, CommandType.Text, "insert into bsp_Brands (SiteID, Title, DisplyOrder) values (629, 'brand " + order + "', " + order + ")");
             }
-            PagerPage pager = new PagerPage { TableName = "bsp_Brands", WhereCondition = "SiteID = 629", SelectStr = "Title, DisplyOrder", Order_g = "DisplyOrder", PageSize = 2, PageIndex = 1 };
+            PagerPage pager = new PagerPage { TableName = "bsp_Brands", WhereCondition = "SiteID = 629", SelectStr = "Title, DisplyOrder", Order_g = "DisplyOrder", PageSize = 2, PageIndex = 1, RecordCount = 5 };
             DataTable page = pager.GetListByPage(ref pager).Tables[0];
-            Assert.Equal(new[] { "brand 3", "brand 4" }, page.Rows.Cast<DataRow>().Select(r => (string)r["Title"]));
+            Assert.Equal(new[] { "brand 1", "brand 2" }, page.Rows.Cast<DataRow>().Select(r => (string)r["Title"]));
 
+            // pages count from 1; the page count comes from the total, not from the page's rows
             pager.OrderType = false;
-            page = pager.GetDatas(2);
+            page = pager.GetDatas(3);
             Assert.Equal(new[] { "brand 1" }, page.Rows.Cast<DataRow>().Select(r => (string)r["Title"]));
-            Assert.Equal(1, pager.RowCount);
-            Assert.Empty(pager.GetDatas(3).Rows);
+            Assert.Equal(new[] { 1, 3 }, new[] { pager.RowCount, pager.PageCount });
+            Assert.Empty(pager.GetDatas(4).Rows);
         }
 
         [Fact]

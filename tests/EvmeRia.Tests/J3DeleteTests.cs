@@ -46,6 +46,9 @@ namespace EvmeRia.Tests
             string avatar = Copy(5);
             Site.SoapResult("DeleteThumbImages", "imageSrc", avatar, "siteId", 205, "uploadType", 5, "IsThumb", true);
             Assert.False(new[] { "", "thumb60_60", "thumb120_120" }.Any(t => File.Exists(ImageSite.Disk("upload/205/UserAvatar", t, avatar))));
+            string column = Copy(6);
+            Site.SoapResult("DeleteThumbImages", "imageSrc", column, "siteId", 205, "uploadType", 6, "IsThumb", true);
+            Assert.False(new[] { "", "thumb120_120" }.Any(t => File.Exists(ImageSite.Disk("upload/205/Home", t, column))));
 
             string month = DateTime.Now.ToString("yyyyMM");
             string file = Site.SoapResult("SaveFileImage", "fs", ImageSite.Jpeg, "fileName", "a.jpg", "siteId", 205, "fileLength", 100).Split('|')[1];
@@ -71,7 +74,7 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void SkuImagesAreDeletedWithThumbnailsButHomeImagesAreKept()
+        public void SkuImagesWithThumbnailsAndHomeImagesNoTextHoldsAreDeleted()
         {
             string[] sku = Rehome("SaveProductSkuImage", ImageSite.Upload(205) + "," + ImageSite.Upload(205), "idThumb", true, "Type", 0)
                 .Select(u => u.Split('/').Last()).ToArray();
@@ -79,10 +82,10 @@ namespace EvmeRia.Tests
             Site.SoapResult("DeletePSKUImg", "imagelist", List("Http://127.0.0.1/upload/205/Product/" + sku[1]), "SiteID", 205, "isThumb", true);
             Assert.False(sku.Any(s => new[] { "", "thumb100_100", "thumb350_350" }.Any(t => File.Exists(ImageSite.Disk("upload/205/Product", t, s)))));
 
-            // As written DeleteHomeImage compares the HTML's images with themselves, so it deletes nothing.
-            string home = Rehome("SaveHomeImage", Img("/upload/205/source/" + ImageSite.Upload(205)))[0];
-            Site.SoapResult("DeleteHomeImage", "htmlText", Img(home), "xml1Text", "", "xml2Text", "", "xml3Text", "", "siteId", 205);
-            Assert.True(File.Exists(ImageSite.Disk("upload/205/Home", home.Split('/').Last())));
+            string[] home = Rehome("SaveHomeImage", Img("/upload/205/source/" + ImageSite.Upload(205)) + Img("/upload/205/source/" + ImageSite.Upload(205)));
+            Site.SoapResult("DeleteHomeImage", "htmlText", Img(home[0]) + Img(home[1]), "xml1Text", "", "xml2Text", Img(home[1]), "xml3Text", "", "siteId", 205);
+            Assert.False(File.Exists(ImageSite.Disk("upload/205/Home", home[0].Split('/').Last())));
+            Assert.True(File.Exists(ImageSite.Disk("upload/205/Home", home[1].Split('/').Last())));
         }
 
         [Fact]
@@ -99,6 +102,11 @@ namespace EvmeRia.Tests
             Site.SoapResult("DeleteProductImageBySingle", "imageSrc", "canary.jpg", "dirName", "/../206/", "siteId", 205);
             Site.SoapResult("DeleteEditImages", "Content", Img("/upload/../UpLoadFile/205/canary.jpg"));
             Assert.True(canaries.All(c => File.Exists(ImageSite.Disk(c))));
+
+            // only SOAP reaches the service: a plain GET deletes nothing
+            string kept = ImageSite.Upload(205);
+            Assert.Throws<System.Net.WebException>(() => Site.Send("ImageService.asmx/DeleteProducts?imageSrcList=" + kept + "&siteId=205", null, null));
+            Assert.True(File.Exists(ImageSite.Disk("upload/205/source", kept)));
         }
     }
 }
