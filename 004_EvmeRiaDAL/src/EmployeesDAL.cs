@@ -23,23 +23,182 @@ namespace EvmeRia.DAL
             get { return DALFactory<EmployeesDAL>.Instance; }
         }
 
-        private const string Fields = "Id,SiteID,AgentsId,RoleId,UserCode,MaxNum,Type,State,LoginName,PassWord,TrueName,Tel,AddTime,ModTime";
-
         #region  BasicMethod
+        /// <summary>
+        /// 增加一条数据
+        /// </summary>
+        private void Add(ref SqlCommand cmd, EmployeesModel model)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("insert into " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees(");
+            strSql.Append("SiteID,AgentsId,RoleId,UserCode,MaxNum,Type,State,LoginName,PassWord,TrueName,Tel,AddTime,ModTime)");
+            strSql.Append(" values (");
+            strSql.Append("@SiteID,@AgentsId,@RoleId,@UserCode,@MaxNum,@Type,@State,@LoginName,@PassWord,@TrueName,@Tel,@AddTime,@ModTime)");
+            SqlParameter[] parameters = {
+					new SqlParameter("@SiteID", SqlDbType.Int,4),
+					new SqlParameter("@AgentsId", SqlDbType.Int,4),
+					new SqlParameter("@RoleId", SqlDbType.Int,4),
+					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@MaxNum", SqlDbType.Int,4),
+					new SqlParameter("@Type", SqlDbType.Int,4),
+					new SqlParameter("@State", SqlDbType.Int,4),
+					new SqlParameter("@LoginName", SqlDbType.NVarChar,30),
+					new SqlParameter("@PassWord", SqlDbType.NVarChar,32),
+					new SqlParameter("@TrueName", SqlDbType.NVarChar,20),
+					new SqlParameter("@Tel", SqlDbType.NVarChar,20),
+					new SqlParameter("@AddTime", SqlDbType.DateTime),
+					new SqlParameter("@ModTime", SqlDbType.DateTime)};
+            parameters[0].Value = model.SiteID;
+            parameters[1].Value = model.AgentsId;
+            parameters[2].Value = (object)model.RoleId ?? DBNull.Value;
+            parameters[3].Value = (object)model.UserCode ?? DBNull.Value;
+            parameters[4].Value = (object)model.MaxNum ?? DBNull.Value;
+            parameters[5].Value = model.Type;
+            parameters[6].Value = model.State;
+            parameters[7].Value = (object)model.LoginName ?? DBNull.Value;
+            parameters[8].Value = (object)model.PassWord ?? DBNull.Value;
+            parameters[9].Value = (object)model.TrueName ?? DBNull.Value;
+            parameters[10].Value = (object)model.Tel ?? DBNull.Value;
+            parameters[11].Value = (object)model.AddTime ?? DBNull.Value;
+            parameters[12].Value = (object)model.ModTime ?? DBNull.Value;
+            cmd.CommandText = strSql.ToString();
+            cmd.Parameters.AddRange(parameters);
+        }
+
         /// <summary>
         /// 事务添加员工的各角色行
         /// </summary>
         public int TransAdd(List<EmployeesModel> modellist)
         {
-            return RunTrans(cmd =>
+            int result = 0;
+            using (SqlConnection con = new SqlConnection())
             {
-                foreach (EmployeesModel model in modellist)
+                con.ConnectionString = ConfigHelper.GetRDBSConfig().RDBSConnectString;
+                con.Open();
+                SqlTransaction trans = con.BeginTransaction("SaveToOfficialDB");
+                SqlCommand cmd = con.CreateCommand();
+                cmd.Connection = con;
+                cmd.Transaction = trans;
+                try
                 {
-                    Add(cmd, model);
-                    if (cmd.ExecuteNonQuery() <= 0) return false;
+                    object obj = null;
+                    foreach (EmployeesModel item in modellist)
+                    {
+                        cmd.Parameters.Clear();
+                        Add(ref cmd, item);
+                        obj = cmd.ExecuteNonQuery();
+                        if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) <= 0)
+                        {
+                            trans.Rollback();
+                            trans = null;
+                            result = -6;
+                            break;
+                        }
+                    }
+                    //事务
+                    if (result == 0)
+                    {
+                        trans.Commit();
+                        trans = null;
+                        result = 1;
+                    }
                 }
-                return true;
-            });
+                catch (Exception e)
+                {
+                    Log.Error(e, "strSql=" + cmd.CommandText);
+                    result = -10;
+                }
+                finally
+                {
+                    if (trans != null)
+                    {
+                        trans.Rollback();
+                        trans = null;
+                    }
+                    if (con != null)
+                    {
+                        con.Close();
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 更新一条数据
+        /// </summary>
+        private void Update(ref SqlCommand cmd, EmployeesModel model)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees set ");
+            strSql.Append("AgentsId=@AgentsId,RoleId=@RoleId,UserCode=@UserCode,MaxNum=@MaxNum,Type=@Type,State=@State,LoginName=@LoginName,PassWord=@PassWord,TrueName=@TrueName,Tel=@Tel,ModTime=@ModTime");
+            strSql.Append(" where Id=@Id and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@AgentsId", SqlDbType.Int,4),
+					new SqlParameter("@RoleId", SqlDbType.Int,4),
+					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@MaxNum", SqlDbType.Int,4),
+					new SqlParameter("@Type", SqlDbType.Int,4),
+					new SqlParameter("@State", SqlDbType.Int,4),
+					new SqlParameter("@LoginName", SqlDbType.NVarChar,30),
+					new SqlParameter("@PassWord", SqlDbType.NVarChar,32),
+					new SqlParameter("@TrueName", SqlDbType.NVarChar,20),
+					new SqlParameter("@Tel", SqlDbType.NVarChar,20),
+					new SqlParameter("@ModTime", SqlDbType.DateTime),
+					new SqlParameter("@Id", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = model.AgentsId;
+            parameters[1].Value = (object)model.RoleId ?? DBNull.Value;
+            parameters[2].Value = (object)model.UserCode ?? DBNull.Value;
+            parameters[3].Value = (object)model.MaxNum ?? DBNull.Value;
+            parameters[4].Value = model.Type;
+            parameters[5].Value = model.State;
+            parameters[6].Value = (object)model.LoginName ?? DBNull.Value;
+            parameters[7].Value = (object)model.PassWord ?? DBNull.Value;
+            parameters[8].Value = (object)model.TrueName ?? DBNull.Value;
+            parameters[9].Value = (object)model.Tel ?? DBNull.Value;
+            parameters[10].Value = (object)model.ModTime ?? DBNull.Value;
+            parameters[11].Value = model.Id;
+            parameters[12].Value = model.SiteID;
+            cmd.CommandText = strSql.ToString();
+            cmd.Parameters.AddRange(parameters);
+        }
+
+        /// <summary>
+        /// 删除员工不在 RoleIDList 中的角色行（非数字的项被忽略，没有数字时删除全部）
+        /// </summary>
+        private void DeleteByRoleIDList(ref SqlCommand cmd, int SiteID, string UserCode, string RoleIDList)
+        {
+            List<int> rids = new List<int>();
+            foreach (string item in (RoleIDList ?? "").Split(','))
+            {
+                int rid;
+                if (int.TryParse(item.Trim(), out rid))
+                {
+                    rids.Add(rid);
+                }
+            }
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees");
+            strSql.Append(" where SiteID=@SiteID and UserCode=@UserCode");
+            string[] names = new string[rids.Count];
+            SqlParameter[] parameters = new SqlParameter[rids.Count + 2];
+            parameters[0] = new SqlParameter("@SiteID", SqlDbType.Int, 4);
+            parameters[1] = new SqlParameter("@UserCode", SqlDbType.NVarChar, 30);
+            parameters[0].Value = SiteID;
+            parameters[1].Value = (object)UserCode ?? DBNull.Value;
+            for (int i = 0; i < rids.Count; i++)
+            {
+                names[i] = "@Rid" + i;
+                parameters[i + 2] = new SqlParameter(names[i], SqlDbType.Int, 4);
+                parameters[i + 2].Value = rids[i];
+            }
+            if (rids.Count > 0)
+            {
+                strSql.Append(" and RoleId not in(" + string.Join(",", names) + ")");
+            }
+            cmd.CommandText = strSql.ToString();
+            cmd.Parameters.AddRange(parameters);
         }
 
         /// <summary>
@@ -52,39 +211,70 @@ namespace EvmeRia.DAL
             {
                 return -6;
             }
-            return RunTrans(cmd =>
+            int result = 0;
+            using (SqlConnection con = new SqlConnection())
             {
-                EmployeesModel first = modellist[0];
-                List<string> names = new List<string>();
-                cmd.Parameters.Clear();
-                foreach (string item in (RoleIDList ?? "").Split(','))
+                con.ConnectionString = ConfigHelper.GetRDBSConfig().RDBSConnectString;
+                con.Open();
+                SqlTransaction trans = con.BeginTransaction("SaveToOfficialDB");
+                SqlCommand cmd = con.CreateCommand();
+                cmd.Connection = con;
+                cmd.Transaction = trans;
+                try
                 {
-                    int rid;
-                    if (int.TryParse(item.Trim(), out rid))
+                    object obj = null;
+                    //1、删除不在 RoleIDList 中的角色行
+                    cmd.Parameters.Clear();
+                    DeleteByRoleIDList(ref cmd, modellist[0].SiteID, modellist[0].UserCode, RoleIDList);
+                    cmd.ExecuteNonQuery();
+                    //2、更新或添加角色行
+                    foreach (EmployeesModel item in modellist)
                     {
-                        names.Add("@Rid" + names.Count);
-                        cmd.Parameters.Add(names[names.Count - 1], SqlDbType.Int, 4).Value = rid;
+                        cmd.Parameters.Clear();
+                        if (item.Id > 0)
+                        {
+                            Update(ref cmd, item);
+                        }
+                        else
+                        {
+                            Add(ref cmd, item);
+                        }
+                        obj = cmd.ExecuteNonQuery();
+                        if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) <= 0)
+                        {
+                            trans.Rollback();
+                            trans = null;
+                            result = -6;
+                            break;
+                        }
+                    }
+                    //事务
+                    if (result == 0)
+                    {
+                        trans.Commit();
+                        trans = null;
+                        result = 1;
                     }
                 }
-                cmd.CommandText = string.Format("delete from {0}Employees where SiteID=@SiteID and UserCode=@UserCode{1}", ConfigHelper.GetRDBSConfig().RDBSTablePre,
-                    names.Count > 0 ? " and RoleId not in(" + string.Join(",", names) + ")" : "");
-                cmd.Parameters.Add("@SiteID", SqlDbType.Int, 4).Value = first.SiteID;
-                cmd.Parameters.Add("@UserCode", SqlDbType.NVarChar, 30).Value = (object)first.UserCode ?? DBNull.Value;
-                cmd.ExecuteNonQuery();
-                foreach (EmployeesModel model in modellist)
+                catch (Exception e)
                 {
-                    if (model.Id > 0)
-                    {
-                        Update(cmd, model);
-                    }
-                    else
-                    {
-                        Add(cmd, model);
-                    }
-                    if (cmd.ExecuteNonQuery() <= 0) return false;
+                    Log.Error(e, "strSql=" + cmd.CommandText);
+                    result = -10;
                 }
-                return true;
-            });
+                finally
+                {
+                    if (trans != null)
+                    {
+                        trans.Rollback();
+                        trans = null;
+                    }
+                    if (con != null)
+                    {
+                        con.Close();
+                    }
+                }
+            }
+            return result;
         }
 
         /// <summary>
@@ -92,16 +282,22 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool Delete(int Id, int SiteID)
         {
-            string strSql = string.Format("delete from {0}Employees where Id=@Id and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees ");
+            strSql.Append(" where Id=@Id and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@Id", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = Id;
+            parameters[1].Value = SiteID;
             try
             {
-                return SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql,
-                    new SqlParameter("@Id", SqlDbType.Int, 4) { Value = Id },
-                    new SqlParameter("@SiteID", SqlDbType.Int, 4) { Value = SiteID }) > 0;
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return false;
             }
         }
@@ -111,10 +307,32 @@ namespace EvmeRia.DAL
         /// </summary>
         public EmployeesModel GetModel(int Id, int SiteID)
         {
-            List<EmployeesModel> list = Query("Id=@Id and SiteID=@SiteID",
-                new SqlParameter("@Id", SqlDbType.Int, 4) { Value = Id },
-                new SqlParameter("@SiteID", SqlDbType.Int, 4) { Value = SiteID });
-            return list != null && list.Count > 0 ? list[0] : null;
+            StringBuilder strSql = new StringBuilder();
+            try
+            {
+                strSql.Append("select  top 1 Id,SiteID,AgentsId,RoleId,UserCode,MaxNum,Type,State,LoginName,PassWord,TrueName,Tel,AddTime,ModTime");
+                strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees");
+                strSql.Append(" where Id=@Id and SiteID=@SiteID");
+                SqlParameter[] parameters = {
+					new SqlParameter("@Id", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+                parameters[0].Value = Id;
+                parameters[1].Value = SiteID;
+                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                if (dt.Rows.Count > 0)
+                {
+                    return DataRowToModel(dt.Rows[0]);
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return null;
+            }
         }
 
         /// <summary>
@@ -122,9 +340,30 @@ namespace EvmeRia.DAL
         /// </summary>
         public List<EmployeesModel> GetModelByLoginName(int SiteID, string LoginName)
         {
-            return Query("SiteID=@SiteID and LoginName=@LoginName order by Id",
-                new SqlParameter("@SiteID", SqlDbType.Int, 4) { Value = SiteID },
-                new SqlParameter("@LoginName", SqlDbType.NVarChar, 30) { Value = LoginName });
+            StringBuilder strSql = new StringBuilder();
+            try
+            {
+                strSql.Append("select Id,SiteID,AgentsId,RoleId,UserCode,MaxNum,Type,State,LoginName,PassWord,TrueName,Tel,AddTime,ModTime");
+                strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees");
+                strSql.Append(" where SiteID=@SiteID and LoginName=@LoginName order by Id");
+                SqlParameter[] parameters = {
+					new SqlParameter("@SiteID", SqlDbType.Int,4),
+					new SqlParameter("@LoginName", SqlDbType.NVarChar,30)};
+                parameters[0].Value = SiteID;
+                parameters[1].Value = LoginName;
+                List<EmployeesModel> list = new List<EmployeesModel>();
+                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                foreach (DataRow row in dt.Rows)
+                {
+                    list.Add(DataRowToModel(row));
+                }
+                return list;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return null;
+            }
         }
 
         /// <summary>
@@ -132,11 +371,34 @@ namespace EvmeRia.DAL
         /// </summary>
         public EmployeesModel GetModelByRid(int SiteID, string LoginName, int RoleID)
         {
-            List<EmployeesModel> list = Query("SiteID=@SiteID and LoginName=@LoginName and RoleId=@RoleId",
-                new SqlParameter("@SiteID", SqlDbType.Int, 4) { Value = SiteID },
-                new SqlParameter("@LoginName", SqlDbType.NVarChar, 30) { Value = LoginName },
-                new SqlParameter("@RoleId", SqlDbType.Int, 4) { Value = RoleID });
-            return list != null && list.Count > 0 ? list[0] : null;
+            StringBuilder strSql = new StringBuilder();
+            try
+            {
+                strSql.Append("select  top 1 Id,SiteID,AgentsId,RoleId,UserCode,MaxNum,Type,State,LoginName,PassWord,TrueName,Tel,AddTime,ModTime");
+                strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees");
+                strSql.Append(" where SiteID=@SiteID and LoginName=@LoginName and RoleId=@RoleId");
+                SqlParameter[] parameters = {
+					new SqlParameter("@SiteID", SqlDbType.Int,4),
+					new SqlParameter("@LoginName", SqlDbType.NVarChar,30),
+					new SqlParameter("@RoleId", SqlDbType.Int,4)};
+                parameters[0].Value = SiteID;
+                parameters[1].Value = LoginName;
+                parameters[2].Value = RoleID;
+                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                if (dt.Rows.Count > 0)
+                {
+                    return DataRowToModel(dt.Rows[0]);
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return null;
+            }
         }
 
         /// <summary>
@@ -144,15 +406,20 @@ namespace EvmeRia.DAL
         /// </summary>
         public int GetMaxUserCode(int SiteID)
         {
-            string strSql = string.Format("select max(MaxNum) from {0}Employees where SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select max(MaxNum) from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees");
+            strSql.Append(" where SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = SiteID;
             try
             {
-                return TypeHelper.ObjectToInt(SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql,
-                    new SqlParameter("@SiteID", SqlDbType.Int, 4) { Value = SiteID }));
+                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return TypeHelper.ObjectToInt(obj);
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return 0;
             }
         }
@@ -162,128 +429,89 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool CheckLoginNameIsExit(int SiteID, string LoginName)
         {
-            string strSql = string.Format("select count(1) from {0}Employees where SiteID=@SiteID and LoginName=@LoginName", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select count(1) from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Employees");
+            strSql.Append(" where SiteID=@SiteID and LoginName=@LoginName");
+            SqlParameter[] parameters = {
+					new SqlParameter("@SiteID", SqlDbType.Int,4),
+					new SqlParameter("@LoginName", SqlDbType.NVarChar,30)};
+            parameters[0].Value = SiteID;
+            parameters[1].Value = LoginName;
             try
             {
-                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql,
-                    new SqlParameter("@SiteID", SqlDbType.Int, 4) { Value = SiteID },
-                    new SqlParameter("@LoginName", SqlDbType.NVarChar, 30) { Value = LoginName });
+                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
                 return TypeHelper.ObjectToInt(obj) > 0;
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return false;
             }
         }
 
-        private static void Add(SqlCommand cmd, EmployeesModel model)
-        {
-            cmd.Parameters.Clear();
-            cmd.CommandText = string.Format("insert into {0}Employees(SiteID,AgentsId,RoleId,UserCode,MaxNum,Type,State,LoginName,PassWord,TrueName,Tel,AddTime,ModTime) values (@SiteID,@AgentsId,@RoleId,@UserCode,@MaxNum,@Type,@State,@LoginName,@PassWord,@TrueName,@Tel,@AddTime,@ModTime)", ConfigHelper.GetRDBSConfig().RDBSTablePre);
-            AddParameters(cmd, model);
-        }
-
-        private static void Update(SqlCommand cmd, EmployeesModel model)
-        {
-            cmd.Parameters.Clear();
-            cmd.CommandText = string.Format("update {0}Employees set AgentsId=@AgentsId,RoleId=@RoleId,UserCode=@UserCode,MaxNum=@MaxNum,Type=@Type,State=@State,LoginName=@LoginName,PassWord=@PassWord,TrueName=@TrueName,Tel=@Tel,ModTime=@ModTime where Id=@Id and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre);
-            AddParameters(cmd, model);
-            cmd.Parameters.Add("@Id", SqlDbType.Int, 4).Value = model.Id;
-        }
-
-        private static void AddParameters(SqlCommand cmd, EmployeesModel model)
-        {
-            cmd.Parameters.Add("@SiteID", SqlDbType.Int, 4).Value = model.SiteID;
-            cmd.Parameters.Add("@AgentsId", SqlDbType.Int, 4).Value = model.AgentsId;
-            cmd.Parameters.Add("@RoleId", SqlDbType.Int, 4).Value = (object)model.RoleId ?? DBNull.Value;
-            cmd.Parameters.Add("@UserCode", SqlDbType.NVarChar, 30).Value = (object)model.UserCode ?? DBNull.Value;
-            cmd.Parameters.Add("@MaxNum", SqlDbType.Int, 4).Value = (object)model.MaxNum ?? DBNull.Value;
-            cmd.Parameters.Add("@Type", SqlDbType.Int, 4).Value = model.Type;
-            cmd.Parameters.Add("@State", SqlDbType.Int, 4).Value = model.State;
-            cmd.Parameters.Add("@LoginName", SqlDbType.NVarChar, 30).Value = (object)model.LoginName ?? DBNull.Value;
-            cmd.Parameters.Add("@PassWord", SqlDbType.NVarChar, 32).Value = (object)model.PassWord ?? DBNull.Value;
-            cmd.Parameters.Add("@TrueName", SqlDbType.NVarChar, 20).Value = (object)model.TrueName ?? DBNull.Value;
-            cmd.Parameters.Add("@Tel", SqlDbType.NVarChar, 20).Value = (object)model.Tel ?? DBNull.Value;
-            cmd.Parameters.Add("@AddTime", SqlDbType.DateTime).Value = (object)model.AddTime ?? DBNull.Value;
-            cmd.Parameters.Add("@ModTime", SqlDbType.DateTime).Value = (object)model.ModTime ?? DBNull.Value;
-        }
-
         /// <summary>
-        /// 在一个事务中执行；work 返回 false 时回滚并返回 -6，异常时回滚并返回 -10
+        /// 由DataRow得到一个对象实体
         /// </summary>
-        private static int RunTrans(Func<SqlCommand, bool> work)
+        private EmployeesModel DataRowToModel(DataRow row)
         {
-            using (SqlConnection con = new SqlConnection(ConfigHelper.GetRDBSConfig().RDBSConnectString))
+            EmployeesModel model = new EmployeesModel();
+            if (row["Id"] != null && row["Id"].ToString() != "")
             {
-                con.Open();
-                SqlTransaction trans = con.BeginTransaction("SaveToOfficialDB");
-                SqlCommand cmd = con.CreateCommand();
-                cmd.Transaction = trans;
-                try
-                {
-                    if (!work(cmd))
-                    {
-                        trans.Rollback();
-                        return -6;
-                    }
-                    trans.Commit();
-                    return 1;
-                }
-                catch (Exception e)
-                {
-                    Log.Error(e, "strSql=" + cmd.CommandText);
-                    trans.Rollback();
-                    return -10;
-                }
+                model.Id = int.Parse(row["Id"].ToString());
             }
-        }
-
-        private static List<EmployeesModel> Query(string where, params SqlParameter[] parameters)
-        {
-            string strSql = string.Format("select {0} from {1}Employees where {2}", Fields, ConfigHelper.GetRDBSConfig().RDBSTablePre, where);
-            try
+            if (row["SiteID"] != null && row["SiteID"].ToString() != "")
             {
-                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, parameters);
-                List<EmployeesModel> list = new List<EmployeesModel>();
-                foreach (DataRow row in dt.Rows)
-                {
-                    EmployeesModel model = new EmployeesModel();
-                    model.Id = TypeHelper.ObjectToInt(row["Id"]);
-                    model.SiteID = TypeHelper.ObjectToInt(row["SiteID"]);
-                    model.AgentsId = TypeHelper.ObjectToInt(row["AgentsId"]);
-                    if (row["RoleId"].ToString() != "")
-                    {
-                        model.RoleId = int.Parse(row["RoleId"].ToString());
-                    }
-                    model.UserCode = row["UserCode"].ToString();
-                    if (row["MaxNum"].ToString() != "")
-                    {
-                        model.MaxNum = int.Parse(row["MaxNum"].ToString());
-                    }
-                    model.Type = TypeHelper.ObjectToInt(row["Type"]);
-                    model.State = TypeHelper.ObjectToInt(row["State"]);
-                    model.LoginName = row["LoginName"].ToString();
-                    model.PassWord = row["PassWord"].ToString();
-                    model.TrueName = row["TrueName"].ToString();
-                    model.Tel = row["Tel"].ToString();
-                    if (row["AddTime"].ToString() != "")
-                    {
-                        model.AddTime = DateTime.Parse(row["AddTime"].ToString());
-                    }
-                    if (row["ModTime"].ToString() != "")
-                    {
-                        model.ModTime = DateTime.Parse(row["ModTime"].ToString());
-                    }
-                    list.Add(model);
-                }
-                return list;
+                model.SiteID = int.Parse(row["SiteID"].ToString());
             }
-            catch (Exception E)
+            if (row["AgentsId"] != null && row["AgentsId"].ToString() != "")
             {
-                Log.Error(E, "strSql=" + strSql);
-                return null;
+                model.AgentsId = int.Parse(row["AgentsId"].ToString());
             }
+            if (row["RoleId"] != null && row["RoleId"].ToString() != "")
+            {
+                model.RoleId = int.Parse(row["RoleId"].ToString());
+            }
+            if (row["UserCode"] != null)
+            {
+                model.UserCode = row["UserCode"].ToString();
+            }
+            if (row["MaxNum"] != null && row["MaxNum"].ToString() != "")
+            {
+                model.MaxNum = int.Parse(row["MaxNum"].ToString());
+            }
+            if (row["Type"] != null && row["Type"].ToString() != "")
+            {
+                model.Type = int.Parse(row["Type"].ToString());
+            }
+            if (row["State"] != null && row["State"].ToString() != "")
+            {
+                model.State = int.Parse(row["State"].ToString());
+            }
+            if (row["LoginName"] != null)
+            {
+                model.LoginName = row["LoginName"].ToString();
+            }
+            if (row["PassWord"] != null)
+            {
+                model.PassWord = row["PassWord"].ToString();
+            }
+            if (row["TrueName"] != null)
+            {
+                model.TrueName = row["TrueName"].ToString();
+            }
+            if (row["Tel"] != null)
+            {
+                model.Tel = row["Tel"].ToString();
+            }
+            if (row["AddTime"] != null && row["AddTime"].ToString() != "")
+            {
+                model.AddTime = DateTime.Parse(row["AddTime"].ToString());
+            }
+            if (row["ModTime"] != null && row["ModTime"].ToString() != "")
+            {
+                model.ModTime = DateTime.Parse(row["ModTime"].ToString());
+            }
+            return model;
         }
         #endregion  BasicMethod
     }

@@ -26,9 +26,36 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool Add(RoleModuleModel model)
         {
-            SqlCommand cmd = new SqlCommand();
-            AddTrans(ref cmd, model);
-            return Execute(cmd);
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("insert into " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule(");
+            strSql.Append("SiteID,AgentsId,RoleID,ModuleCode,Type,AddTime,ModTime)");
+            strSql.Append(" values (");
+            strSql.Append("@SiteID,@AgentsId,@RoleID,@ModuleCode,@Type,@AddTime,@ModTime)");
+            SqlParameter[] parameters = {
+					new SqlParameter("@SiteID", SqlDbType.Int,4),
+					new SqlParameter("@AgentsId", SqlDbType.Int,4),
+					new SqlParameter("@RoleID", SqlDbType.Int,4),
+					new SqlParameter("@ModuleCode", SqlDbType.Int,4),
+					new SqlParameter("@Type", SqlDbType.Int,4),
+					new SqlParameter("@AddTime", SqlDbType.DateTime),
+					new SqlParameter("@ModTime", SqlDbType.DateTime)};
+            parameters[0].Value = model.SiteID;
+            parameters[1].Value = model.AgentsId;
+            parameters[2].Value = model.RoleID;
+            parameters[3].Value = model.ModuleCode;
+            parameters[4].Value = model.Type;
+            parameters[5].Value = model.AddTime;
+            parameters[6].Value = model.ModTime;
+            try
+            {
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return false;
+            }
         }
 
         /// <summary>
@@ -37,7 +64,7 @@ namespace EvmeRia.DAL
         public void AddTrans(ref SqlCommand cmd, RoleModuleModel item)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append(string.Format("insert into {0}RoleModule(", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            strSql.Append("insert into " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule(");
             strSql.Append("SiteID,AgentsId,RoleID,ModuleCode,Type,AddTime,ModTime)");
             strSql.Append(" values (");
             strSql.Append("@SiteID,@AgentsId,@RoleID,@ModuleCode,@Type,@AddTime,@ModTime)");
@@ -66,18 +93,34 @@ namespace EvmeRia.DAL
         public bool Update(RoleModuleModel model)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append(string.Format("update {0}RoleModule set ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            strSql.Append("update " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule set ");
             strSql.Append("AgentsId=@AgentsId,RoleID=@RoleID,ModuleCode=@ModuleCode,Type=@Type,ModTime=@ModTime");
             strSql.Append(" where ID=@ID and SiteID=@SiteID");
-            SqlCommand cmd = new SqlCommand(strSql.ToString());
-            cmd.Parameters.Add("@AgentsId", SqlDbType.Int, 4).Value = model.AgentsId;
-            cmd.Parameters.Add("@RoleID", SqlDbType.Int, 4).Value = model.RoleID;
-            cmd.Parameters.Add("@ModuleCode", SqlDbType.Int, 4).Value = model.ModuleCode;
-            cmd.Parameters.Add("@Type", SqlDbType.Int, 4).Value = (object)model.Type ?? DBNull.Value;
-            cmd.Parameters.Add("@ModTime", SqlDbType.DateTime).Value = (object)model.ModTime ?? DBNull.Value;
-            cmd.Parameters.Add("@ID", SqlDbType.Int, 4).Value = model.ID;
-            cmd.Parameters.Add("@SiteID", SqlDbType.Int, 4).Value = model.SiteID;
-            return Execute(cmd);
+            SqlParameter[] parameters = {
+					new SqlParameter("@AgentsId", SqlDbType.Int,4),
+					new SqlParameter("@RoleID", SqlDbType.Int,4),
+					new SqlParameter("@ModuleCode", SqlDbType.Int,4),
+					new SqlParameter("@Type", SqlDbType.Int,4),
+					new SqlParameter("@ModTime", SqlDbType.DateTime),
+					new SqlParameter("@ID", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = model.AgentsId;
+            parameters[1].Value = model.RoleID;
+            parameters[2].Value = model.ModuleCode;
+            parameters[3].Value = model.Type;
+            parameters[4].Value = model.ModTime;
+            parameters[5].Value = model.ID;
+            parameters[6].Value = model.SiteID;
+            try
+            {
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return false;
+            }
         }
 
         /// <summary>
@@ -85,10 +128,24 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool Delete(int ID, int SiteID)
         {
-            SqlCommand cmd = new SqlCommand(string.Format("delete from {0}RoleModule where ID=@ID and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre));
-            cmd.Parameters.Add("@ID", SqlDbType.Int, 4).Value = ID;
-            cmd.Parameters.Add("@SiteID", SqlDbType.Int, 4).Value = SiteID;
-            return Execute(cmd);
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule ");
+            strSql.Append(" where ID=@ID and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@ID", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = ID;
+            parameters[1].Value = SiteID;
+            try
+            {
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return false;
+            }
         }
 
         /// <summary>
@@ -96,9 +153,24 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool DelRoleModule(int RoleID, int SiteID)
         {
-            SqlCommand cmd = new SqlCommand();
-            DelRoleModule(ref cmd, RoleID, SiteID);
-            return Execute(cmd);
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule ");
+            strSql.Append(" where RoleID=@RoleID and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@RoleID", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = RoleID;
+            parameters[1].Value = SiteID;
+            try
+            {
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return false;
+            }
         }
 
         /// <summary>
@@ -106,9 +178,16 @@ namespace EvmeRia.DAL
         /// </summary>
         public void DelRoleModule(ref SqlCommand cmd, int RoleID, int SiteID)
         {
-            cmd.CommandText = string.Format("delete from {0}RoleModule where RoleID=@RoleID and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre);
-            cmd.Parameters.Add("@RoleID", SqlDbType.Int, 4).Value = RoleID;
-            cmd.Parameters.Add("@SiteID", SqlDbType.Int, 4).Value = SiteID;
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule ");
+            strSql.Append(" where RoleID=@RoleID and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@RoleID", SqlDbType.Int,4),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = RoleID;
+            parameters[1].Value = SiteID;
+            cmd.CommandText = strSql.ToString();
+            cmd.Parameters.AddRange(parameters);
         }
 
         /// <summary>
@@ -116,43 +195,63 @@ namespace EvmeRia.DAL
         /// </summary>
         public RoleModuleModel GetModel(int ID, int SiteID)
         {
-            string strSql = string.Format("select  top 1 ID,SiteID,AgentsId,RoleID,ModuleCode,Type,AddTime,ModTime from {0}RoleModule where ID=@ID and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+            StringBuilder strSql = new StringBuilder();
             try
             {
+                strSql.Append("select  top 1 ID,SiteID,AgentsId,RoleID,ModuleCode,Type,AddTime,ModTime");
+                strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule");
+                strSql.Append(" where ID=@ID and SiteID=@SiteID");
                 SqlParameter[] parameters = {
 					new SqlParameter("@ID", SqlDbType.Int,4),
 					new SqlParameter("@SiteID", SqlDbType.Int,4)};
                 parameters[0].Value = ID;
                 parameters[1].Value = SiteID;
-                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, parameters);
-                if (dt.Rows.Count == 0)
+                RoleModuleModel model = new RoleModuleModel();
+                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                if (dt.Rows.Count > 0)
+                {
+                    if (dt.Rows[0]["ID"] != null && dt.Rows[0]["ID"].ToString() != "")
+                    {
+                        model.ID = int.Parse(dt.Rows[0]["ID"].ToString());
+                    }
+                    if (dt.Rows[0]["SiteID"] != null && dt.Rows[0]["SiteID"].ToString() != "")
+                    {
+                        model.SiteID = int.Parse(dt.Rows[0]["SiteID"].ToString());
+                    }
+                    if (dt.Rows[0]["AgentsId"] != null && dt.Rows[0]["AgentsId"].ToString() != "")
+                    {
+                        model.AgentsId = int.Parse(dt.Rows[0]["AgentsId"].ToString());
+                    }
+                    if (dt.Rows[0]["RoleID"] != null && dt.Rows[0]["RoleID"].ToString() != "")
+                    {
+                        model.RoleID = int.Parse(dt.Rows[0]["RoleID"].ToString());
+                    }
+                    if (dt.Rows[0]["ModuleCode"] != null && dt.Rows[0]["ModuleCode"].ToString() != "")
+                    {
+                        model.ModuleCode = int.Parse(dt.Rows[0]["ModuleCode"].ToString());
+                    }
+                    if (dt.Rows[0]["Type"] != null && dt.Rows[0]["Type"].ToString() != "")
+                    {
+                        model.Type = int.Parse(dt.Rows[0]["Type"].ToString());
+                    }
+                    if (dt.Rows[0]["AddTime"] != null && dt.Rows[0]["AddTime"].ToString() != "")
+                    {
+                        model.AddTime = DateTime.Parse(dt.Rows[0]["AddTime"].ToString());
+                    }
+                    if (dt.Rows[0]["ModTime"] != null && dt.Rows[0]["ModTime"].ToString() != "")
+                    {
+                        model.ModTime = DateTime.Parse(dt.Rows[0]["ModTime"].ToString());
+                    }
+                    return model;
+                }
+                else
                 {
                     return null;
                 }
-                DataRow row = dt.Rows[0];
-                RoleModuleModel model = new RoleModuleModel();
-                model.ID = TypeHelper.ObjectToInt(row["ID"]);
-                model.SiteID = TypeHelper.ObjectToInt(row["SiteID"]);
-                model.AgentsId = TypeHelper.ObjectToInt(row["AgentsId"]);
-                model.RoleID = TypeHelper.ObjectToInt(row["RoleID"]);
-                model.ModuleCode = TypeHelper.ObjectToInt(row["ModuleCode"]);
-                if (row["Type"].ToString() != "")
-                {
-                    model.Type = int.Parse(row["Type"].ToString());
-                }
-                if (row["AddTime"].ToString() != "")
-                {
-                    model.AddTime = DateTime.Parse(row["AddTime"].ToString());
-                }
-                if (row["ModTime"].ToString() != "")
-                {
-                    model.ModTime = DateTime.Parse(row["ModTime"].ToString());
-                }
-                return model;
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return null;
             }
         }
@@ -162,39 +261,22 @@ namespace EvmeRia.DAL
         /// </summary>
         public DataTable GetModuleCodeByRoleID(int RoleID, int SiteID)
         {
-            string strSql = string.Format("select ModuleCode from {0}RoleModule where RoleID=@RoleID and SiteID=@SiteID order by ModuleCode", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+            StringBuilder strSql = new StringBuilder();
             try
             {
+                strSql.Append("select ModuleCode from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "RoleModule");
+                strSql.Append(" where RoleID=@RoleID and SiteID=@SiteID order by ModuleCode");
                 SqlParameter[] parameters = {
 					new SqlParameter("@RoleID", SqlDbType.Int,4),
 					new SqlParameter("@SiteID", SqlDbType.Int,4)};
                 parameters[0].Value = RoleID;
                 parameters[1].Value = SiteID;
-                return SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, parameters);
+                return SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return null;
-            }
-        }
-
-        /// <summary>
-        /// 执行一条命令，受影响行数大于 0 时为 true；异常记日志后返回 false
-        /// </summary>
-        private static bool Execute(SqlCommand cmd)
-        {
-            SqlParameter[] parameters = new SqlParameter[cmd.Parameters.Count];
-            cmd.Parameters.CopyTo(parameters, 0);
-            cmd.Parameters.Clear();
-            try
-            {
-                return SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, cmd.CommandText, parameters) > 0;
-            }
-            catch (Exception E)
-            {
-                Log.Error(E, "strSql=" + cmd.CommandText);
-                return false;
             }
         }
         #endregion  BasicMethod

@@ -20,11 +20,6 @@ namespace EvmeRia.DAL
             get { return DALFactory<User_RelationshipDAL>.Instance; }
         }
 
-        private static string Table(int siteId)
-        {
-            return ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(siteId);
-        }
-
         #region  BasicMethod
         /// <summary>
         /// 增加一条数据，返回受影响的行数
@@ -32,7 +27,7 @@ namespace EvmeRia.DAL
         public int Add(User_RelationshipModel model)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.AppendFormat("insert into {0}(", Table(model.SiteID));
+            strSql.Append("insert into " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(model.SiteID) + "(");
             strSql.Append("UserCode,PartendCode,SiteID,AgentsId,AddTime,ModTime)");
             strSql.Append(" values (");
             strSql.Append("@UserCode,@PartendCode,@SiteID,@AgentsId,@AddTime,@ModTime)");
@@ -53,9 +48,9 @@ namespace EvmeRia.DAL
             {
                 return SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql.ToString());
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return 0;
             }
         }
@@ -65,7 +60,10 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool Update(User_RelationshipModel model)
         {
-            string strSql = string.Format("update {0} set PartendCode=@PartendCode,AgentsId=@AgentsId,ModTime=@ModTime where UserCode=@UserCode and SiteID=@SiteID", Table(model.SiteID));
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(model.SiteID) + " set ");
+            strSql.Append("PartendCode=@PartendCode,AgentsId=@AgentsId,ModTime=@ModTime");
+            strSql.Append(" where UserCode=@UserCode and SiteID=@SiteID");
             SqlParameter[] parameters = {
 					new SqlParameter("@PartendCode", SqlDbType.NVarChar,30),
 					new SqlParameter("@AgentsId", SqlDbType.Int,4),
@@ -77,7 +75,16 @@ namespace EvmeRia.DAL
             parameters[2].Value = model.ModTime;
             parameters[3].Value = model.UserCode;
             parameters[4].Value = model.SiteID;
-            return Execute(strSql, parameters);
+            try
+            {
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return false;
+            }
         }
 
         /// <summary>
@@ -85,8 +92,24 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool Delete(string UserCode, int SiteID)
         {
-            string strSql = string.Format("delete from {0} where UserCode=@UserCode and SiteID=@SiteID", Table(SiteID));
-            return Execute(strSql, Key(UserCode, SiteID));
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(SiteID));
+            strSql.Append(" where UserCode=@UserCode and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = UserCode;
+            parameters[1].Value = SiteID;
+            try
+            {
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "strSql=" + strSql.ToString());
+                return false;
+            }
         }
 
         /// <summary>
@@ -94,33 +117,55 @@ namespace EvmeRia.DAL
         /// </summary>
         public User_RelationshipModel GetModel(string UserCode, int SiteID)
         {
-            string strSql = string.Format("select  top 1 UserCode,PartendCode,SiteID,AgentsId,AddTime,ModTime from {0} where UserCode=@UserCode and SiteID=@SiteID", Table(SiteID));
+            StringBuilder strSql = new StringBuilder();
             try
             {
-                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, Key(UserCode, SiteID));
-                if (dt.Rows.Count == 0)
+                strSql.Append("select  top 1 UserCode,PartendCode,SiteID,AgentsId,AddTime,ModTime");
+                strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(SiteID));
+                strSql.Append(" where UserCode=@UserCode and SiteID=@SiteID");
+                SqlParameter[] parameters = {
+					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+                parameters[0].Value = UserCode;
+                parameters[1].Value = SiteID;
+                User_RelationshipModel model = new User_RelationshipModel();
+                DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                if (dt.Rows.Count > 0)
+                {
+                    if (dt.Rows[0]["UserCode"] != null)
+                    {
+                        model.UserCode = dt.Rows[0]["UserCode"].ToString();
+                    }
+                    if (dt.Rows[0]["PartendCode"] != null)
+                    {
+                        model.PartendCode = dt.Rows[0]["PartendCode"].ToString();
+                    }
+                    if (dt.Rows[0]["SiteID"] != null && dt.Rows[0]["SiteID"].ToString() != "")
+                    {
+                        model.SiteID = int.Parse(dt.Rows[0]["SiteID"].ToString());
+                    }
+                    if (dt.Rows[0]["AgentsId"] != null && dt.Rows[0]["AgentsId"].ToString() != "")
+                    {
+                        model.AgentsId = int.Parse(dt.Rows[0]["AgentsId"].ToString());
+                    }
+                    if (dt.Rows[0]["AddTime"] != null && dt.Rows[0]["AddTime"].ToString() != "")
+                    {
+                        model.AddTime = DateTime.Parse(dt.Rows[0]["AddTime"].ToString());
+                    }
+                    if (dt.Rows[0]["ModTime"] != null && dt.Rows[0]["ModTime"].ToString() != "")
+                    {
+                        model.ModTime = DateTime.Parse(dt.Rows[0]["ModTime"].ToString());
+                    }
+                    return model;
+                }
+                else
                 {
                     return null;
                 }
-                DataRow row = dt.Rows[0];
-                User_RelationshipModel model = new User_RelationshipModel();
-                model.UserCode = row["UserCode"].ToString();
-                model.PartendCode = row["PartendCode"].ToString();
-                model.SiteID = TypeHelper.ObjectToInt(row["SiteID"]);
-                model.AgentsId = TypeHelper.ObjectToInt(row["AgentsId"]);
-                if (row["AddTime"].ToString() != "")
-                {
-                    model.AddTime = DateTime.Parse(row["AddTime"].ToString());
-                }
-                if (row["ModTime"].ToString() != "")
-                {
-                    model.ModTime = DateTime.Parse(row["ModTime"].ToString());
-                }
-                return model;
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return null;
             }
         }
@@ -130,16 +175,24 @@ namespace EvmeRia.DAL
         /// </summary>
         public string GetUser_RelationPartendCode(string UserCode, int SiteId)
         {
-            string strSql = string.Format("select  top 1 PartendCode from {0} where UserCode=@UserCode and SiteID=@SiteID", Table(SiteId));
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select  top 1 PartendCode");
+            strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(SiteId));
+            strSql.Append(" where UserCode=@UserCode and SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = UserCode;
+            parameters[1].Value = SiteId;
             try
             {
-                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, Key(UserCode, SiteId));
+                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
                 string code = TypeHelper.To_String(obj, "");
                 return code == "" ? null : code;
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return null;
             }
         }
@@ -149,16 +202,25 @@ namespace EvmeRia.DAL
         /// </summary>
         public string GetParentOpenidByUsercode(string UserCode, int SiteId)
         {
-            string strSql = string.Format("select  top 1 users.Openid from {0} ship inner join {1}Users{2} users on users.UserCode=ship.PartendCode and users.SiteID=ship.SiteID where ship.UserCode=@UserCode and ship.SiteID=@SiteID",
-                Table(SiteId), ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteId));
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select  top 1 users.Openid");
+            strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(SiteId) + " ship");
+            strSql.Append(" inner join " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "Users" + GeneralRoute.GetTableNumBySiteId(SiteId) + " users");
+            strSql.Append(" on users.UserCode=ship.PartendCode and users.SiteID=ship.SiteID");
+            strSql.Append(" where ship.UserCode=@UserCode and ship.SiteID=@SiteID");
+            SqlParameter[] parameters = {
+					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@SiteID", SqlDbType.Int,4)};
+            parameters[0].Value = UserCode;
+            parameters[1].Value = SiteId;
             try
             {
-                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, Key(UserCode, SiteId));
+                object obj = SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
                 return TypeHelper.To_String(obj, "");
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return "";
             }
         }
@@ -168,19 +230,22 @@ namespace EvmeRia.DAL
         /// </summary>
         public DataTable GetUserRelationshipList(int SiteId, string PartendCode)
         {
-            string strSql = string.Format("select AgentsId,PartendCode,SiteID,UserCode from {0} where PartendCode=@PartendCode and SiteID=@SiteID order by AddTime", Table(SiteId));
+            StringBuilder strSql = new StringBuilder();
             try
             {
+                strSql.Append("select AgentsId,PartendCode,SiteID,UserCode");
+                strSql.Append(" from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(SiteId));
+                strSql.Append(" where PartendCode=@PartendCode and SiteID=@SiteID order by AddTime");
                 SqlParameter[] parameters = {
 					new SqlParameter("@PartendCode", SqlDbType.NVarChar,30),
 					new SqlParameter("@SiteID", SqlDbType.Int,4)};
                 parameters[0].Value = PartendCode;
                 parameters[1].Value = SiteId;
-                return SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, parameters);
+                return SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return new DataTable();
             }
         }
@@ -190,32 +255,27 @@ namespace EvmeRia.DAL
         /// </summary>
         public bool UpdateUser_RelationshipPartendCode(string UserCode, int SiteId, string PartendCode)
         {
-            string strSql = string.Format("update {0} set PartendCode=@PartendCode,ModTime=@ModTime where UserCode=@UserCode and SiteID=@SiteID", Table(SiteId));
-            SqlParameter[] key = Key(UserCode, SiteId);
-            return Execute(strSql, key[0], key[1],
-                new SqlParameter("@PartendCode", SqlDbType.NVarChar, 30) { Value = PartendCode },
-                new SqlParameter("@ModTime", SqlDbType.DateTime) { Value = DateTime.Now });
-        }
-
-        private static SqlParameter[] Key(string UserCode, int SiteID)
-        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "User_Relationship" + GeneralRoute.GetTableNumBySiteId(SiteId) + " set ");
+            strSql.Append("PartendCode=@PartendCode,ModTime=@ModTime");
+            strSql.Append(" where UserCode=@UserCode and SiteID=@SiteID");
             SqlParameter[] parameters = {
+					new SqlParameter("@PartendCode", SqlDbType.NVarChar,30),
+					new SqlParameter("@ModTime", SqlDbType.DateTime),
 					new SqlParameter("@UserCode", SqlDbType.NVarChar,30),
 					new SqlParameter("@SiteID", SqlDbType.Int,4)};
-            parameters[0].Value = UserCode;
-            parameters[1].Value = SiteID;
-            return parameters;
-        }
-
-        private static bool Execute(string strSql, params SqlParameter[] parameters)
-        {
+            parameters[0].Value = PartendCode;
+            parameters[1].Value = DateTime.Now;
+            parameters[2].Value = UserCode;
+            parameters[3].Value = SiteId;
             try
             {
-                return SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql, parameters) > 0;
+                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                return rows > 0;
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                Log.Error(E, "strSql=" + strSql);
+                Log.Error(ex, "strSql=" + strSql.ToString());
                 return false;
             }
         }
