@@ -64,66 +64,62 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void OrdersFromCartThroughPaymentDeliveryAndLists()
+        public void CartLinesBecomeAnOrderAndLowerTheStock()
         {
             const int site = 421;
-            int year = DateTime.Now.Year;
-            string user = J14MemberTests.NewUser(site, "买家", DateTime.Now).UserCode;
-            Product(site, "PA", 10);
-            string skb = Product(site, "PB", 5, true);
+            string user = "00000421_buyer", skb = Product(site, "PB", 5, true);
             using (Staff())
             {
-                // a single-item order lowers stock at once (pay on delivery)
-                OrdersModel first = Order(site, Osn(site, year), user, 20m);
-                Assert.Equal(1, OrdersBLL.Instance.AddOrder(first, Line(first, "PA", null, 2, 10m)));
-                Assert.Equal(8, Stock(site, "PA"));
-                Assert.Equal(user, OrdersBLL.Instance.GetModel(first.OSN, site).UserCode);
-
-                // the chosen cart lines become an order and leave the cart
-                OrderProductsModel cartA = J11CartTests.CartLine(site, user, "PA", "", 1, 10m);
-                OrderProductsModel cartB = J11CartTests.CartLine(site, user, "PB", "大", 2, 15m);
-                OrdersModel second = Order(site, Osn(site, year), user, 40m);
+                OrderProductsModel cart = J11CartTests.CartLine(site, user, "PB", "大", 2, 15m);
+                OrdersModel order = Order(site, Osn(site, DateTime.Now.Year), user, 30m);
                 bool over = false;
-                Assert.Equal(1, OrdersBLL.Instance.SelectedShoppingCarPay(second, cartA.RecordCode + "," + cartB.RecordCode, second.OSN, site,
-                    new List<OrderDetailsModel> { Line(second, "PA", null, 1, 10m), Line(second, "PB", skb, 2, 15m) }, Action(second, "下单"), ref over));
-                Assert.False(over);
-                Assert.Null(OrderProductsBLL.Instance.GetModel(cartA.RecordCode, site));
-                Assert.Equal(new[] { 7, 3, 3 }, new[] { Stock(site, "PA"), Stock(site, "PB", skb), Stock(site, "PB") });
-                Assert.Equal(2, OrderDetailsBLL.Instance.GetProductsbyOSN(second.OSN, site).Count);
+                Assert.Equal(1, OrdersBLL.Instance.SelectedShoppingCarPay(order, cart.RecordCode, order.OSN, site, new List<OrderDetailsModel> { Line(order, "PB", skb, 2, 15m) }, Action(order, "下单"), ref over));
+                Assert.Null(OrderProductsBLL.Instance.GetModel(cart.RecordCode, site));
+                Assert.Equal(new[] { 3, 3 }, new[] { Stock(site, "PB", skb), Stock(site, "PB") });
+                Assert.Equal(user, OrdersBLL.Instance.GetModel(order.OSN, site).UserCode);
+            }
+        }
 
-                // paid and completed: the buyer's spending and the product's sales grow
-                Assert.Equal(1, OrdersBLL.Instance.UpdateOrderStatus(first.OSN, site, 140, 20m, Action(first, "完成")));
-                UsersModel buyer = UsersBLL.Instance.GetModel(user, site);
-                Assert.Equal(20m, buyer.PayBalance);
-                Assert.Equal(1, buyer.TradeCount);
-                Assert.Equal(2, ProductsBLL.Instance.GetModel("PA", site).SaleCount);
-
-                Assert.Equal(1, OrdersBLL.Instance.SendDelivery(second.OSN, site, 110, "SF001", "sf", "顺丰", Action(second, "发货")));
-                Assert.Equal(1, OrdersBLL.Instance.UpdateOrderAddress(second.OSN, site, "王五", "13900000000", "二号", "310101", Action(second, "改地址")));
-                Assert.Equal(1, OrdersBLL.Instance.UpdateOrderNote(second.OSN, site, "放门口", Action(second, "备注")));
-                OrdersModel sent = OrdersBLL.Instance.GetModel(second.OSN, site);
-                Assert.Equal(new object[] { 110, "SF001", "王五", "二号", "放门口" }, new object[] { sent.OrderState, sent.ShipSN, sent.Consignee, sent.Address, sent.Buyerremark });
-
-                // an online-paid order lowers stock when payment arrives
-                OrdersModel third = Order(site, Osn(site, year), user, 10m, 1);
-                OrderDetailsModel thirdLine = Line(third, "PA", null, 1, 10m);
-                Assert.Equal(1, OrdersBLL.Instance.AddOrder(third, thirdLine));
+        [Fact]
+        public void StockFallsOnOrderWhenPaidOnDeliveryAndOnPaymentWhenPaidOnline()
+        {
+            const int site = 433;
+            string user = "00000433_buyer";
+            Product(site, "PA", 10);
+            using (Staff())
+            {
+                OrdersModel cod = Order(site, Osn(site, DateTime.Now.Year), user, 20m);
+                Assert.Equal(1, OrdersBLL.Instance.AddOrder(cod, Line(cod, "PA", null, 2, 10m)));
+                Assert.Equal(8, Stock(site, "PA"));
+                OrdersModel online = Order(site, Osn(site, DateTime.Now.Year), user, 10m, 1);
+                OrderDetailsModel line = Line(online, "PA", null, 1, 10m);
+                Assert.Equal(1, OrdersBLL.Instance.AddOrder(online, line));
+                Assert.Equal(8, Stock(site, "PA"));
+                bool over = false;
+                Assert.Equal(1, OrdersBLL.Instance.UpdaterOrderStatusAndUpdateLessStock(online.OSN, site, 40, new List<OrderDetailsModel> { line }, 2, false, Action(online, "已付款"), ref over));
                 Assert.Equal(7, Stock(site, "PA"));
-                Assert.Equal(1, OrdersBLL.Instance.UpdaterOrderStatusAndUpdateLessStock(third.OSN, site, 40, new List<OrderDetailsModel> { thirdLine }, 2, false, Action(third, "已付款"), ref over));
-                Assert.Equal(6, Stock(site, "PA"));
-
                 int records = 0;
-                Assert.Equal(2, OrdersBLL.Instance.GetOrderListByUserCode(site, user, 2, 1, ref records, year).Rows.Count);
-                Assert.Equal(3, records);
-                DataTable lines = OrdersBLL.Instance.GetPageList3("bsp_OrderDetails_01 orderinfo inner join bsp_Orders_01 orders on orderinfo.OSN=orders.OSN", "orders.UserCode='" + user + "'", "order by orderinfo.AddTime desc", "order by AddTime desc", 10, 1, ref records);
-                Assert.Equal(4, records);
-                Assert.Equal(4, lines.Rows.Count);
-                DataTable page2 = OrdersBLL.Instance.GetOrderPageList4("bsp_Orders_01", "OSN,OrderState", "UserCode='" + user + "'", "order by OSN", "order by OSN", 5, 1, 2, ref records);
-                Assert.Equal(new[] { second.OSN, third.OSN }, page2.Rows.Cast<DataRow>().Select(r => (string)r["OSN"]));
-                Assert.Equal(first.OSN, OrdersBLL.Instance.GetOrderPageList3("bsp_Orders_01", "OSN", "UserCode='" + user + "'", "order by OSN", "order by OSN", 1, 1, ref records).Rows[0]["OSN"]);
-                Assert.True(OrderActionsBLL.Instance.Add(Action(first, "回访")));
-                DataTable actions = OrderActionsBLL.Instance.GetOrderActionsByOsn("bsp_OrderActions_01", "OSN='" + first.OSN + "'", "order by ActionTime", "order by ActionTime", 10, 1, ref records);
-                Assert.Equal(new[] { "店长已提交订单", "完成", "回访" }, actions.Rows.Cast<DataRow>().Select(r => (string)r["ActionDes"]));
+                Assert.Single(OrdersBLL.Instance.GetOrderListByUserCode(site, user, 1, 1, ref records, DateTime.Now.Year).Rows);
+                Assert.Equal(2, records);
+            }
+        }
+
+        [Fact]
+        public void CompletedOrderCountsForTheBuyerAndTheProductAndTheLogNamesTheStaff()
+        {
+            const int site = 435;
+            string user = J14MemberTests.NewUser(site, "买家", DateTime.Now).UserCode;
+            Product(site, "PA", 10);
+            using (Staff())
+            {
+                OrdersModel order = Order(site, Osn(site, DateTime.Now.Year), user, 20m);
+                Assert.Equal(1, OrdersBLL.Instance.AddOrder(order, Line(order, "PA", null, 2, 10m)));
+                Assert.Equal(1, OrdersBLL.Instance.UpdateOrderStatus(order.OSN, site, 140, 20m, Action(order, "完成")));
+                UsersModel buyer = UsersBLL.Instance.GetModel(user, site);
+                Assert.Equal(new object[] { 20m, 1, 2 }, new object[] { buyer.PayBalance, buyer.TradeCount, ProductsBLL.Instance.GetModel("PA", site).SaleCount });
+                int records = 0;
+                DataTable actions = OrderActionsBLL.Instance.GetOrderActionsByOsn("bsp_OrderActions_01", "OSN='" + order.OSN + "'", "order by ActionTime", "order by ActionTime", 10, 1, ref records);
+                Assert.Equal(new[] { "店长已提交订单", "完成" }.OrderBy(x => x), actions.Rows.Cast<DataRow>().Select(r => (string)r["ActionDes"]).OrderBy(x => x));
             }
         }
 

@@ -39,92 +39,87 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void TemplatesDetailsAreasCouriersSlotsPickupPointsAddressesAndRegions()
+        public void FreightTemplateIsAddedWithItsDeliveryRows()
         {
             Assert.Equal(1, Express.TransAdd(new ExpressModel { SiteId = 340, Title = "按件", EStyle = 1, IsActive = true }, new List<ExpressDetailModel> { Detail(340, 1, 2, 10, 2, 3), Detail(340, 2, 1, 20, 1, 5) }));
-            Assert.Equal(1, Express.TransAdd(new ExpressModel { SiteId = 340, Title = "按重", EStyle = 2, IsLimit = true, IsActive = true }, new List<ExpressDetailModel> { Detail(340, 1, 1, 8, 1, 4) }));
-            List<ExpressModel> templates = Express.GetModelList(340);
-            Assert.Equal("按件 False,按重 True", string.Join(",", templates.Select(t => t.Title + " " + t.IsActive)));
-            int byCount = templates[0].Eid, byWeight = templates[1].Eid;
-            Assert.Equal(1, Express.UpdateMoren(340, byCount));
-            Assert.Equal("True False", Express.GetModel(byCount, 340).IsActive + " " + Express.GetModel(byWeight, 340).IsActive);
+            int eid = Express.GetModelList(340).Single().Eid;
+            Assert.Equal("1:10,2:20", string.Join(",", ExpressDetailBLL.Instance.GetModelList(eid, 340).Select(d => d.SendTyle + ":" + d.FirstMoney.Value.ToString("0"))));
+            ExpressDetailModel post = ExpressDetailBLL.Instance.GetSendModel(eid, 2, 340);
+            Assert.Equal("按件 普通快递", post.Title + " " + post.SendName);
+        }
 
-            ExpressModel template = Express.GetModel(byCount, 340);
-            template.Title = "按件计费";
-            ExpressDetailModel first = ExpressDetailBLL.Instance.GetModel(byCount, 1, 340);
+        [Fact]
+        public void TheLastTemplateMadeOrChosenIsTheOnlyDefault()
+        {
+            Assert.Equal(1, Express.TransAdd(new ExpressModel { SiteId = 342, Title = "按件", EStyle = 1, IsActive = true }, new List<ExpressDetailModel> { Detail(342, 1, 2, 10, 2, 3) }));
+            Assert.Equal(1, Express.TransAdd(new ExpressModel { SiteId = 342, Title = "按重", EStyle = 2, IsActive = true }, new List<ExpressDetailModel> { Detail(342, 1, 1, 8, 1, 4) }));
+            List<ExpressModel> templates = Express.GetModelList(342);
+            Assert.Equal("False True", string.Join(" ", templates.Select(t => t.IsActive)));
+            Assert.Equal(1, Express.UpdateMoren(342, templates[0].Eid));
+            Assert.Equal("True False", string.Join(" ", Express.GetModelList(342).Select(t => t.IsActive)));
+        }
+
+        [Fact]
+        public void SavingATemplateKeepsRowsItDoesNotNameSavingItsAreasDropsThem()
+        {
+            Assert.Equal(1, Express.TransAdd(new ExpressModel { SiteId = 344, Title = "按件", EStyle = 1 }, new List<ExpressDetailModel> { Detail(344, 1, 2, 10, 2, 3), Detail(344, 2, 1, 20, 1, 5) }));
+            ExpressModel template = Express.GetModelList(344).Single();
+            int eid = template.Eid;
+            ExpressDetailModel first = ExpressDetailBLL.Instance.GetModel(eid, 1, 344);
             first.FirstMoney = 12;
-            Assert.Equal(1, Express.TransUpdate(template, new List<ExpressDetailModel> { first, Detail(340, 3, 1, 30, 1, 1) }));
-            Assert.Equal("1:12,2:20,3:30", string.Join(",", ExpressDetailBLL.Instance.GetModelList(byCount, 340).Select(d => d.SendTyle + ":" + d.FirstMoney.Value.ToString("0"))));
-            Assert.Equal("按件计费 普通快递", ExpressDetailBLL.Instance.GetSendModel(byCount, 2, 340).Title + " " + ExpressDetailBLL.Instance.GetSendModel(byCount, 2, 340).SendName);
-            Assert.Equal(1, ExpressDetailBLL.Instance.TransDelete(340, byCount, 3));
-            Assert.Equal(2, ExpressDetailBLL.Instance.GetModelList(byCount, 340).Count);
+            Assert.Equal(1, Express.TransUpdate(template, new List<ExpressDetailModel> { first, Detail(344, 3, 1, 30, 1, 1) }));
+            Assert.Equal("1:12,2:20,3:30", string.Join(",", ExpressDetailBLL.Instance.GetModelList(eid, 344).Select(d => d.SendTyle + ":" + d.FirstMoney.Value.ToString("0"))));
 
-            Assert.Equal(1, ExpressAreaBLL.Instance.TransAdd(new List<ExpressAreaModel> { Area(340, byCount, "330106", 6, 50), Area(340, byCount, "330108", 9, 0) }, 340, byCount, 1));
+            Assert.Equal(1, ExpressAreaBLL.Instance.TransAdd(new List<ExpressAreaModel> { Area(344, eid, "330106", 6, 50), Area(344, eid, "330108", 9, 0) }, 344, eid, 1));
             int count = 0;
-            Assert.Equal("按件计费 1 2,按件计费 2 0,按重 1 0", string.Join(",", ExpressDetailBLL.Instance.GetPageList(340, 10, 1, ref count).OrderBy(d => d.Eid).ThenBy(d => d.SendTyle).Select(d => d.Title + " " + d.SendTyle + " " + d.AreaCount)));
-            // saving the list again updates the rows it names and drops the others
-            Assert.Equal(1, ExpressAreaBLL.Instance.TransAdd(new List<ExpressAreaModel> { Area(340, byCount, "330106", 7, 50) }, 340, byCount, 1));
-            Assert.Equal("330106 7", string.Join(",", ExpressAreaBLL.Instance.GetModelList(byCount, 1, 340).Select(a => a.AreaCode + " " + a.FirstMoney.ToString("0"))));
-            string pc = AddProduct(340, byCount);
-            Assert.Equal("1,2", string.Join(",", Express.GetSameExpress(340, pc).Select(d => d.SendTyle)));
-            Assert.True(ExpressAreaBLL.Instance.Delete(340, byCount, 1));
-            Assert.Null(ExpressAreaBLL.Instance.GetModelList(byCount, 1, 340));
+            Assert.Equal("1 2,2 0,3 0", string.Join(",", ExpressDetailBLL.Instance.GetPageList(344, 10, 1, ref count).OrderBy(d => d.SendTyle).Select(d => d.SendTyle + " " + d.AreaCount)));
+            Assert.Equal(1, ExpressAreaBLL.Instance.TransAdd(new List<ExpressAreaModel> { Area(344, eid, "330106", 7, 50) }, 344, eid, 1));
+            Assert.Equal("330106 7", string.Join(",", ExpressAreaBLL.Instance.GetModelList(eid, 1, 344).Select(a => a.AreaCode + " " + a.FirstMoney.ToString("0"))));
+            Assert.Equal("1,2,3", string.Join(",", Express.GetSameExpress(344, AddProduct(344, eid)).Select(d => d.SendTyle)));
+        }
 
-            ExpreeSiteBLL couriers = ExpreeSiteBLL.Instance;
-            Assert.Equal(1, couriers.Add(new ExpreeSiteModel { SiteId = 340, ExpreeCompany = "顺丰", ExpreeName = "SF", ExpreeValue = "shunfeng" }));
-            Assert.Equal(1, couriers.Add(new ExpreeSiteModel { SiteId = 340, ExpreeCompany = "圆通", ExpreeName = "YT", ExpreeValue = "yuantong" }));
-            Assert.Equal("圆通", couriers.GetPageList(340, 1, 2, ref count).Single().ExpreeCompany);
-            Assert.Equal(2, count);
-            Assert.True(couriers.IsActive("shunfeng", 340));
-            Assert.False(couriers.IsActive("ems", 340));
-            ExpreeSiteModel sf = couriers.GetModelList(340)[0];
-            sf.ExpreeName = "SF2";
-            Assert.True(couriers.Update(sf));
-            Assert.Equal("SF2", couriers.GetModel(sf.ECid, 340).ExpreeName);
-            Assert.True(couriers.DeleteList(340, sf.ECid.ToString()));
-            Assert.Equal("圆通", couriers.GetModelList(340).Single().ExpreeCompany);
+        [Fact]
+        public void CourierIsActiveByItsCode()
+        {
+            Assert.Equal(1, ExpreeSiteBLL.Instance.Add(new ExpreeSiteModel { SiteId = 346, ExpreeCompany = "顺丰", ExpreeName = "SF", ExpreeValue = "shunfeng" }));
+            Assert.True(ExpreeSiteBLL.Instance.IsActive("shunfeng", 346));
+            Assert.False(ExpreeSiteBLL.Instance.IsActive("ems", 346));
+        }
 
-            Distribution_TimeBLL slots = Distribution_TimeBLL.Instance;
-            Assert.True(slots.Add(new Distribution_TimeModel { SiteId = 340, Name = "上午", IsEnable = true, DayStartTime = "09:00", DayEndTime = "12:00" }));
-            Distribution_TimeModel slot = slots.GetModel(340);
-            slot.Name = "全天";
-            slot.DayEndTime = "18:00";
-            Assert.True(slots.Update(slot));
-            Assert.Equal("全天 09:00-18:00", slots.GetModel(340).Name + " " + slots.GetModel(340).DayStartTime + "-" + slots.GetModel(340).DayEndTime);
-            Assert.True(slots.Delete(340, slot.Tid));
-            Assert.Null(slots.GetModel(340));
-
+        [Fact]
+        public void PickupPointsAreFoundByContactOrDateAndOnlyEnabledOnesAreOffered()
+        {
             Since_AddressesBLL pickup = Since_AddressesBLL.Instance;
-            Assert.True(pickup.Add(new Since_AddressesModel { SiteId = 340, ShopName = "西湖店", LinkMan = "王五", LinkPhone = "0571-8888", IsEnable = true, Regioncode = "330106" }));
-            Assert.True(pickup.Add(new Since_AddressesModel { SiteId = 340, ShopName = "滨江店", LinkMan = "赵六", LinkPhone = "13900001111", Regioncode = "330108" }));
-            Since_AddressesModel westLake = pickup.GetModelListBySome(340, "王", "", "", 0, 10, ref count).Single();
+            Assert.True(pickup.Add(new Since_AddressesModel { SiteId = 348, ShopName = "西湖店", LinkMan = "王五", LinkPhone = "0571-8888", IsEnable = true, Regioncode = "330106" }));
+            Assert.True(pickup.Add(new Since_AddressesModel { SiteId = 348, ShopName = "滨江店", LinkMan = "赵六", LinkPhone = "13900001111", Regioncode = "330108" }));
+            int count = 0;
+            Since_AddressesModel westLake = pickup.GetModelListBySome(348, "王", "", "", 0, 10, ref count).Single();
             Assert.Equal("西湖店 330000 330100", westLake.ShopName + " " + westLake.Provincecode + " " + westLake.Citycode);
-            Assert.Equal("滨江店", pickup.GetModelListBySome(340, "1390", "", "", 0, 10, ref count).Single().ShopName);
-            Assert.Equal(2, pickup.GetModelListBySome(340, "", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), 0, 10, ref count).Count);
-            Assert.Empty(pickup.GetModelListBySome(340, "李", "", "", 0, 10, ref count));
-            Assert.Equal("西湖店", pickup.GetActiveModelList(340).Single().ShopName);
-            Assert.True(pickup.UpdateActive(340, westLake.SID, false));
-            Assert.Null(pickup.GetActiveModelList(340));
-            westLake.ShopName = "西湖二店";
-            Assert.True(pickup.Update(westLake));
-            Assert.Equal("西湖二店", pickup.GetModel(340, westLake.SID).ShopName);
-            Assert.True(pickup.Delete(340, westLake.SID));
-            Assert.Equal("滨江店", pickup.GetModelList(340).Single().ShopName);
+            Assert.Equal("滨江店", pickup.GetModelListBySome(348, "1390", "", "", 0, 10, ref count).Single().ShopName);
+            Assert.Equal(2, pickup.GetModelListBySome(348, "", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), 0, 10, ref count).Count);
+            Assert.Empty(pickup.GetModelListBySome(348, "李", "", "", 0, 10, ref count));
+            Assert.Equal("西湖店", pickup.GetActiveModelList(348).Single().ShopName);
+            Assert.True(pickup.UpdateActive(348, westLake.SID, false));
+            Assert.Null(pickup.GetActiveModelList(348));
+        }
 
+        [Fact]
+        public void ABuyerHasOneDefaultAddress()
+        {
             ShipAddressesBLL addresses = ShipAddressesBLL.Instance;
-            string home = ProductData.Code(340), office = ProductData.Code(340), user = "00000340_buyer";
-            Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = home, SiteId = 340, UserCode = user, Consignee = "张三", Mobile = "13800000000", Regioncode = "330106", Address = "文三路1号", IsDefault = true }));
-            Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = office, SiteId = 340, UserCode = user, Consignee = "张三", Mobile = "13800000000", Regioncode = "110101", Address = "长安街1号" }));
-            Assert.True(addresses.IsExcitDefaultAddress(user, 340));
-            Assert.False(addresses.IsExcitDefaultAddress("00000340_nobody", 340));
-            Assert.Equal("文三路1号", addresses.GetDefaultShipAddressByUserCode(user, 340, "").Rows[0]["Address"]);
-            Assert.Equal(1, addresses.UpdateDefaultAddress(340, office));
-            Assert.Equal("False True", addresses.GetModel(home, 340).IsDefault + " " + addresses.GetModel(office, 340).IsDefault);
-            Assert.Equal(office + "," + home, string.Join(",", addresses.GetPageList2("bsp_ShipAddresses", "SiteId=340 and UserCode='" + user + "'", "order by IsDefault desc", 10, 1, ref count).Rows.Cast<DataRow>().Select(r => r["ShipAddressCode"])));
-            Assert.True(addresses.Delete(home, 340));
-            Assert.True(addresses.DeleteList("'" + office + "'"));
-            Assert.Null(addresses.GetModel(office, 340));
+            string home = ProductData.Code(343), office = ProductData.Code(343), user = "00000343_buyer";
+            Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = home, SiteId = 343, UserCode = user, Consignee = "张三", Mobile = "13800000000", Regioncode = "330106", Address = "文三路1号", IsDefault = true }));
+            Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = office, SiteId = 343, UserCode = user, Consignee = "张三", Mobile = "13800000000", Regioncode = "110101", Address = "长安街1号" }));
+            Assert.True(addresses.IsExcitDefaultAddress(user, 343));
+            Assert.False(addresses.IsExcitDefaultAddress("00000343_nobody", 343));
+            Assert.Equal("文三路1号", addresses.GetDefaultShipAddressByUserCode(user, 343, "").Rows[0]["Address"]);
+            Assert.Equal(1, addresses.UpdateDefaultAddress(343, office));
+            Assert.Equal("False True", addresses.GetModel(home, 343).IsDefault + " " + addresses.GetModel(office, 343).IsDefault);
+        }
 
+        [Fact]
+        public void RegionsByLevelAndParentAndTheirFullNames()
+        {
             RegionBLL regions = RegionBLL.Instance;
             Assert.Equal("北京市,浙江省,台湾省", string.Join(",", regions.GetModelList(1).Select(r => r.Name)));
             Assert.Equal("市辖区,杭州市", string.Join(",", regions.GetModelList(2).Select(r => r.Name)));

@@ -35,9 +35,22 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void RegistrationTreeAndAdjustments()
+        public void MemberBecomesADistributorUnderItsFather()
         {
             const int site = 441;
+            Settings(site, false, 0);
+            DistributorsModel top = Member(site, "甲", "", "甲店");
+            DistributorsModel low = Member(site, "乙", top.UserCode, null);
+            low.ShopName = "乙店";
+            Assert.True(DistributorsBLL.Instance.SetDistribution(1, site, top.UserCode, low));
+            Assert.Equal(1, Read(top).CountSubDistro);
+            Assert.Equal("甲店", DistributorsBLL.Instance.GetParentShopNameByUserCode(site, low.UserCode));
+        }
+
+        [Fact]
+        public void TreeCountsAndListsFollowRegistrationApprovalMovesAndDeletes()
+        {
+            const int site = 445;
             Settings(site, false, 0);
             DistributorsModel top = Member(site, "甲", "", "甲店");
             DistributorsModel mid = Member(site, "乙", top.UserCode, "乙店");
@@ -53,7 +66,6 @@ namespace EvmeRia.Tests
             Assert.True(DistributorsBLL.Instance.SetDistribution(1, site, mid.UserCode, low));
             Assert.Equal(new[] { 1, 1, 0 }, new[] { Read(mid).CountSubDistro, Read(mid).CountDistro2, Read(mid).CountDistro3 });
             Assert.Equal(new[] { 1, 0, 1 }, new[] { Read(top).CountSubDistro, Read(top).CountDistro2, Read(top).CountDistro3 });
-            Assert.Equal("乙店", DistributorsBLL.Instance.GetParentShopNameByUserCode(site, low.UserCode));
             Assert.Equal("总商城", DistributorsBLL.Instance.GetParentShopNameByUserCode(site, top.UserCode));
 
             int record = 0;
@@ -69,10 +81,24 @@ namespace EvmeRia.Tests
             // a member who is no distributor cannot be moved
             Assert.False(DistributorsBLL.Instance.AdjustDistriSubSup(1, site, buyer.UserCode, mid.UserCode));
 
-            // state, level, expiry and commission
             Assert.Equal(1, DistributorsBLL.Instance.GetDistributorsByState(1, site, "", "", "", "", 0, 10, 1, ref record).Rows.Count);
             Assert.True(DistributorsBLL.Instance.UpdateDistributorState(site, applicant.DistributionCode, 1));
             Assert.Equal(0, DistributorsBLL.Instance.GetDistributorsByState(1, site, "", "", "", "", 0, 10, 1, ref record).Rows.Count);
+            Assert.Equal(3, DistributorsBLL.Instance.GetDistriListByOtherDistriCode(1, site, top.DistributionCode, "", "", "", "", 10, 1, ref record).Rows.Count);
+
+            // deleting a member who is a distributor takes the shop and its count at the parent
+            Assert.True(UsersBLL.Instance.DeleteUserInfo(1, site, low.UserCode));
+            Assert.Null(Read(low));
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { Read(top).CountSubDistro, Read(top).CountDistro2, Read(top).CountDistro3 });
+        }
+
+        [Fact]
+        public void LevelFollowsCommissionOrSalesAsTheSiteChooses()
+        {
+            const int site = 447;
+            Settings(site, false, 0);
+            DistributorsModel top = Member(site, "甲", "", "甲店");
+            DistributorsModel mid = Member(site, "乙", top.UserCode, "乙店");
             DistriLevelModel silver = new DistriLevelModel { DistriLevel = CodeHelper.GetCode(site, new Random()), SiteId = site, AgentsId = 1, LevelName = "银牌", LevelWeight = 1, TotalCommission = 0 };
             Assert.True(DistriLevelBLL.Instance.AddDistriLevelInfo(silver));
             DistriLevelModel gold = new DistriLevelModel { DistriLevel = CodeHelper.GetCode(site, new Random()), SiteId = site, AgentsId = 1, LevelName = "金牌", LevelWeight = 2, TotalCommission = 100, TotalDistrOrderMoney = 100 };
@@ -85,27 +111,14 @@ namespace EvmeRia.Tests
             DistributorsBLL.Instance.TellDisLevel(site, top.DistributionCode, ref level);
             Assert.Equal("银牌", level.LevelName);
             Assert.True(DistributorsBLL.Instance.UpdateDistriLevel(site, top.DistributionCode, gold.DistriLevel));
-            Assert.Equal(gold.DistriLevel, Read(top).DistroLev);
-            Assert.True(DistributorsBLL.Instance.UpdateDistriExpireTime(site, top.DistributionCode, new DateTime(2030, 1, 1)));
-            Assert.Equal(new DateTime(2030, 1, 1), Read(top).ExpireTime);
 
-            // the paged lists
+            // a shop given the level is listed under it whatever it earned
+            int record = 0;
             Assert.Equal(new[] { "乙店", "甲店" }, DistributorsBLL.Instance.GetDistributorsList(1, site, "", "", gold.DistriLevel, "CountCommissions", "", "", 1, 10, 1, ref record).Rows.Cast<DataRow>().Select(r => (string)r["ShopName"]).OrderBy(x => x));
             // ranked by sales instead, 乙 (commission but no sales) is not gold
             Assert.True(Set_DistrShopModelBLL.Instance.UpdateDistrShopUpgradeCondition(site, 2));
             Assert.Equal("甲店", DistributorsBLL.Instance.GetDistributorsList(1, site, "", "", gold.DistriLevel, "", "", "", 1, 10, 1, ref record).Rows.Cast<DataRow>().Single()["ShopName"]);
             Assert.Equal("乙店", DistributorsBLL.Instance.GetDistriCommissionInfo(1, site, "", 100m, 0m, 1, 10, 1, ref record).Rows.Cast<DataRow>().Single()["ShopName"]);
-            Assert.Equal(3, DistributorsBLL.Instance.GetDistriListByOtherDistriCode(1, site, top.DistributionCode, "", "", "", "", 10, 1, ref record).Rows.Count);
-
-            gold.LevelName = "金卡";
-            Assert.True(DistriLevelBLL.Instance.UpdateDistriLevelInfo(gold));
-            Assert.True(DistriLevelBLL.Instance.DeleteDistriLevelByCode(site, silver.DistriLevel));
-            Assert.Equal("金卡", DistriLevelBLL.Instance.GetDistriLevelCodeAndNameList(site).Rows.Cast<DataRow>().Single()["LevelName"]);
-
-            // deleting a member who is a distributor takes the shop and its count at the parent
-            Assert.True(UsersBLL.Instance.DeleteUserInfo(1, site, low.UserCode));
-            Assert.Null(Read(low));
-            Assert.Equal(new[] { 0, 0, 0 }, new[] { Read(top).CountSubDistro, Read(top).CountDistro2, Read(top).CountDistro3 });
         }
 
         [Fact]

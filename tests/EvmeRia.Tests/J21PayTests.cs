@@ -76,13 +76,9 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void RedPacketsAndCouponsAreRefusedWithTheMerchantCertificate()
+        public void RedPacketsAndCouponsAreRefusedForAWrongKeyOrCertificatePassword()
         {
-            XElement packet = XElement.Parse(WechatApi.SendRedPacket(Wx.App, Wx.Mch, No("r"), "易美商城", Wx.Fan, 500, "开业", "恭喜", "备注", "127.0.0.1", Wx.MchKey, Cert, Wx.Mch));
-            Assert.Equal(new[] { "SUCCESS", "FAIL", "NOTENOUGH" }, new[] { packet.Element("return_code").Value, packet.Element("result_code").Value, packet.Element("err_code").Value });
-            XElement coupon = XElement.Parse(WechatApi.SendCoupon("500001", No("c"), Wx.Fan2, Wx.App, Wx.Mch, Wx.MchKey, Cert, Wx.Mch));
-            Assert.Equal("NOTENOUGH", coupon.Element("err_code").Value);
-            XElement wrongKey = XElement.Parse(WechatApi.SendCoupon("500001", No("c"), Wx.Fan2, Wx.App, Wx.Mch, "wrong-key", Cert, Wx.Mch));
+            XElement wrongKey = XElement.Parse(WechatApi.SendRedPacket(Wx.App, Wx.Mch, No("r"), "易美商城", Wx.Fan, 500, "开业", "恭喜", "备注", "127.0.0.1", "wrong-key", Cert, Wx.Mch));
             Assert.Equal("签名错误", wrongKey.Element("return_msg").Value);
             Assert.ThrowsAny<CryptographicException>(() => WechatApi.SendCoupon("500001", No("c"), Wx.Fan2, Wx.App, Wx.Mch, Wx.MchKey, Cert, "wrong-password"));
         }

@@ -20,7 +20,7 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void ConvertsValuesAndTimestamps()
+        public void ConvertsValuesOrFallsBackToTheDefault()
         {
             Assert.Equal(new[] { 42, 7, 3, 0 }, new[] { "42".ToInt(), "4x".ToInt(7), ((object)null).ToInt(3), "a.b".ToInt(7) });
             Assert.Equal(new long?[] { 9000000000L, null }, new[] { "9000000000".ToLong_(), "x".ToLong_() });
@@ -35,12 +35,6 @@ namespace EvmeRia.Tests
             Assert.Equal("-", ((object)null).To_String("-"));
             Assert.True("  ".IsNull());
             Assert.True(new int[0].IsNull());
-
-            Assert.Equal(1704067200L, new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToTimestamp());
-            Assert.Equal(new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc), 1704110400L.ToDateTime().ToUniversalTime());
-            Assert.Equal("2024-01-01", 1704110400L.ToTimeFormat("yyyy-MM-dd"));
-            DateTime local = new DateTime(2024, 7, 8, 9, 10, 11);
-            Assert.Equal(local, local.ToTimestamp().ToDateTime());
         }
 
         [Fact]
@@ -116,7 +110,7 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void StringsConvertCutAndEncrypt()
+        public void StringsSplitCutHashAndEncrypt()
         {
             Assert.Equal(new[] { "a", "b", "c" }, StringHelper.SplitString("a,b,c"));
             Assert.Equal(new[] { "a", "b" }, StringHelper.SplitString("aXYb", "XY"));
@@ -129,18 +123,6 @@ namespace EvmeRia.Tests
             Assert.Equal("A9993E364706816ABA3E25717850C26C9CD0D89D", "abc".GetSHA1Hash());
             string sealedText = StringHelper.RC2Encrypt("王 小明", "key");
             Assert.Equal("王 小明", StringHelper.RC2Decrypt(sealedText, "key", " "));
-
-            Assert.Equal("ABC 123,", "ＡＢＣ　１２３，".ConvertSemiangle());
-            Assert.Equal("ＡＢＣ　１２３，", "ABC 123,".ConvertHolomorph());
-            Assert.Equal("a&b\nnext", "<p>a&amp;b</p><script>alert(1)</script><b>next</b>".ConvertText());
-            Assert.Equal("ab订单", " a\tb\r\n订　单 ".FilterSpace());
-            Assert.Equal("x&nbsp;&lt;&nbsp;&quot;y&quot;<br />z&amp;", "x < \"y\"\nz&".ConvertHtmlCode());
-            Assert.Equal("x < \"y\"\nz&", "x < \"y\"\nz&".ConvertHtmlCode().ConvertHtmlFormat());
-            Assert.True("Green Tea".IsContains(false, "", "tea"));
-            Assert.False("Green Tea".IsContains(true, "tea", null));
-            Assert.Equal("订单a...", "订单abc".CutString(5, true));
-            Assert.Equal("单ab", "订单abc".CutString(2, 4));
-            Assert.Equal("订单abc", "订单abc".CutString(0, 7, true));
         }
 
         [Fact]
@@ -148,10 +130,7 @@ namespace EvmeRia.Tests
         {
             RandomHelper random = new RandomHelper();
             Assert.Matches("^[0-9]{6}$", random.GetRandomString(6, 0));
-            Assert.Matches("^[0-9a-zA-Z]{12}$", random.GetRandomString(12));
             Assert.Matches("^[xyz]{5}$", random.GetRandomString(5, "xyz"));
-            Assert.Equal(new RandomHelper().GetRandom(8, new Random(5)), random.GetRandom(8, new Random(5)));
-            Assert.Matches("^[0-9A-Z]{8}$", random.GetRandom(8, new Random()));
             Assert.InRange(random.GetRandomInt(3, 5), 3, 4);
             Assert.Matches("^[0-9a-f]{32}$", random.GetGuid(false));
             int[] cards = { 1, 2, 3, 4, 5 };

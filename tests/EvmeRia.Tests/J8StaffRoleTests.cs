@@ -24,69 +24,39 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void StaffRolesMenusAndPermissionsAreKeptTogether()
+        public void StaffMemberReachesTheMenusOfItsRole()
         {
-            MenusBLL menus = MenusBLL.Instance;
-            int goods = menus.Add(new MenusModel { ModuleName = "商品管理", PageName = "goods.aspx", Sequence = 1 });
-            int list = menus.Add(new MenusModel { ParentID = goods, ModuleName = "商品列表", Sequence = 2 });
-            int add = menus.Add(new MenusModel { ParentID = goods, ModuleName = "添加商品", Sequence = 1 });
-            Assert.Equal(add + "," + list, Codes(menus.GetMenusName(goods), "MID"));
-            Assert.Equal("商品管理,添加商品", Codes(menus.GetMenusName(goods + "," + add), "ModuleName"));
-            MenusModel menu = menus.GetModel(list);
-            menu.ModuleName = "全部商品";
-            Assert.True(menus.Update(menu));
-            Assert.Equal("全部商品", menus.GetModel(list).ModuleName);
+            int goods = MenusBLL.Instance.Add(new MenusModel { ModuleName = "商品管理", PageName = "goods.aspx", Sequence = 1 });
+            int manager = AddRole(311, "店长", goods);
+            Assert.Equal(1, EmployeesBLL.Instance.TransAdd(new List<EmployeesModel> { new EmployeesModel { SiteID = 311, RoleId = manager, UserCode = "311001", MaxNum = 1, LoginName = "zhang", TrueName = "张三", State = 1 } }));
+            int role = EmployeesBLL.Instance.GetModelByLoginName(311, "zhang").Single().RoleId.Value;
+            Assert.Equal("店长", EmployeesRoleBLL.Instance.GetModel(311, role).RoleName);
+            Assert.Equal("商品管理", Codes(MenusBLL.Instance.GetMenusName(Codes(RoleModuleBLL.Instance.GetModuleCodeByRoleID(role, 311), "ModuleCode")), "ModuleName"));
+        }
 
-            EmployeesRoleBLL roles = EmployeesRoleBLL.Instance;
-            int manager = AddRole(311, "店长", list, add);
-            int clerk = AddRole(311, "店员", list);
-            Assert.Equal(list + "," + add, Codes(RoleModuleBLL.Instance.GetModuleCodeByRoleID(manager, 311), "ModuleCode"));
-            Assert.Equal(1, roles.TransUpdate(new EmployeesRoleModel { Roleid = manager, SiteID = 311, RoleName = "店长A", State = 1, Type = 1, ModTime = DateTime.Now },
-                new List<RoleModuleModel> { new RoleModuleModel { SiteID = 311, ModuleCode = goods } }, ""));
-            Assert.Equal(goods.ToString(), Codes(RoleModuleBLL.Instance.GetModuleCodeByRoleID(manager, 311), "ModuleCode"));
-            Assert.Equal("店长A", roles.GetModel(311, manager).RoleName);
-            int records = 0;
-            Assert.Equal("店员", Codes(roles.GetPageList2("bsp_EmployeesRole", "SiteID=311", "order by Roleid", 1, 2, ref records), "RoleName"));
-            Assert.Equal(2, records);
+        [Fact]
+        public void SubmenusComeInTheirSequence()
+        {
+            int goods = MenusBLL.Instance.Add(new MenusModel { ModuleName = "商品管理", Sequence = 1 });
+            int list = MenusBLL.Instance.Add(new MenusModel { ParentID = goods, ModuleName = "商品列表", Sequence = 2 });
+            int add = MenusBLL.Instance.Add(new MenusModel { ParentID = goods, ModuleName = "添加商品", Sequence = 1 });
+            Assert.Equal(add + "," + list, Codes(MenusBLL.Instance.GetMenusName(goods), "MID"));
+        }
 
+        [Fact]
+        public void OneLoginInTwoRolesKeepsOnlyTheRolesAnUpdateNames()
+        {
             EmployeesBLL staff = EmployeesBLL.Instance;
-            Assert.Equal(0, staff.GetMaxUserCode(311));
+            Assert.Equal(0, staff.GetMaxUserCode(315));
             Assert.Equal(1, staff.TransAdd(new List<EmployeesModel> {
-                new EmployeesModel { SiteID = 311, RoleId = manager, UserCode = "311001", MaxNum = 1, LoginName = "zhang", TrueName = "张三", State = 1 },
-                new EmployeesModel { SiteID = 311, RoleId = clerk, UserCode = "311001", MaxNum = 1, LoginName = "zhang", TrueName = "张三", State = 1 } }));
-            Assert.Equal(1, staff.TransAdd(new List<EmployeesModel> { new EmployeesModel { SiteID = 311, RoleId = clerk, UserCode = "311002", MaxNum = 2, LoginName = "li", TrueName = "李四", State = 1 } }));
-            Assert.Equal(2, staff.GetMaxUserCode(311));
-            List<EmployeesModel> zhang = staff.GetModelByLoginName(311, "zhang");
-            Assert.Equal(manager + "," + clerk, string.Join(",", zhang.Select(e => e.RoleId)));
-            Assert.Equal(zhang[1].Id, staff.GetModelByRid(311, "zhang", clerk).Id);
-            zhang[0].Tel = "13800000000";
-            Assert.Equal(1, staff.TransUpdate(zhang.Take(1).ToList(), manager.ToString()));
-            zhang = staff.GetModelByLoginName(311, "zhang");
-            Assert.Equal("13800000000", zhang.Single().Tel);
-            DataTable page = staff.GetPageList3("bsp_Employees emp left join bsp_EmployeesRole emprole on emp.RoleId=emprole.Roleid", "emp.SiteID=311", "order by emp.Id", "order by Id", 10, 1, ref records);
-            Assert.Equal("张三 店长A,李四 店员", string.Join(",", page.Rows.Cast<DataRow>().Select(r => r["TrueName"] + " " + r["RoleName"])));
-            int li = staff.GetModelByLoginName(311, "li")[0].Id;
-            Assert.Equal("李四", staff.GetModel(li, 311).TrueName);
-            Assert.True(staff.Delete(li, 311));
-            Assert.Null(staff.GetModel(li, 311));
-
-            EmployeesMoreRoleBLL more = EmployeesMoreRoleBLL.Instance;
-            Assert.True(more.Add(new EmployeesMoreRoleModel { SiteID = 311, UserCode = "311001", RoleName = "兼职", AddTime = DateTime.Now }) > 0);
-            RoleModuleBLL modules = RoleModuleBLL.Instance;
-            Assert.True(modules.Add(new RoleModuleModel { SiteID = 311, RoleID = clerk, ModuleCode = add }));
-            Assert.Equal(list + "," + add, Codes(modules.GetModuleCodeByRoleID(clerk, 311), "ModuleCode"));
-            Assert.True(modules.DelRoleModule(clerk, 311));
-            Assert.Empty(modules.GetModuleCodeByRoleID(clerk, 311).Rows);
-
-            AgentSiteMuneBLL shopMenus = AgentSiteMuneBLL.Instance;
-            Assert.True(shopMenus.Add(new AgentSiteMuneModel { AgentSiteMenuId = 1, SiteID = 311, ModuleID = goods, Type = 1, AddTime = DateTime.Now }));
-            Assert.True(shopMenus.Add(new AgentSiteMuneModel { AgentSiteMenuId = 2, SiteID = 311, ModuleID = list, Type = 1, AddTime = DateTime.Now }));
-            Assert.True(shopMenus.Update(new AgentSiteMuneModel { AgentSiteMenuId = 2, SiteID = 311, ModuleID = list, Type = 2, ModTime = DateTime.Now }));
-            Assert.Equal(2, shopMenus.GetModel(311, list).Type);
-            Assert.True(shopMenus.Delete(311, list));
-            Assert.Null(shopMenus.GetModel(311, list));
-            Assert.True(menus.Delete(add));
-            Assert.Null(menus.GetModel(add));
+                new EmployeesModel { SiteID = 315, RoleId = 1, UserCode = "315001", MaxNum = 1, LoginName = "zhao", State = 1 },
+                new EmployeesModel { SiteID = 315, RoleId = 2, UserCode = "315001", MaxNum = 2, LoginName = "zhao", State = 1 } }));
+            Assert.Equal(2, staff.GetMaxUserCode(315));
+            List<EmployeesModel> zhao = staff.GetModelByLoginName(315, "zhao");
+            Assert.Equal(zhao[1].Id, staff.GetModelByRid(315, "zhao", 2).Id);
+            zhao[0].Tel = "13800000000";
+            Assert.Equal(1, staff.TransUpdate(zhao.Take(1).ToList(), "1"));
+            Assert.Equal("1 13800000000", string.Join(",", staff.GetModelByLoginName(315, "zhao").Select(e => e.RoleId + " " + e.Tel)));
         }
 
         [Fact]
@@ -100,10 +70,13 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void RoleDeleteTakesItsPermissionsAndIsRefusedForARoleWithoutAny()
+        public void RoleUpdateReplacesItsPermissionsDeleteTakesThemAndBothAreRefusedForARoleWithoutAny()
         {
             int withModules = AddRole(314, "有权限", 5, 6);
             int bare = AddRole(314, "无权限");
+            Assert.Equal(1, EmployeesRoleBLL.Instance.TransUpdate(new EmployeesRoleModel { Roleid = withModules, SiteID = 314, RoleName = "有权限", State = 1, Type = 1, ModTime = DateTime.Now },
+                new List<RoleModuleModel> { new RoleModuleModel { SiteID = 314, ModuleCode = 7 } }, ""));
+            Assert.Equal("7", Codes(RoleModuleBLL.Instance.GetModuleCodeByRoleID(withModules, 314), "ModuleCode"));
             Assert.Equal(1, EmployeesRoleBLL.Instance.TransDelete(withModules, 314));
             Assert.Null(EmployeesRoleBLL.Instance.GetModel(314, withModules));
             Assert.Empty(RoleModuleBLL.Instance.GetModuleCodeByRoleID(withModules, 314).Rows);

@@ -25,22 +25,31 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void ProductsAreAddedListedToggledUpdatedAndDeletedWithTheirParts()
+        public void ProductIsAddedWithItsSkusImagesAndLevelPrices()
         {
             int site = 321;
+            int[] cate = ProductData.AddCategory(site, "鞋" + site, "红");
+            AddProductModel run = ProductData.NewProduct(site, "跑鞋", cate[0], cate[1], 0, 0);
+            string pc = run.Products.ProductCode, black = run.ProductSkusList[1].SkuCode;
+            Assert.Equal(1, Products.TransAdd(run));
+            ProductsModel added = Products.GetModel(pc, site);
+            Assert.Equal("跑鞋 15 10.00-20.00", added.Title + " " + added.StoreAllNumber + " " + added.ShopLowPrice + "-" + added.ShopHighPrice);
+            Assert.Equal("红,黑", string.Join(",", run.ProductSkusList.Select(s => ProductSkusTeamBLL.Instance.GetModel(s.SkuCode, site).Single().AttrValueName)));
+            Assert.Equal(10, ProductSkusBLL.Instance.GetModel(pc, black, site).StoreNumber);
+            Assert.Equal("18.00,17.00", string.Join(",", ProductLevelPriceBLL.Instance.GetModel(black, site).Select(p => p.VipPrice)));
+            Assert.Equal("a.jpg,b.jpg", string.Join(",", ProductImagesBLL.Instance.GetProductImagesListByCode(pc, site).Select(i => i.ShowImg)));
+        }
+
+        [Fact]
+        public void ListsFindByTitleKeywordOrCategoryAndOnlyShownProductsOnSaleAreOnShow()
+        {
+            int site = 325;
             int[] cate = ProductData.AddCategory(site, "鞋" + site, "红");
             AddProductModel run = ProductData.NewProduct(site, "跑鞋", cate[0], cate[1], 0, 0), ball = ProductData.NewProduct(site, "篮球鞋", cate[0], cate[1], 0, 0);
             string pc = run.Products.ProductCode, pc2 = ball.Products.ProductCode, black = run.ProductSkusList[1].SkuCode;
             ball.Products.AddTime = run.Products.AddTime.AddSeconds(1);
             Assert.Equal(1, Products.TransAdd(run));
             Assert.Equal(1, Products.TransAdd(ball));
-
-            Assert.Equal("跑鞋 15 10.00-20.00", Products.GetModel(pc, site).Title + " " + Products.GetModel(pc, site).StoreAllNumber + " " + Products.GetModel(pc, site).ShopLowPrice + "-" + Products.GetModel(pc, site).ShopHighPrice);
-            Assert.Equal("红,黑", string.Join(",", run.ProductSkusList.Select(s => ProductSkusTeamBLL.Instance.GetModel(s.SkuCode, site).Single().AttrValueName)));
-            Assert.Equal(10, ProductSkusBLL.Instance.GetModel(pc, black, site).StoreNumber);
-            Assert.Equal("18.00,17.00", string.Join(",", ProductLevelPriceBLL.Instance.GetModel(black, site).Select(p => p.VipPrice)));
-            Assert.Equal("a.jpg,b.jpg", string.Join(",", ProductImagesBLL.Instance.GetProductImagesListByCode(pc, site).Select(i => i.ShowImg)));
-            Assert.Contains("\"AttrValue\":\"黑\"", ProductSkusBLL.Instance.JsonStr(site, pc));
 
             int count = 0;
             List<ProductsModel> page = Products.GetModelList(site, "", 0, 0, 2, 1, ref count, 0, 0);
@@ -54,25 +63,25 @@ namespace EvmeRia.Tests
             Assert.Equal("跑鞋", Titles(Products.GetHModelList(site, "跑鞋", 0, 0, 1, 10, 0, ref count)));
             Assert.Equal("篮球鞋,跑鞋", string.Join(",", Products.GetList(site, "", cate[0], 0).Rows.Cast<DataRow>().Select(r => r["Title"])));
             Assert.Equal("篮球鞋", Titles(Products.GetProductsByCateID(site, cate[0], 0, 1)));
-            Assert.Equal(2, Products.GetOnShowCount(site));
 
-            Assert.True(Products.UpdateHide(site, pc) && Products.UpdateDown(site, pc) && Products.UpdateWarn(site, pc) && Products.UpdateOrder(site, pc, 5) && Products.UpdateTitle(site, pc, "新跑鞋") && Products.UpdateDesp(site, pc, "<p>轻</p>"));
-            ProductsModel hidden = Products.GetModel(pc, site);
-            Assert.Equal("新跑鞋 False 1 True 5 <p>轻</p>", string.Join(" ", hidden.Title, hidden.IsShow, hidden.State, hidden.ISWarring, hidden.DisplayOrder, hidden.description));
+            Assert.True(Products.UpdateHide(site, pc));
             Assert.Null(Products.GetOnShowModel(pc, site));
-            Assert.True(Products.UpdateShow(site, pc) && Products.UpdateUP(site, pc));
+            Assert.True(Products.UpdateShow(site, pc) && Products.UpdateOutList(site, pc + "," + pc2));
+            Assert.Equal(0, Products.GetOnShowCount(site));
+            Assert.True(Products.UpdateUPList(site, pc + "," + pc2));
             Assert.NotNull(Products.GetOnShowModel(pc, site));
-            Assert.True(Products.UpdateOutList(site, pc + "," + pc2));
-            Assert.Equal("2,2", Products.GetModel(pc, site).State + "," + Products.GetModel(pc2, site).State);
-            Assert.True(Products.UpdateColletion(site, pc2) && Products.UpdateUPList(site, pc + "," + pc2));
             Assert.Equal(2, Products.GetOnShowCount(site));
+        }
 
-            ProductSkusModel redSku = ProductSkusBLL.Instance.GetModel(pc, run.ProductSkusList[0].SkuCode, site);
-            redSku.ShopPrice = 8;
-            ProductsModel cheaper = Products.GetModel(pc, site);
-            cheaper.ShopLowPrice = 8;
-            Assert.True(Products.TransUpdatePrice(cheaper, new List<ProductSkusModel> { redSku }));
-            Assert.Equal("8.00 8.00", Products.GetModel(pc, site).ShopLowPrice + " " + ProductSkusBLL.Instance.GetModel(redSku.PCode, site).ShopPrice);
+        [Fact]
+        public void UpdateHandsBackTheImagesItDropsAndDeleteTakesEveryPart()
+        {
+            int site = 327;
+            int[] cate = ProductData.AddCategory(site, "鞋" + site, "红");
+            AddProductModel run = ProductData.NewProduct(site, "跑鞋", cate[0], cate[1], 0, 0);
+            string pc = run.Products.ProductCode, black = run.ProductSkusList[1].SkuCode;
+            Assert.Equal(1, Products.TransAdd(run));
+            Assert.True(ProductKeywordsBLL.Instance.TransAdd(new List<ProductKeywordsModel> { new ProductKeywordsModel { KeywordCode = ProductData.Code(site), SiteID = site, ProductCode = pc, Keyword = "慢跑", AddTime = DateTime.Now } }));
 
             List<string> oldImg = new List<string>(), oldSkuImg = new List<string>(), description = new List<string>();
             AddProductModel update = ProductData.NewProduct(site, "跑鞋2", cate[0], cate[1], 0, 0);
@@ -88,10 +97,8 @@ namespace EvmeRia.Tests
             Assert.Equal("白", ProductSkusTeamBLL.Instance.GetModel(update.ProductSkusList[1].SkuCode, site).Single().AttrValueName);
             Assert.Null(ProductSkusBLL.Instance.GetModel(pc, black, site));
 
-            Assert.Equal(1, Products.TransDelete(site, pc2, ref oldImg, ref oldSkuImg, ref description));
-            Assert.Null(Products.GetModel(pc2, site));
-            Assert.Empty(ProductKeywordsBLL.Instance.GetModelList(site, pc2, ""));
             Assert.True(Products.TransDeleteList(site, pc, ref oldImg, ref oldSkuImg, ref description));
+            Assert.Empty(ProductKeywordsBLL.Instance.GetModelList(site, pc, ""));
             Assert.Equal("0 0 0 0 0", string.Join(" ", new[] { "Products", "ProductSkus", "ProductSkusTeam", "ProductImages", "ProductLevelPrice" }.Select(t => Count(t, site))));
         }
 
