@@ -110,6 +110,7 @@ namespace ALRITRA.ClassLibrary
                         foreach (string sqlString in sqlStrings)
                         {
                             PrepareCommand(conn, cmd, sqlString);
+                            cmd.Transaction = tran;
                             count += cmd.ExecuteNonQuery();
                         }
                         tran.Commit();
@@ -150,6 +151,7 @@ namespace ALRITRA.ClassLibrary
                         foreach (KeyValuePair<string, OleDbParameter[]> sqlString in sqlStringList)
                         {
                             PrepareCommand(conn, cmd, sqlString.Key, sqlString.Value);
+                            cmd.Transaction = tran;
                             count += cmd.ExecuteNonQuery();
                             // AddRange appends, so without clearing, the next statement would also
                             // receive this statement's parameters. Clearing also detaches them,
