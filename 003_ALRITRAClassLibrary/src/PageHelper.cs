@@ -49,10 +49,20 @@ namespace ALRITRA.ClassLibrary
             {
                 return "";
             }
+            stream.Position = 0;
             Byte[] bytes = new Byte[num];
-            stream.Read(bytes, 0, num);
-            stream.Close();
-            string postData = encode.GetString(bytes);
+            int read = 0;
+            while (read < num)
+            {
+                int n = stream.Read(bytes, read, num - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+                read += n;
+            }
+            stream.Position = 0;
+            string postData = encode.GetString(bytes, 0, read);
             return postData;
         }		
 
@@ -564,6 +574,7 @@ namespace ALRITRA.ClassLibrary
             {
                 var cookies = HttpContext.Current.Request.Cookies[name];
                 cookies.Values.Remove(key);
+                HttpContext.Current.Response.Cookies.Set(cookies);
             }
         }
 
