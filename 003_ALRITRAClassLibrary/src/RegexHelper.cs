@@ -162,7 +162,7 @@ namespace ALRITRA.ClassLibrary
         /// <param name="input"></param>
         public static bool IsMatchFloat(string input)
         {
-            string pattern = @"^(-?\d+)(\.\d+)?";
+            string pattern = @"^(-?\d+)(\.\d+)?$";
             return Regex.IsMatch(input, pattern);
         }
 
