@@ -17,13 +17,20 @@ namespace ALRITRA.ClassLibrary
         /// <param name="obj">要获取地址的对象</param>
         public static string GetMomory(object obj)
         {
-            // The handle is pinned so the address stays fixed, but it is never freed here, so the
-            // object stays pinned for the life of the process. Alloc with Pinned throws for
+            // The handle is pinned so the address stays fixed while it is read, and is freed
+            // before returning. Alloc with Pinned throws for
             // objects that are not blittable, such as most class instances.
             GCHandle handle = GCHandle.Alloc(obj, GCHandleType.Pinned);
-            IntPtr intPtr = handle.AddrOfPinnedObject();
-            string address = "0x" + intPtr.ToString("X");
-            return address;
+            try
+            {
+                IntPtr intPtr = handle.AddrOfPinnedObject();
+                string address = "0x" + intPtr.ToString("X");
+                return address;
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
         /// <summary>
