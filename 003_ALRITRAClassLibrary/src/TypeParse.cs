@@ -51,9 +51,13 @@ namespace ALRITRA.ClassLibrary
             {
                 // Text with a dot is parsed as double and then rounded by Convert.ToInt32 using
                 // banker's rounding, e.g. "2.5" gives 2 and "3.5" gives 4. Unparseable text such
-                // as "a.b" gives 0, not defaultValue, and values beyond the int range throw
-                // OverflowException.
-                return Convert.ToInt32(str.ToDouble());
+                // as "a.b" and values beyond the int range give defaultValue.
+                double d;
+                if (double.TryParse(str, out d) && d >= -2147483648.5 && d < 2147483647.5)
+                {
+                    return Convert.ToInt32(d);
+                }
+                return defaultValue;
             }
             if (int.TryParse(str, out result))
             {
@@ -76,9 +80,13 @@ namespace ALRITRA.ClassLibrary
             var str = aim.ToString();
             if (str.Contains("."))
             {
-                // Same rounding and overflow rules as ToInt; "a.b" gives 0 here, not the null
-                // default.
-                return Convert.ToInt32(str.ToDouble());
+                // Same rounding and range rules as ToInt; "a.b" gives the null default.
+                double d;
+                if (double.TryParse(str, out d) && d >= -2147483648.5 && d < 2147483647.5)
+                {
+                    return Convert.ToInt32(d);
+                }
+                return defaultValue;
             }
             if (int.TryParse(str, out result))
             {
@@ -104,8 +112,13 @@ namespace ALRITRA.ClassLibrary
             if (str.Contains("."))
             {
                 // Dotted text rounds half to even through double, so integers above 2^53 can lose
-                // precision, and out-of-range values throw.
-                return Convert.ToInt64(str.ToDouble());
+                // precision; unparseable and out-of-range values give defaultValue.
+                double d;
+                if (double.TryParse(str, out d) && d >= -9223372036854775808.0 && d < 9223372036854775808.0)
+                {
+                    return Convert.ToInt64(d);
+                }
+                return defaultValue;
             }
             if (long.TryParse(str, out result))
             {
@@ -129,8 +142,13 @@ namespace ALRITRA.ClassLibrary
             if (str.Contains("."))
             {
                 // Same rule as ToLong: dotted text rounds through double, and unparseable dotted
-                // text gives 0.
-                return Convert.ToInt64(str.ToDouble());
+                // text gives the null default.
+                double d;
+                if (double.TryParse(str, out d) && d >= -9223372036854775808.0 && d < 9223372036854775808.0)
+                {
+                    return Convert.ToInt64(d);
+                }
+                return defaultValue;
             }
             if (long.TryParse(str, out result))
             {

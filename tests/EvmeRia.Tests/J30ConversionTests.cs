@@ -22,7 +22,7 @@ namespace EvmeRia.Tests
         [Fact]
         public void ConvertsValuesOrFallsBackToTheDefault()
         {
-            Assert.Equal(new[] { 42, 7, 3, 0 }, new[] { "42".ToInt(), "4x".ToInt(7), ((object)null).ToInt(3), "a.b".ToInt(7) });
+            Assert.Equal(new[] { 42, 7, 3, 7 }, new[] { "42".ToInt(), "4x".ToInt(7), ((object)null).ToInt(3), "a.b".ToInt(7) });
             Assert.Equal(new long?[] { 9000000000L, null }, new[] { "9000000000".ToLong_(), "x".ToLong_() });
             Assert.Equal(3.14, "3.14159".ToDouble(2));
             Assert.Equal(12.50m, "12.50".ToDecimal());
