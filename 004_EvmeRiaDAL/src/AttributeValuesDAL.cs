@@ -289,7 +289,7 @@ namespace EvmeRia.DAL
                     }
                 }
                 strSql.AppendFormat("delete from {0}AttributeValues ", ConfigHelper.GetRDBSConfig().RDBSTablePre);
-                strSql.AppendFormat(" where attrvalueid not in ("+string.Join(",", ids)+") and SiteID=@SiteID and attrid in (select attrid from {0}Attributes where AttrGroupId=@AttrGroupId and SiteID=@SiteID)", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+                strSql.AppendFormat(" where " + (ids.Count > 0 ? "attrvalueid not in (" + string.Join(",", ids) + ") and " : "") + "SiteID=@SiteID and attrid in (select attrid from {0}Attributes where AttrGroupId=@AttrGroupId and SiteID=@SiteID)", ConfigHelper.GetRDBSConfig().RDBSTablePre);
 
                 SqlParameter[] parameters = {
                     new SqlParameter("@SiteID", SqlDbType.Int,4),
