@@ -473,7 +473,7 @@ namespace EvmeRia.DAL
                 sbSql.AppendFormat("delete from {0}Attributes ", ConfigHelper.GetRDBSConfig().RDBSTablePre);
                 // Deletes the attributes of this group on this site whose ids are not in the kept
                 // list, keeping only the listed ones.
-                sbSql.Append(" where AttrId not in (" + safeIds.ToString() + ") and SiteID=@SiteID and AttrGroupId=@AttrGroupId");
+                sbSql.Append(" where " + (safeIds.Length > 0 ? "AttrId not in (" + safeIds.ToString() + ") and " : "") + "SiteID=@SiteID and AttrGroupId=@AttrGroupId");
                 var sqlParams = new[]
 			    {
                     new SqlParameter("@SiteID", SqlDbType.Int,4),
