@@ -297,7 +297,7 @@ namespace EvmeRia.DAL
                         // the caller must pass the balance that remains after the withdrawal.
                         Instance.UpdateDistributors(ref cmd, siteId, CountExtract, distriCode);
                         rowNum = cmd.ExecuteNonQuery();
-                        if (rowNum == null || rowNum.ToString().Trim().Length <= 0)
+                        if (rowNum == null || Convert.ToInt32(rowNum) <= 0)
                         {
                             trans.Rollback();
                             trans = null;
@@ -509,11 +509,12 @@ namespace EvmeRia.DAL
                     cmd.Parameters.Clear();
                     Instance.UpdateCommissionCashState(ref cmd, siteId, commissionCode, state);
                     rowNum = cmd.ExecuteNonQuery();
-                    if (rowNum == null || rowNum.ToString().Trim().Length <= 0)
+                    if (rowNum == null || Convert.ToInt32(rowNum) <= 0)
                     {
                         trans.Rollback();
                         trans = null;
                         result = -6;
+                        return result;
                     }
 
                     //添加操作记录的相关信息
