@@ -117,8 +117,9 @@ namespace EvmeRia.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.AppendFormat("select  top 1 AgentsId,SiteId,Osn,OrderPayFee,ProductCode,ProductPrice,CommissionMode,CommissionLev1,CommissionLev2,CommissionLev3,Distribution1Code,Distribution2Code,Distribution3Code,BonusLev1,BonusLev2,BonusLev3,CommissionStatus1,CommissionStatus2,CommissionStatus3,ActionType,ActionTime,ActionDes,Operator,OperatorName from {0}CommissionLogs{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId));
-            strSql.Append(" where ");
-            SqlParameter[] parameters ={ };
+            strSql.Append(" where SiteId=@SiteId");
+            SqlParameter[] parameters ={ new SqlParameter("@SiteId", SqlDbType.Int, 4) };
+            parameters[0].Value = siteId;
 
             CommissionLogsModel model = new CommissionLogsModel();
             try
