@@ -303,7 +303,7 @@ namespace EvmeRia.DAL
 			}
 			else
 			{
-				strSql.Append("order by T.DistributionCode desc");
+				strSql.Append("order by T.DistributorCode desc");
 			}
             strSql.AppendFormat(")AS Row, T.*  from {0}DistrShopLogs{1} T ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId));
 			if (!string.IsNullOrEmpty(strWhere.Trim()))
