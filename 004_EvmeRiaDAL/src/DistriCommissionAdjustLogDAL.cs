@@ -105,7 +105,7 @@ namespace EvmeRia.DAL
 		public bool DeleteList(string LogCodelist )
 		{
 			StringBuilder strSql=new StringBuilder();
-			strSql.AppendFormat("delete from {0}DistriCommissionAdjustLog{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre,GeneralRoute.GetTableNum(LogCodelist.Split('|')[0]));
+			strSql.AppendFormat("delete from {0}DistriCommissionAdjustLog{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre,GeneralRoute.GetTableNum(LogCodelist.Split(',')[0].Trim().Trim('\'')));
 			string[] codes = LogCodelist.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			SqlParameter[] parameters = new SqlParameter[codes.Length];
 			StringBuilder names = new StringBuilder();
@@ -279,8 +279,8 @@ namespace EvmeRia.DAL
             {
                 e_where += string.Format(" and dis.Mobile like '{0}%'   ", mobile);
             }
-            startTime = startTime == null ? null : startTime.Replace("'", "''");
-            endTime = endTime == null ? null : endTime.Replace("'", "''");
+            startTime = startTime == null ? "" : startTime.Replace("'", "''");
+            endTime = endTime == null ? "" : endTime.Replace("'", "''");
             if (startTime != "" || endTime!="")
             {
                 if (startTime != "" && endTime != "")
