@@ -104,9 +104,9 @@ namespace EvmeRia.DAL
 			strSql.Append("TotalDistrOrderMoney=@TotalDistrOrderMoney,");
 			strSql.Append("SubDistrAllCount=@SubDistrAllCount,");
 			strSql.Append("SubDistrCount=@SubDistrCount");
-			// Only DistriLevel is used in the filter, so every site's row with this code receives
-			// the new values, including the SiteId from the model.
-			strSql.Append(" where DistriLevel=@DistriLevel ");
+			// The filter uses both DistriLevel and SiteId, so only the row of the model's own site
+			// receives the new values.
+			strSql.Append(" where DistriLevel=@DistriLevel and SiteId=@SiteId ");
 			SqlParameter[] parameters = {
 					new SqlParameter("@SiteId", SqlDbType.Int,4),
 					new SqlParameter("@AgentsId", SqlDbType.Int,4),
