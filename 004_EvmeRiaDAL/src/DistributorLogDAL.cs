@@ -153,7 +153,7 @@ namespace EvmeRia.DAL
         public bool DeleteList(string LogCodelist)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "DistributorLog" + GeneralRoute.GetTableNum(LogCodelist.Split('|')[0]));
+            strSql.Append("delete from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "DistributorLog" + GeneralRoute.GetTableNum(LogCodelist.Split(',')[0].Trim().Trim('\'')));
             string[] codes = LogCodelist.Split(',');
             string[] names = new string[codes.Length];
             SqlParameter[] parameters = new SqlParameter[codes.Length];
@@ -293,8 +293,8 @@ namespace EvmeRia.DAL
             string startTime, string endTime, int pageSize, int pageIndex, ref int record)
         {
             operatorName = FitInput.CheckStr(operatorName);
-            startTime = startTime == null ? null : startTime.Replace("'", "''");
-            endTime = endTime == null ? null : endTime.Replace("'", "''");
+            startTime = startTime == null ? "" : startTime.Replace("'", "''");
+            endTime = endTime == null ? "" : endTime.Replace("'", "''");
             string tableNames = string.Format("{0}DistributorLog{1}", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId));
             string columns = " LogCode,AgentsId,SiteId,UId,Operator,ActionType,ActionDes,ActionTime,OpperIP ";
             string Where = " 1=1 ";
