@@ -128,8 +128,8 @@ namespace EvmeRia.DAL
         {
 
             StringBuilder strSql = new StringBuilder();
-            // The table name is written out in full, so the configured prefix is not applied here.
-            strSql.Append(string.Format("delete from bsp_EmployeesMoreRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            // The table name gets the configured table prefix, so the same code serves any prefix.
+            strSql.Append(string.Format("delete from {0}EmployeesMoreRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
             // Matching on both ID and SiteID means a row from another site is never deleted, and
             // the method then returns false.
             strSql.Append(" where ID=@ID and SiteID=@SiteID");
