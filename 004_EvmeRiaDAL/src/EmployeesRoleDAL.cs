@@ -208,8 +208,8 @@ namespace EvmeRia.DAL
                         RoleModuleDAL.Instance.DelRoleModule(ref cmd, model.Roleid, model.SiteID);
                         obj = cmd.ExecuteNonQuery();
                         // A role that has no permission rows yet makes this delete affect 0 rows,
-                        // which rolls the whole update back with -6.
-                        if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) <= 0)
+                        // which is allowed.
+                        if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) < 0)
                         {
                             trans.Rollback();
                             trans = null;
@@ -305,9 +305,9 @@ namespace EvmeRia.DAL
                     cmd.Parameters.Clear();
                     RoleModuleDAL.Instance.DelRoleModule(ref cmd, Roleid, SiteID);
                     obj = cmd.ExecuteNonQuery();
-                    // A role with no permission rows cannot be deleted here: the delete affects 0
-                    // rows, so everything rolls back and the result is -6.
-                    if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) <= 0)
+                    // A role with no permission rows makes this delete affect 0 rows, which is
+                    // allowed.
+                    if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) < 0)
                     {
                         trans.Rollback();
                         trans = null;

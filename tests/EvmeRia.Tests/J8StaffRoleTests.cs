@@ -70,7 +70,7 @@ namespace EvmeRia.Tests
         }
 
         [Fact]
-        public void RoleUpdateReplacesItsPermissionsDeleteTakesThemAndBothAreRefusedForARoleWithoutAny()
+        public void RoleUpdateReplacesItsPermissionsDeleteTakesThemAndBothServeARoleWithoutAny()
         {
             int withModules = AddRole(314, "有权限", 5, 6);
             int bare = AddRole(314, "无权限");
@@ -80,11 +80,11 @@ namespace EvmeRia.Tests
             Assert.Equal(1, EmployeesRoleBLL.Instance.TransDelete(withModules, 314));
             Assert.Null(EmployeesRoleBLL.Instance.GetModel(314, withModules));
             Assert.Empty(RoleModuleBLL.Instance.GetModuleCodeByRoleID(withModules, 314).Rows);
-            // the permission delete changes no row, so the whole delete rolls back
-            Assert.Equal(-6, EmployeesRoleBLL.Instance.TransDelete(bare, 314));
-            Assert.NotNull(EmployeesRoleBLL.Instance.GetModel(314, bare));
-            Assert.Equal(-6, EmployeesRoleBLL.Instance.TransUpdate(new EmployeesRoleModel { Roleid = bare, SiteID = 314, RoleName = "改名", ModTime = DateTime.Now }, new List<RoleModuleModel>(), ""));
-            Assert.Equal("无权限", EmployeesRoleBLL.Instance.GetModel(314, bare).RoleName);
+            // the permission delete changes no row, which neither the update nor the delete refuses
+            Assert.Equal(1, EmployeesRoleBLL.Instance.TransUpdate(new EmployeesRoleModel { Roleid = bare, SiteID = 314, RoleName = "改名", ModTime = DateTime.Now }, new List<RoleModuleModel>(), ""));
+            Assert.Equal("改名", EmployeesRoleBLL.Instance.GetModel(314, bare).RoleName);
+            Assert.Equal(1, EmployeesRoleBLL.Instance.TransDelete(bare, 314));
+            Assert.Null(EmployeesRoleBLL.Instance.GetModel(314, bare));
         }
     }
 }
