@@ -81,15 +81,15 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                // The update matches on ECid only and also rewrites SiteId, so it can move a
-                // record to another site. AgentsId and AddTime stay as they are.
+                // The update matches on ECid and SiteId, so a site can only change its own
+                // courier records. AgentsId and AddTime stay as they are.
                 strSql.Append("update " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "ExpreeSite set ");
                 strSql.Append("SiteId=@SiteId,");
                 strSql.Append("ExpreeCompany=@ExpreeCompany,");
                 strSql.Append("ExpreeName=@ExpreeName,");
                 strSql.Append("ExpreeValue=@ExpreeValue,");
                 strSql.Append("ModTime=@ModTime");
-                strSql.Append(" where ECid=@ECid");
+                strSql.Append(" where ECid=@ECid and SiteId=@SiteId");
                 SqlParameter[] parameters = {
 					new SqlParameter("@SiteId", SqlDbType.Int,4),
 					new SqlParameter("@ExpreeCompany", SqlDbType.NVarChar,20),
