@@ -92,6 +92,7 @@ namespace EvmeRia.DAL
                 sqlstr.Append("SiteId=@SiteId,");
                 sqlstr.Append("ProvinceCode=@ProvinceCode,");
                 sqlstr.Append("CityCode=@CityCode,");
+                sqlstr.Append("AreaCode=@AreaCode,");
                 sqlstr.Append("EStyle=@EStyle,");
                 sqlstr.Append("FistCount=@FistCount,");
                 sqlstr.Append("FirstMoney=@FirstMoney,");
@@ -101,9 +102,16 @@ namespace EvmeRia.DAL
                 sqlstr.Append("IsManFree=@IsManFree,");
                 sqlstr.Append("MinFreeMoney=@MinFreeMoney,");
                 sqlstr.Append("ModTime=@ModTime ");
-                // The row is found by Eid, SendTyle and AreaCode only, not SiteId. AgentsId and
-                // AddTime are not changed by an update.
-                sqlstr.Append(" where Eid=@Eid and SendTyle=@SendTyle and AreaCode=@AreaCode");
+                // The row is found by Eid, SendTyle and AreaCode (ProvinceCode for the three
+                // special provinces), not SiteId. AgentsId and AddTime are not changed by an update.
+                if ((model.ProvinceCode == "710000") || (model.ProvinceCode == "810000") || (model.ProvinceCode == "820000"))
+                {
+                    sqlstr.Append(" where Eid=@Eid and SendTyle=@SendTyle and ProvinceCode=@ProvinceCode");
+                }
+                else
+                {
+                    sqlstr.Append(" where Eid=@Eid and SendTyle=@SendTyle and AreaCode=@AreaCode");
+                }
                 SqlParameter[] parameters = {
 					new SqlParameter("@SiteId",SqlDbType.Int,4),
 					new SqlParameter("@ProvinceCode",SqlDbType.NVarChar,6),
