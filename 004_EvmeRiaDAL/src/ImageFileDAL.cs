@@ -88,7 +88,7 @@ namespace EvmeRia.DAL
 			catch (Exception ex)
 			{
 				Log.Error(ex, sqlStr.ToString());
-				return true;
+				return false;
 			}
 		}
 		/// <summary>
@@ -129,7 +129,7 @@ namespace EvmeRia.DAL
 			catch (Exception ex)
 			{
 				Log.Error(ex, sqlStr.ToString());
-				return true;
+				return false;
 			}
 		}
 
@@ -161,7 +161,7 @@ namespace EvmeRia.DAL
 			catch (Exception ex)
 			{
 				Log.Error(ex, sqlStr.ToString());
-				return true;
+				return false;
 			}
 		}
 		/// <summary>
@@ -195,7 +195,7 @@ namespace EvmeRia.DAL
 			catch (Exception ex)
 			{
 				Log.Error(ex, sqlStr.ToString());
-				return true;
+				return false;
 			}
 		}
 
