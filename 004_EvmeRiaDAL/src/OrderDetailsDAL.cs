@@ -405,7 +405,7 @@ namespace EvmeRia.DAL
                     cmd.Parameters.Clear();
                     OrderDetailsDAL.Instance.UpdateOrserStateTrans(ref cmd, OSN, SiteID, 230, Note);
                     haveCount = cmd.ExecuteNonQuery();
-                    if (haveCount == null || haveCount.ToString().Trim().Length <= 0)
+                    if (haveCount == null || Convert.ToInt32(haveCount) <= 0)
                     {
                         //如果不成功事务回滚
                         tran.Rollback();
@@ -448,7 +448,7 @@ namespace EvmeRia.DAL
                         cmd.Parameters.Clear();
                         OrderDetailsDAL.Instance.UpdateOrderDetailsProductState(ref cmd, RecordCode, SiteID, ProductState, OSN);
                         haveCount = cmd.ExecuteNonQuery();
-                        if (haveCount == null || haveCount.ToString().Trim().Length <= 0)
+                        if (haveCount == null || Convert.ToInt32(haveCount) <= 0)
                         {
                             //如果不成功事务回滚
                             tran.Rollback();
@@ -608,7 +608,7 @@ namespace EvmeRia.DAL
         public bool IsExitOrderProcuct(int siteId, string userCode, string pCode, int Year)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.AppendFormat("select  top 1 op.RecordCode,op.PCode,op.SiteID,op.OSN,o.OrderState from {2}{0}OrderDetails{1} op inner join {0}Orders{1} o on op.OSN=o.OSN", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId),ConfigHelper.GetKu(Year));
+            strSql.AppendFormat("select  top 1 op.RecordCode,op.PCode,op.SiteID,op.OSN,o.OrderState from {2}{0}OrderDetails{1} op inner join {2}{0}Orders{1} o on op.OSN=o.OSN", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId),ConfigHelper.GetKu(Year));
             strSql.Append(" where o.OrderState=140 and op.Pcode=@Pcode and op.Usercode=@Usercode and op.SiteID=@SiteID");
             SqlParameter[] parameters = {
 					new SqlParameter("@Pcode", SqlDbType.NVarChar,30),
