@@ -326,7 +326,7 @@ namespace EvmeRia.DAL
 					new SqlParameter("@CostPrice", SqlDbType.Decimal,9),
 					new SqlParameter("@MarketPrice", SqlDbType.Decimal,9),
 					new SqlParameter("@VipPrice", SqlDbType.Decimal,5),
-					new SqlParameter("@Weight", SqlDbType.Int,4),
+					new SqlParameter("@Weight", SqlDbType.Decimal,5),
 					new SqlParameter("@IsReview", SqlDbType.Bit,1),
 					new SqlParameter("@RealCount", SqlDbType.Int,4),
 					new SqlParameter("@BuyCount", SqlDbType.Int,4),
@@ -443,7 +443,7 @@ namespace EvmeRia.DAL
 					new SqlParameter("@CostPrice", SqlDbType.Decimal,9),
 					new SqlParameter("@MarketPrice", SqlDbType.Decimal,9),
 					new SqlParameter("@VipPrice", SqlDbType.Decimal,5),
-					new SqlParameter("@Weight", SqlDbType.Int,4),
+					new SqlParameter("@Weight", SqlDbType.Decimal,5),
 					new SqlParameter("@IsReview", SqlDbType.Bit,1),
 					new SqlParameter("@RealCount", SqlDbType.Int,4),
 					new SqlParameter("@BuyCount", SqlDbType.Int,4),
@@ -1360,7 +1360,7 @@ namespace EvmeRia.DAL
                 strSql.Append("RealCount=RealCount+@RealCount,");
                 strSql.Append("BuyCount=BuyCount+@RealCount,");
                 strSql.Append("ModTime=@ModTime");
-                strSql.Append(" where Pcode=@Pcode and Usercode=@Usercode and SpecInfo=@SpecInfo and SiteID=@SiteID ");
+                strSql.Append(" where Pcode=@Pcode and Usercode=@Usercode and SpecInfo=@SpecInfo and SiteID=@SiteID and osn='0'");
                 SqlParameter[] parameters = {
 					new SqlParameter("@RealCount", SqlDbType.Int,8),
 					new SqlParameter("@ModTime", SqlDbType.DateTime),

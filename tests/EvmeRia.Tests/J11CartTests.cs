@@ -10,9 +10,9 @@ namespace EvmeRia.Tests
     /// <summary>J11: the shopping cart (OrderProducts rows with OSN '0').</summary>
     public class J11CartTests
     {
-        internal static OrderProductsModel CartLine(int siteId, string userCode, string pCode, string spec, int count, decimal price)
+        internal static OrderProductsModel CartLine(int siteId, string userCode, string pCode, string spec, int count, decimal price, string osn = "0")
         {
-            OrderProductsModel m = new OrderProductsModel { RecordCode = CodeHelper.GetCode(siteId, new Random()), AgentsId = 1, SiteID = siteId, OSN = "0", UserCode = userCode, PCode = pCode, Name = "商品" + pCode, SpecInfo = spec, ShowImg = "", SkuCode = "", VipPrice = price, ShopPrice = price, RealCount = count, BuyCount = count, AddTime = DateTime.Now, ModTime = DateTime.Now };
+            OrderProductsModel m = new OrderProductsModel { RecordCode = CodeHelper.GetCode(siteId, new Random()), AgentsId = 1, SiteID = siteId, OSN = osn, UserCode = userCode, PCode = pCode, Name = "商品" + pCode, SpecInfo = spec, ShowImg = "", SkuCode = "", VipPrice = price, ShopPrice = price, RealCount = count, BuyCount = count, AddTime = DateTime.Now, ModTime = DateTime.Now };
             Assert.True(OrderProductsBLL.Instance.Add(m));
             return m;
         }
@@ -27,8 +27,11 @@ namespace EvmeRia.Tests
             OrderProductsModel red = CartLine(site, user, "P1", "红色", 1, 10m);
             OrderProductsModel blue = CartLine(site, user, "P2", "蓝色", 1, 20m);
 
-            // the same product and spec again adds to its line; a new one is not in the cart yet
+            OrderProductsModel bought = CartLine(site, user, "P1", "红色", 1, 10m, "placed");
+
+            // the same product and spec again adds to its line, not to a placed order's; a new one is not in the cart yet
             Assert.True(OrderProductsBLL.Instance.ShoppingCarHasChooseProduct("P1", user, "红色", site, 2, shop, "", "P1"));
+            Assert.Equal(1, OrderProductsBLL.Instance.GetModel(bought.RecordCode, site).RealCount);
             Assert.False(OrderProductsBLL.Instance.ShoppingCarHasChooseProduct("P3", user, "", site, 1, shop, "", "P3"));
             Assert.Equal(3, OrderProductsBLL.Instance.GetModel(red.RecordCode, site).RealCount);
             Assert.Equal(4, OrderProductsBLL.Instance.GetMySohoppingCarCount(site, user));
