@@ -118,9 +118,9 @@ namespace EvmeRia.DAL
 			strSql.Append("PaySN=@PaySN,");
 			strSql.Append("PaySystemName=@PaySystemName,");
 			strSql.Append("PayFriendName=@PayFriendName");
-            // Only RefundCode selects the row here; SiteID is only used to pick the table and is
-            // also written back as a column value.
-            strSql.Append(" where RefundCode=@RefundCode ");
+            // RefundCode and SiteID together select the row here; SiteID also picks the table and
+            // is written back as a column value.
+            strSql.Append(" where RefundCode=@RefundCode AND SiteID=@SiteID ");
 			SqlParameter[] parameters = {
 					new SqlParameter("@AgentsId", SqlDbType.Int,4),
 					new SqlParameter("@SiteID", SqlDbType.Int,4),
