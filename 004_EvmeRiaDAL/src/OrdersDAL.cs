@@ -903,10 +903,10 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                // No GetKu prefix here either. The amounts are subtracted from what is already in
-                // the row, so running this twice for the same item lowers PayFee and the
-                // commissions twice.
-                strSql.AppendFormat("update {0}Orders{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteid));
+                // The year database is taken from the OSN. The amounts are subtracted from what is
+                // already in the row, so running this twice for the same item lowers PayFee and
+                // the commissions twice.
+                strSql.AppendFormat("update {2}{0}Orders{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteid), ConfigHelper.GetKu(Convert.ToInt32(osn.Substring(9, 4))));
                 strSql.Append("PayFee=PayFee-@PayFee,");
                 strSql.Append("CommissionLev1=CommissionLev1-@CommissionLev1,");
                 strSql.Append("CommissionLev2=CommissionLev2-@CommissionLev2,");
@@ -1400,7 +1400,7 @@ namespace EvmeRia.DAL
                 SqlParameter[] parameters = {
 					new SqlParameter("@Consignee", SqlDbType.NVarChar,30),
                     new SqlParameter("@Mobile", SqlDbType.NVarChar,30),
-					new SqlParameter("@Address", SqlDbType.NVarChar,30),
+					new SqlParameter("@Address", SqlDbType.NVarChar,150),
                      new SqlParameter("@Regioncode", SqlDbType.NVarChar,30),
 					new SqlParameter("@ModTime", SqlDbType.DateTime),
 					new SqlParameter("@OSN", SqlDbType.NVarChar,30),
@@ -1559,9 +1559,9 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                // Unlike the other order updates, this one has no GetKu database prefix, so it
-                // goes to the Orders table without the year-based part.
-                strSql.AppendFormat("update {0}Orders{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
+                // As in the other order updates, the GetKu database prefix picks the year-based
+                // database from the OSN.
+                strSql.AppendFormat("update {2}{0}Orders{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID), ConfigHelper.GetKu(Convert.ToInt32(OSN.Substring(9, 4))));
                 strSql.Append("Buyerremark=@Buyerremark,");
                 strSql.Append("ModTime=@ModTime ");
                 strSql.Append(" where OSN=@OSN and SiteID=@SiteID ");
