@@ -319,7 +319,8 @@ namespace EvmeRia.DAL
                 // Placeholders come from GetImgCodeParamNames, so the kept picture codes go in as
                 // parameters and never as SQL text. Rows whose code is not in this list are the
                 // ones to be removed.
-                str += " where PimgCode not in(" + GetImgCodeParamNames(imgcodelist, out codeParams) + ") and SiteID=@SiteID and ProductCode=@ProductCode";
+                string keepNames = GetImgCodeParamNames(imgcodelist, out codeParams);
+                str += " where " + (keepNames == "" ? "" : "PimgCode not in(" + keepNames + ") and ") + "SiteID=@SiteID and ProductCode=@ProductCode";
                 SqlParameter[] parameters = {
 					new SqlParameter("@SiteID", SqlDbType.Int,4),
                     new SqlParameter("@ProductCode", SqlDbType.NVarChar,30)};
@@ -355,7 +356,8 @@ namespace EvmeRia.DAL
                 strSql.AppendFormat("delete from {0}ProductImages{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
                 // The list is parsed again to give the delete its own parameter objects, with the
                 // same names and values the select used.
-                strSql.Append(" where PimgCode not in(" + GetImgCodeParamNames(imgcodelist, out codeParams) + ") and SiteID=@SiteID and ProductCode=@ProductCode");
+                keepNames = GetImgCodeParamNames(imgcodelist, out codeParams);
+                strSql.Append(" where " + (keepNames == "" ? "" : "PimgCode not in(" + keepNames + ") and ") + "SiteID=@SiteID and ProductCode=@ProductCode");
                 SqlParameter[] parameters2 = {
 					new SqlParameter("@SiteID", SqlDbType.Int,4),
                     new SqlParameter("@ProductCode", SqlDbType.NVarChar,30)};
