@@ -31,9 +31,9 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                // The table is picked by GeneralRoute.GetTableNum on the product code, while
-                // GetModel, GetKeyByCodeModel, GetList and DeleteKeyTrans pick it by
-                // GetTableNumBySiteId, and Delete and the single-row GetModel use the keyword
+                // The table is picked by GeneralRoute.GetTableNum on the product code, as in the
+                // count GetModel and Delete, while GetKeyByCodeModel, GetList and DeleteKeyTrans
+                // pick it by GetTableNumBySiteId, and the single-row GetModel uses the keyword
                 // code. A row is only found by those methods when the routings agree on the same
                 // number.
                 strSql.AppendFormat("insert into {0}ProductKeywords{1}(", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(model.ProductCode));
@@ -220,7 +220,7 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                strSql.AppendFormat("delete from {0}ProductKeywords{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(KeywordCode));
+                strSql.AppendFormat("delete from {0}ProductKeywords{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(ProductCode));
                 strSql.Append(" where KeywordCode=@KeywordCode and SiteID=@SiteID and ProductCode=@ProductCode ");
                 SqlParameter[] parameters = {
 					new SqlParameter("@KeywordCode", SqlDbType.NVarChar,30) ,            
@@ -257,7 +257,7 @@ namespace EvmeRia.DAL
             try
             {
 
-                strSql.AppendFormat("select count(*) from {0}ProductKeywords{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
+                strSql.AppendFormat("select count(*) from {0}ProductKeywords{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(ProductCode));
                 strSql.Append(" where Keyword=@Keyword and SiteID=@SiteID and ProductCode=@ProductCode");
                 SqlParameter[] parameters = {
 					new SqlParameter("@Keyword", SqlDbType.NVarChar,20),            
