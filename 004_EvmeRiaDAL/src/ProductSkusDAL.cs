@@ -270,13 +270,15 @@ namespace EvmeRia.DAL
                         }
                         // UpdateSkuTrans only fills in the command text and parameters; the
                         // ExecuteNonQuery below is what writes the row, inside tx.
+                        cmd.Parameters.Clear();
                         Instance.UpdateSkuTrans(ref cmd, model);
                         obj = cmd.ExecuteNonQuery();
-                        if (obj == null || obj.ToString().Trim().Length <= 0)
+                        if (obj == null || obj.ToString().Trim().Length <= 0 || Convert.ToInt32(obj) <= 0)
                         {
                             tx.Rollback();
                             tx = null;
                             status = -6;
+                            return status;
                         }
                     }
                     bool go = false;
@@ -633,9 +635,9 @@ namespace EvmeRia.DAL
                     for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                     {
                         if (i == 0)
-                            sku += "[{\"SkuCode\":\"" + ds.Tables[0].Rows[i]["SkuCode"] + "\",\"left\":[[";
+                            sku += "[{\"SkuCode\":\"" + JsonEscape(ds.Tables[0].Rows[i]["SkuCode"].ToString()) + "\",\"left\":[[";
                         else
-                            sku += ",[{\"SkuCode\":\"" + ds.Tables[0].Rows[i]["SkuCode"] + "\",\"left\":[[";
+                            sku += ",[{\"SkuCode\":\"" + JsonEscape(ds.Tables[0].Rows[i]["SkuCode"].ToString()) + "\",\"left\":[[";
                         strSql = new StringBuilder();
                         List<ProductSkusTeamModel> model2 = ProductSkusTeamDAL.Instance.GetModel(TypeHelper.To_String(ds.Tables[0].Rows[i]["SkuCode"], ""), SiteID);
                         if (model2 != null)
@@ -645,9 +647,9 @@ namespace EvmeRia.DAL
                                 // The first attribute gets no leading comma, and later ones do. A
                                 // variant with no attributes produces "left":[[]].
                                 if (k == 0)
-                                    sku += "{\"AttrID\":\"" + model2[k].AttrId + "\",\"AttrName\":\"" + model2[k].AttrName.Trim() + "\",\"AttrValueID\":\"" + model2[k].AttrvalueId + "\",\"AttrValue\":\"" + model2[k].AttrValueName.Trim() + "\"}";
+                                    sku += "{\"AttrID\":\"" + model2[k].AttrId + "\",\"AttrName\":\"" + JsonEscape(model2[k].AttrName.Trim()) + "\",\"AttrValueID\":\"" + model2[k].AttrvalueId + "\",\"AttrValue\":\"" + JsonEscape(model2[k].AttrValueName.Trim()) + "\"}";
                                 else
-                                    sku += ",{\"AttrID\":\"" + model2[k].AttrId + "\",\"AttrName\":\"" + model2[k].AttrName.Trim() + "\",\"AttrValueID\":\"" + model2[k].AttrvalueId + "\",\"AttrValue\":\"" + model2[k].AttrValueName.Trim() + "\"}";
+                                    sku += ",{\"AttrID\":\"" + model2[k].AttrId + "\",\"AttrName\":\"" + JsonEscape(model2[k].AttrName.Trim()) + "\",\"AttrValueID\":\"" + model2[k].AttrvalueId + "\",\"AttrValue\":\"" + JsonEscape(model2[k].AttrValueName.Trim()) + "\"}";
                             }
                         }
                         sku += "]]";
@@ -662,7 +664,7 @@ namespace EvmeRia.DAL
                         sku += ",{\"InputValue\":\"" + ds.Tables[0].Rows[i]["LimitNumber"] + "\"}";
                         sku += ",{\"InputValue\":\"" + ds.Tables[0].Rows[i]["Wight"] + "\"}";
                         sku += ",{\"InputValue\":\"" + ds.Tables[0].Rows[i]["Volumn"] + "\"}";
-                        sku += ",{\"InputValue\":\"" + ds.Tables[0].Rows[i]["Psn"] + "\"}";
+                        sku += ",{\"InputValue\":\"" + JsonEscape(ds.Tables[0].Rows[i]["Psn"].ToString()) + "\"}";
 
                         List<ProductLevelPriceModel> Pricemodels = new List<ProductLevelPriceModel>();
                         // Member prices are looked up by the variant's PCode, not by its SkuCode.
@@ -691,7 +693,7 @@ namespace EvmeRia.DAL
                         {
                             sku += ",{\"InputValue\":" + Pricestr + "}";
                         }
-                        sku += ",{\"InputValue\":\"" + ds.Tables[0].Rows[i]["ClassImg"] + "\"}";
+                        sku += ",{\"InputValue\":\"" + JsonEscape(ds.Tables[0].Rows[i]["ClassImg"].ToString()) + "\"}";
                         sku += "]]}]";
                     }
                     sku += "]";
@@ -703,6 +705,12 @@ namespace EvmeRia.DAL
                 Log.Error(e, "strSql=" + strSql.ToString());
                 return "";
             }
+        }
+
+        private static string JsonEscape(string value)
+        {
+            if (value == null) return "";
+            return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
         #endregion
     }

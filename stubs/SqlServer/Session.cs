@@ -132,7 +132,12 @@ sealed class Session
                 if (!isExec) throw new SqlError(2812, "The stand-in runs only sp_executesql.");
                 if (args.Count == 0 || args[0].value is not string sql) throw new SqlError(214, "Procedure expects parameter '@statement' of type 'ntext/nchar/nvarchar'.");
                 var prms = new Dictionary<string, object>();
-                foreach (var (name, value) in args.Skip(2)) prms[name.TrimStart('@').ToLowerInvariant()] = value;
+                foreach (var (name, value) in args.Skip(2))
+                {
+                    string key = name.TrimStart('@').ToLowerInvariant();
+                    if (prms.ContainsKey(key)) throw new SqlError(134, "The variable name '" + name + "' has already been declared. Variable names must be unique within a query batch or stored procedure.");
+                    prms[key] = value;
+                }
                 Execute(t, sql, prms, true);
             }
             catch (SqlError e)

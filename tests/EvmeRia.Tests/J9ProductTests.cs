@@ -127,8 +127,8 @@ namespace EvmeRia.Tests
             ProductSkusModel black = ProductSkusBLL.Instance.GetModel(pc, sock.ProductSkusList[1].SkuCode, 322);
             black.StoreNumber = 40;
             black.ShopPrice = 50;
-            Assert.Equal(1, ProductSkusBLL.Instance.TransUpdateSku(new List<ProductSkusModel> { black }, 9, 10, 20, 2));
-            Assert.Equal("40 10.00-50.00", Products.GetModel(pc, 322).StoreAllNumber + " " + Products.GetModel(pc, 322).ShopLowPrice + "-" + Products.GetModel(pc, 322).ShopHighPrice);
+            Assert.Equal(1, ProductSkusBLL.Instance.TransUpdateSku(new List<ProductSkusModel> { black, ProductSkusBLL.Instance.GetModel(pc, red, 322) }, 9, 10, 20, 2));
+            Assert.Equal("44 10.00-50.00", Products.GetModel(pc, 322).StoreAllNumber + " " + Products.GetModel(pc, 322).ShopLowPrice + "-" + Products.GetModel(pc, 322).ShopHighPrice);
         }
 
         [Fact]
