@@ -119,7 +119,7 @@ namespace EvmeRia.DAL
 
 
                 strSql.AppendFormat("select count(1) from {0}ProductSkusTeam{1} where AttrValueID in(select attrvalueid from {0}AttributeValues ", ConfigHelper.GetRDBSConfig().RDBSTablePre,GeneralRoute.GetTableNumBySiteId(SiteID));
-                strSql.AppendFormat(" where attrvalueid not in (" + ToIdList(idlist) + ") and SiteID=@SiteID and attrid in (select attrid from {0}Attributes where AttrGroupId=@AttrGroupId and SiteID=@SiteID))", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+                strSql.AppendFormat(" where " + (ToIdList(idlist) == "" ? "" : "attrvalueid not in (" + ToIdList(idlist) + ") and ") + "SiteID=@SiteID and attrid in (select attrid from {0}Attributes where AttrGroupId=@AttrGroupId and SiteID=@SiteID))", ConfigHelper.GetRDBSConfig().RDBSTablePre);
 
 
 
@@ -320,7 +320,7 @@ namespace EvmeRia.DAL
             try
             {
                 strSql.AppendFormat("delete from {0}ProductSkusTeam{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
-                strSql.AppendFormat(" where SiteID=@SiteID and SkuCode =@SkuCode and AttrValueID not in(" + ToIdList(attrvalueidlist) + ")", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
+                strSql.AppendFormat(" where SiteID=@SiteID and SkuCode =@SkuCode" + (ToIdList(attrvalueidlist) == "" ? "" : " and AttrValueID not in(" + ToIdList(attrvalueidlist) + ")"), ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
 
                 SqlParameter[] parameters = {
                         new SqlParameter("@SiteID", SqlDbType.Int,4),
