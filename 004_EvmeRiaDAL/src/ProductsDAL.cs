@@ -3200,6 +3200,13 @@ namespace EvmeRia.DAL
                 {
                     object result = null;
 
+                    //锁定商品行，同一商品的库存变更依次执行
+                    cmd.Parameters.Clear();
+                    cmd.CommandText = string.Format("select StoreAllNumber from {0}Products{1} with (updlock, rowlock) where ProductCode=@ProductCode and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
+                    cmd.Parameters.Add(new SqlParameter("@ProductCode", SqlDbType.NVarChar, 30)).Value = ProductCode;
+                    cmd.Parameters.Add(new SqlParameter("@SiteID", SqlDbType.Int, 4)).Value = SiteID;
+                    cmd.ExecuteScalar();
+
                     ProductsModel pmodel = null;
                     if (!IsShow)
                     {
@@ -3232,15 +3239,20 @@ namespace EvmeRia.DAL
                         {
                             bool iswarn = pmodel.ISWarring;
                             int state = pmodel.State;
-                            if ((pmodel.StoreAllNumber - BuyCount) == 0)
+                            int newStore = Type == 1 ? pmodel.StoreAllNumber + BuyCount : pmodel.StoreAllNumber - BuyCount;
+                            if (newStore == 0)
                             {
                                 //改售罄
                                 state = 2;
 
                             }
+                            else if (state == 2)
+                            {
+                                state = 1;
+                            }
 
                             //判断是否在警示库存区间
-                            if (!((pmodel.StoreAllNumber - BuyCount) > pmodel.WarnStore))
+                            if (!(newStore > pmodel.WarnStore))
                             {
                                 //进入警示区间
                                 iswarn = true;
@@ -3320,6 +3332,13 @@ namespace EvmeRia.DAL
                 {
                     object result = null;
 
+                    //锁定商品行，同一商品的库存变更依次执行
+                    cmd.Parameters.Clear();
+                    cmd.CommandText = string.Format("select StoreAllNumber from {0}Products{1} with (updlock, rowlock) where ProductCode=@ProductCode and SiteID=@SiteID", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
+                    cmd.Parameters.Add(new SqlParameter("@ProductCode", SqlDbType.NVarChar, 30)).Value = ProductCode;
+                    cmd.Parameters.Add(new SqlParameter("@SiteID", SqlDbType.Int, 4)).Value = SiteID;
+                    cmd.ExecuteScalar();
+
                     ProductsModel pmodel = null;
                     ProductSkusModel psmodel = null;
                     if (!IsShow)
@@ -3362,7 +3381,7 @@ namespace EvmeRia.DAL
                             bool iswarn = pmodel.ISWarring;
                             int state = pmodel.State;
 
-                            if (((pmodel.StoreAllNumber - BuyCount) == 0))
+                            if (((Type == 1 ? pmodel.StoreAllNumber + BuyCount : pmodel.StoreAllNumber - BuyCount) == 0))
                             {
                                 //改售罄
                                 state = 2;
@@ -3373,7 +3392,7 @@ namespace EvmeRia.DAL
                                 state = 1;
                             }
                             //sku判断是否在警示库存区间
-                            if (!((psmodel.StoreNumber - BuyCount) > psmodel.LimitNumber))
+                            if (!((Type == 1 ? psmodel.StoreNumber + BuyCount : psmodel.StoreNumber - BuyCount) > psmodel.LimitNumber))
                             {
                                 //进入警示区间
                                 iswarn = true;

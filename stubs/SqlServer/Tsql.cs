@@ -48,6 +48,8 @@ static class Tsql
             s = Regex.Replace(s, @"^delete\s+(?!from\b)", "delete from ", I);
             s = Regex.Replace(s, @"^insert\s+(?!into\b)", "insert into ", I);
             s = Regex.Replace(s, @"\bisnull\s*\(", "ifnull(", I);
+            // table hints such as with (updlock, rowlock): SQLite locks the whole database for a write
+            s = Regex.Replace(s, @"\s+with\s*\(\s*(?:nolock|updlock|rowlock|holdlock)(?:\s*,\s*\w+)*\s*\)", "", I);
             s = Regex.Replace(s, @"\bright\s*\(\s*([^,()]+?)\s*,\s*(\d+)\s*\)", "substr($1,-$2)", I);
             s = Regex.Replace(s, @"([\w\.\[\]]+)\s*\+=\s*", "$1 = $1 + ");
             s = Regex.Replace(s, @"(?<!\w)[Nn](?=\x01)", "");

@@ -123,6 +123,10 @@ namespace EvmeRia.Tests
             over = false;
             Assert.True(Products.TransUpdateAllStore(322, 1, red, pc, 1, true, ref over));
             Assert.Equal("4 9", ProductSkusBLL.Instance.GetModel(pc, red, 322).StoreNumber + " " + Products.GetModel(pc, 322).StoreAllNumber);
+            // stock added back as much as is left marks nothing sold out
+            int state = Products.GetModel(pc, 322).State;
+            Assert.True(Products.TransUpdateStore(322, 9, pc, true, 1, ref over));
+            Assert.Equal(state + " 18", Products.GetModel(pc, 322).State + " " + Products.GetModel(pc, 322).StoreAllNumber);
             // TransUpdateSku sums the submitted SKUs into the product stock and widens the price range
             ProductSkusModel black = ProductSkusBLL.Instance.GetModel(pc, sock.ProductSkusList[1].SkuCode, 322);
             black.StoreNumber = 40;
