@@ -593,7 +593,7 @@ namespace EvmeRia.DAL
             SqlParameter[] parameters ={
                                                        new SqlParameter("@GuestsCount", SqlDbType.Int, 4),
                                                        new SqlParameter("@MembersCount", SqlDbType.Int, 4),
-                                                       new SqlParameter("@SubmitType", SqlDbType.Bit, 1),
+                                                       new SqlParameter("@SubmitType", SqlDbType.TinyInt, 1),
                                                        new SqlParameter("@Scexpire", SqlDbType.Int, 4),
                                                        new SqlParameter("@ModTime", SqlDbType.DateTime),
 			                                           new SqlParameter("@SiteID", SqlDbType.Int,4)
