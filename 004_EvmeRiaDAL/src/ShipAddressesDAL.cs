@@ -490,10 +490,12 @@ namespace EvmeRia.DAL
                 {
                     Object execRow = null;
                     cmd.Parameters.Clear();
-                    // The order matters: every default flag for the site is cleared first, then
-                    // the chosen address is set. Doing it the other way round would clear the
-                    // newly chosen default as well.
+                    // The order matters: every default flag of the address owner on the site is
+                    // cleared first, then the chosen address is set. Doing it the other way round
+                    // would clear the newly chosen default as well.
                     Instance.UpdateNotDefaultTrans(ref cmd, SiteID);
+                    cmd.CommandText += " and UserCode in (select UserCode from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "ShipAddresses where SiteID=@SiteID and ShipAddressCode=@ShipAddressCode)";
+                    cmd.Parameters.Add(new SqlParameter("@ShipAddressCode", SqlDbType.NVarChar, 30) { Value = ShipAddressCode });
                     execRow = cmd.ExecuteNonQuery();
                     // ExecuteNonQuery returns the affected row count boxed as an object, so this
                     // check looks only at whether a count came back. A count of zero still has
@@ -513,16 +515,19 @@ namespace EvmeRia.DAL
                         cmd.Parameters.Clear();
                         Instance.UpdateDefaultTrans(ref cmd, SiteID, ShipAddressCode);
                         execRow = cmd.ExecuteNonQuery();
-                        if ((execRow == null) || (execRow.ToString().Trim().Length <= 0))
+                        if ((execRow == null) || (execRow.ToString().Trim().Length <= 0) || ((int)execRow <= 0))
                         {
                             transaction.Rollback();
                             transaction = null;
                             result = -6;
                         }
                     }
-                    transaction.Commit();
-                    transaction = null;
-                    result = 1;
+                    if (transaction != null)
+                    {
+                        transaction.Commit();
+                        transaction = null;
+                        result = 1;
+                    }
                 }
                 catch (System.Exception E)
                 {

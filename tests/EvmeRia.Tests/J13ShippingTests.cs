@@ -110,11 +110,16 @@ namespace EvmeRia.Tests
             string home = ProductData.Code(343), office = ProductData.Code(343), user = "00000343_buyer";
             Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = home, SiteId = 343, UserCode = user, Consignee = "张三", Mobile = "13800000000", Regioncode = "330106", Address = "文三路1号", IsDefault = true }));
             Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = office, SiteId = 343, UserCode = user, Consignee = "张三", Mobile = "13800000000", Regioncode = "110101", Address = "长安街1号" }));
+            string neighbour = ProductData.Code(343);
+            Assert.True(addresses.Add(new ShipAddressesModel { ShipAddressCode = neighbour, SiteId = 343, UserCode = "00000343_neighbour", Consignee = "李四", Mobile = "13900000000", Regioncode = "330106", Address = "文三路2号", IsDefault = true }));
             Assert.True(addresses.IsExcitDefaultAddress(user, 343));
             Assert.False(addresses.IsExcitDefaultAddress("00000343_nobody", 343));
             Assert.Equal("文三路1号", addresses.GetDefaultShipAddressByUserCode(user, 343, "").Rows[0]["Address"]);
             Assert.Equal(1, addresses.UpdateDefaultAddress(343, office));
-            Assert.Equal("False True", addresses.GetModel(home, 343).IsDefault + " " + addresses.GetModel(office, 343).IsDefault);
+            // another buyer's default stays, and an unknown address changes nothing
+            Assert.Equal("False True True", addresses.GetModel(home, 343).IsDefault + " " + addresses.GetModel(office, 343).IsDefault + " " + addresses.GetModel(neighbour, 343).IsDefault);
+            Assert.Equal(-6, addresses.UpdateDefaultAddress(343, "00000343_none"));
+            Assert.True(addresses.GetModel(office, 343).IsDefault);
         }
 
         [Fact]
