@@ -28,8 +28,8 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                // This insert uses the literal bsp_ table name instead of the configured prefix.
-                strSql.Append("insert into bsp_TemplateMessageSet(");
+                // This insert uses the configured table prefix.
+                strSql.Append("insert into " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "TemplateMessageSet(");
                 strSql.Append("AgentsID,SiteID,ListID,ShortID,TemplateId,SendSeller,SendDistr,SendBuyer,AddTime,ModTime)");
                 strSql.Append(" values (");
                 strSql.Append("@AgentsID,@SiteID,@ListID,@ShortID,@TemplateId,@SendSeller,@SendDistr,@SendBuyer,@AddTime,@ModTime)");
