@@ -48,7 +48,7 @@ namespace EvmeRia.DAL
                 int result;                
                 try
                 {
-                    result = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                    result = Convert.ToInt32(SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters));
                     return result;
                 }
                 catch (Exception ex)

@@ -42,18 +42,21 @@ namespace EvmeRia.Tests
             Assert.True(TemplateMessageListBLL.Instance.Update(types[2]));
             Assert.Equal("发货通知", TemplateMessageListBLL.Instance.GetModel(types[2].ID).Name);
 
-            Assert.Equal(1, TemplateMoreBLL.Instance.Add(new TemplateMoreModel { SiteID = site, AgentsID = 1, ListID = types[0].ID, Name = "店员甲", Phone = "13800000001", SellerOpenId = "oA" }));
-            Assert.Equal(1, TemplateMoreBLL.Instance.Add(new TemplateMoreModel { SiteID = site, AgentsID = 1, ListID = types[0].ID, Name = "店员乙", Phone = "13800000002", SellerOpenId = "oB" }));
+            int firstId = TemplateMoreBLL.Instance.Add(new TemplateMoreModel { SiteID = site, AgentsID = 1, ListID = types[0].ID, Name = "店员甲", Phone = "13800000001", SellerOpenId = "oA" });
+            int secondId = TemplateMoreBLL.Instance.Add(new TemplateMoreModel { SiteID = site, AgentsID = 1, ListID = types[0].ID, Name = "店员乙", Phone = "13800000002", SellerOpenId = "oB" });
             var more = TemplateMoreBLL.Instance.GetModelList(site, types[0].ID);
             Assert.Equal(2, more.Count);
-            TemplateMoreModel a = more.Single(m => m.Name == "店员甲");
+            // Add answers the new row's id
+            Assert.NotEqual(firstId, secondId);
+            TemplateMoreModel a = more.Single(m => m.ID == firstId);
+            Assert.Equal("店员甲", a.Name);
             a.Phone = "13900000001";
             a.ModTime = DateTime.Now;
             Assert.True(TemplateMoreBLL.Instance.Update(a));
             Assert.Equal("13900000001", TemplateMoreBLL.Instance.GetModel(a.ID, site).Phone);
             Assert.True(TemplateMoreBLL.Instance.Delete(a.ID, site));
             // another site's id does not reach this site's rows
-            Assert.False(TemplateMoreBLL.Instance.Delete(more.Single(m => m.Name == "店员乙").ID, 482));
+            Assert.False(TemplateMoreBLL.Instance.Delete(secondId, 482));
             Assert.Single(TemplateMoreBLL.Instance.GetModelList(site, types[0].ID));
         }
 
