@@ -80,7 +80,7 @@ namespace EvmeRia.DAL
        /// </summary>
        public bool Update(UsersinfoModel model)
        {
-           // Updates the row matching UserCode in the table chosen by model.SiteId. UserCode and
+           // Updates the row matching UserCode and SiteId in the table chosen by model.SiteId. UserCode and
            // AddTime are not written; ModTime is set from the model instead.
            StringBuilder strSql = new StringBuilder();
            strSql.Append(string.Format("update {0}userinfo{1} set ",ConfigHelper.GetRDBSConfig().RDBSTablePre,GeneralRoute.GetTableNumBySiteId(model.SiteId)));
@@ -97,7 +97,7 @@ namespace EvmeRia.DAL
            strSql.Append("Comanty=@Company,");
            strSql.Append("Buessiness=@Business,");
            strSql.Append("ModTime=@ModTime");
-           strSql.Append(" where UserCode=@UserCode ");
+           strSql.Append(" where UserCode=@UserCode and SiteId=@SiteId ");
            SqlParameter[] parameters = {
 					new SqlParameter("@AgentsId", SqlDbType.Int,4),
 							new SqlParameter("@SiteId", SqlDbType.Int,4),
