@@ -336,7 +336,7 @@ namespace EvmeRia.DAL
         public int Update_Password(int ID, string Password, string old_Psw)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("UPDATE W_Sites SET Password=@Password WHERE ID=@ID ");
+            strSql.Append("UPDATE sys_users SET Password=@Password WHERE UserID=(SELECT UserID FROM W_Sites WHERE ID=@ID) ");
 
             SqlParameter[] parameters = {
 					        new SqlParameter("@Password", SqlDbType.NVarChar),
@@ -350,7 +350,7 @@ namespace EvmeRia.DAL
             parameters1[0].Value = old_Psw;
             parameters1[1].Value = ID;
 
-            int count = int.Parse(SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().WeiSiteConnectString, CommandType.Text, "select count(*) from W_Sites where Password=@Password and ID=@ID ", parameters1).ToString());
+            int count = int.Parse(SQLHelper.ExecuteScalar(ConfigHelper.GetRDBSConfig().WeiSiteConnectString, CommandType.Text, "select count(*) from W_Sites a,sys_users b where b.Password=@Password and a.ID=@ID and a.UserID=b.UserID ", parameters1).ToString());
             if (count <= 0)
             {
                 return -1;

@@ -18,10 +18,10 @@ namespace EvmeRia.Tests
         {
             string cs = ConfigHelper.GetRDBSConfig().WeiSiteConnectString;
             SQLHelper.ExecuteNonQuery(cs, CommandType.Text,
-                "SET IDENTITY_INSERT W_Sites ON;insert into W_Sites (ID,SiteName,State,UserID,AgentsID,Password) values (@ID,@SiteName,1,@ID,7,@Password);SET IDENTITY_INSERT W_Sites OFF",
-                new SqlParameter("@ID", id), new SqlParameter("@SiteName", "微店" + id), new SqlParameter("@Password", Security.MD5Encrypt(oldPassword, 32)));
+                "SET IDENTITY_INSERT W_Sites ON;insert into W_Sites (ID,SiteName,State,UserID,AgentsID) values (@ID,@SiteName,1,@ID,7);SET IDENTITY_INSERT W_Sites OFF",
+                new SqlParameter("@ID", id), new SqlParameter("@SiteName", "微店" + id));
             SQLHelper.ExecuteNonQuery(cs, CommandType.Text, "insert into Sys_Users (UserID,AgentsID,LoginName,Password,State) values (@UserID,7,@LoginName,@Password,1)",
-                new SqlParameter("@UserID", id), new SqlParameter("@LoginName", "boss" + id), new SqlParameter("@Password", "pw" + id));
+                new SqlParameter("@UserID", id), new SqlParameter("@LoginName", "boss" + id), new SqlParameter("@Password", Security.MD5Encrypt(oldPassword, 32)));
         }
 
         [Fact]
@@ -37,9 +37,9 @@ namespace EvmeRia.Tests
             Assert.True(Sites.Update_QRCode(302, "q302.png"));
             Assert.Equal("q302.png", Sites.GetQRCode(302).Rows[0]["QR_Code"]);
 
-            DataTable login = Sites.Login_UserName_Password("boss302", "pw302", 0);
+            DataTable login = Sites.Login_UserName_Password("boss302", Security.MD5Encrypt("old302", 32), 0);
             Assert.Equal("302|微店302|7", login.Rows[0]["ID"] + "|" + login.Rows[0]["SiteName"] + "|" + login.Rows[0]["AgentsID"]);
-            Assert.Single(Sites.Login_UserName_Password("boss301", "pw301", 301).Rows);
+            Assert.Single(Sites.Login_UserName_Password("boss301", Security.MD5Encrypt("old301", 32), 301).Rows);
             Assert.Equal(1, Sites.Update_Password(301, "new301", "old301"));
 
             Assert.True(Sites.Update_AppId_AppSecret(301, "wxapp301", "secret301", "gh_301", "tok301"));
@@ -85,8 +85,10 @@ namespace EvmeRia.Tests
             // the stored hash is the MD5 of the new password, so the new one is now the old one
             Assert.Equal(-1, Sites.Update_Password(303, "x", "old303"));
             Assert.Equal(1, Sites.Update_Password(303, "x", "new303"));
-            Assert.Empty(Sites.Login_UserName_Password("boss303", "PW303-wrong", 0).Rows);
-            Assert.Empty(Sites.Login_UserName_Password("boss303", "pw303", 302).Rows);
+            // the back-office login reads the changed password
+            Assert.Single(Sites.Login_UserName_Password("boss303", Security.MD5Encrypt("x", 32), 0).Rows);
+            Assert.Empty(Sites.Login_UserName_Password("boss303", Security.MD5Encrypt("old303", 32), 0).Rows);
+            Assert.Empty(Sites.Login_UserName_Password("boss303", Security.MD5Encrypt("x", 32), 302).Rows);
             Assert.Equal("", Sites.GetSiteName(399));
             Assert.Equal("", Sites.GetW_SiteInf(399));
             Assert.Equal(0, Sites.GetAgentsID(399));
