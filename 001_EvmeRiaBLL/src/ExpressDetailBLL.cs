@@ -60,10 +60,9 @@ namespace EvmeRia.BLL
             // a.Eid=b.Eid joins each detail row to its template. SiteID is an integer, so the
             // filter holds only digits.
             string where = " a.SiteID=" + SiteID + " and a.Eid=b.Eid";
-            // areacount counts the bsp_ExpressArea rows with the same Eid and send type. That
-            // table name is written out here, so it does not follow the configured prefix.
+            // areacount counts the ExpressArea rows with the same Eid and send type.
             string arrlist = "a.Eid,b.Title,a.SendTyle,b.EStyle,a.FistCount,a.FirstMoney,a.SecondCount,a.SecondMoney,b.IsActive,b.AddTime,"
-                + "(select count(*) from bsp_ExpressArea c where a.Eid=c.Eid and a.SendTyle=c.SendTyle) as areacount";
+                + "(select count(*) from " + ConfigHelper.GetRDBSConfig().RDBSTablePre + "ExpressArea c where a.Eid=c.Eid and a.SendTyle=c.SendTyle) as areacount";
             // The two tables are joined in a comma list, each with the database name and prefix.
             // The inner query orders by b.AddTime and the outer by AddTime, newest first.
             DataTable dt =FYHelper.GetPageList3(connstr, ConfigHelper.GetRDBSConfig().RDBSDataName + ConfigHelper.GetRDBSConfig().RDBSTablePre +

@@ -147,8 +147,7 @@ namespace EvmeRia.DAL
         public void Update(ref SqlCommand cmd, EmployeesRoleModel model)
         {
             StringBuilder strSql = new StringBuilder();
-            // The table name is written out in full, so the configured prefix is not applied here.
-            strSql.Append(string.Format("update bsp_EmployeesRole set ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            strSql.Append(string.Format("update {0}EmployeesRole set ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
             strSql.Append("Type=@Type,");
             strSql.Append("RoleName=@RoleName,");
             strSql.Append("RoleDesc=@RoleDesc,");
@@ -272,7 +271,7 @@ namespace EvmeRia.DAL
         {
 
             StringBuilder strSql = new StringBuilder();
-            strSql.Append(string.Format("delete from bsp_EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            strSql.Append(string.Format("delete from {0}EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
             strSql.Append(" where Roleid=@Roleid and SiteID=@SiteID");
             SqlParameter[] parameters = {
 					new SqlParameter("@Roleid", SqlDbType.Int,4),
@@ -366,7 +365,7 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                strSql.Append(string.Format("select  top 1 Roleid,SiteID,AgentsId,Type,RoleName,RoleDesc,State,AddTime,ModTime from bsp_EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+                strSql.Append(string.Format("select  top 1 Roleid,SiteID,AgentsId,Type,RoleName,RoleDesc,State,AddTime,ModTime from {0}EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
                 strSql.Append(" where Roleid=@Roleid and @SiteID=SiteID");
                 SqlParameter[] parameters = {					
 					new SqlParameter("@Roleid", SqlDbType.Int,4),
@@ -439,7 +438,7 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                strSql.Append(string.Format("select  Roleid ,RoleName from bsp_EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+                strSql.Append(string.Format("select  Roleid ,RoleName from {0}EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
                 strSql.Append(" where SiteID=@SiteID and State=1");
                 SqlParameter[] parameters = {					                   
                     new SqlParameter("@SiteID", SqlDbType.Int,4)};               

@@ -45,7 +45,7 @@ namespace EvmeRia.DAL
             try
             {
 
-                strSql.AppendFormat(" select a.SkuCode,a.AgentsId,a.SiteID,a.AttrId,a.AttrvalueId,a.AddTime,a.ModTime,b.Title,c.AttrValue from {0}ProductSkusTeam{1} a ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(SkuCode)); strSql.AppendFormat(" left join {0}Attributes b on a.AttrId=b.AttrId left join bsp_AttributeValues c on c.Attrvalueid=a.AttrvalueId", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+                strSql.AppendFormat(" select a.SkuCode,a.AgentsId,a.SiteID,a.AttrId,a.AttrvalueId,a.AddTime,a.ModTime,b.Title,c.AttrValue from {0}ProductSkusTeam{1} a ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(SkuCode)); strSql.AppendFormat(" left join {0}Attributes b on a.AttrId=b.AttrId left join {0}AttributeValues c on c.Attrvalueid=a.AttrvalueId", ConfigHelper.GetRDBSConfig().RDBSTablePre);
                 strSql.Append(" where a.SkuCode=@SkuCode and a.SiteID=@SiteID ");
 
                 SqlParameter[] parameters = {		

@@ -239,10 +239,8 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                // siteid is an int, so concatenating it into the text cannot inject SQL. The table
-                // names are written out literally, so the configured prefix passed to Format is
-                // not used.
-                strSql.Append(string.Format("select  top 10  mset.SendDistr,mset.SendBuyer,mset.SendSeller, list.ID,mset.ShortID,Cid,CName,TempNo,Name,ISActive from bsp_TemplateMessageList list left join bsp_TemplateMessageSet mset on list.ID=mset.ListID where mset.SiteID=" + siteid, ConfigHelper.GetRDBSConfig().RDBSTablePre));
+                // siteid is an int, so concatenating it into the text cannot inject SQL.
+                strSql.Append(string.Format("select  top 10  mset.SendDistr,mset.SendBuyer,mset.SendSeller, list.ID,mset.ShortID,Cid,CName,TempNo,Name,ISActive from {0}TemplateMessageList list left join {0}TemplateMessageSet mset on list.ID=mset.ListID where mset.SiteID=" + siteid, ConfigHelper.GetRDBSConfig().RDBSTablePre));
                 EvmeRia.Core.TemplateMessageListModel model = new EvmeRia.Core.TemplateMessageListModel();
                 DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString());
                 return dt;
