@@ -460,7 +460,7 @@ namespace EvmeRia.DAL
         public bool DeleteList(string DistributionCodelist)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.AppendFormat("delete from {0}Distributors{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(DistributionCodelist.Split('|')[0]));
+            strSql.AppendFormat("delete from {0}Distributors{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNum(DistributionCodelist.Split(',')[0].Trim().Trim('\'')));
             strSql.Append(" where DistributionCode in (" + QuoteCodeList(DistributionCodelist) + ")  ");
             try
             {

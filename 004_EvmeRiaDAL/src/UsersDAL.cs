@@ -592,8 +592,8 @@ namespace EvmeRia.DAL
                 query += string.Format(" and NickName like '{0}%'  ", nickName);
             }
             //时间处理
-            startTime = startTime == null ? null : startTime.Replace("'", "''");
-            endTime = endTime == null ? null : endTime.Replace("'", "''");
+            startTime = startTime == null ? "" : startTime.Replace("'", "''");
+            endTime = endTime == null ? "" : endTime.Replace("'", "''");
             if (startTime != "" || endTime != "")
             {
                 if (startTime != "" && endTime != "")
