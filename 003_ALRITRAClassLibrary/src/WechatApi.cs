@@ -806,13 +806,23 @@ namespace ALRITRA.ClassLibrary
         public static CallbackData GetCallbackData(HttpContext context)
         {
             System.IO.Stream s = context.Request.InputStream;
-            // The whole body is read in one Read call, sized from the stream length. The (int)
-            // cast limits the body to 2 GB.
+            // The whole body is read from its start, sized from the stream length, and the stream
+            // is rewound for later readers. The (int) cast limits the body to 2 GB.
             int count = (int)s.Length;
+            s.Position = 0;
             byte[] b = new byte[count];
-            s.Read(b, 0, count);
-            s.Close();
-            string reqStr = Encoding.UTF8.GetString(b);
+            int read = 0;
+            while (read < count)
+            {
+                int n = s.Read(b, read, count - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+                read += n;
+            }
+            s.Position = 0;
+            string reqStr = Encoding.UTF8.GetString(b, 0, read);
             CallbackData cdata = new CallbackData();
             // The body must be well-formed XML with a root element, or Parse throws.
             XDocument xdoc = XDocument.Parse(reqStr);
