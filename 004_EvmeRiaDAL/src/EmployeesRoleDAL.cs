@@ -147,8 +147,7 @@ namespace EvmeRia.DAL
         public void Update(ref SqlCommand cmd, EmployeesRoleModel model)
         {
             StringBuilder strSql = new StringBuilder();
-            // The table name is written out in full, so the configured prefix is not applied here.
-            strSql.Append(string.Format("update bsp_EmployeesRole set ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            strSql.Append(string.Format("update {0}EmployeesRole set ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
             strSql.Append("Type=@Type,");
             strSql.Append("RoleName=@RoleName,");
             strSql.Append("RoleDesc=@RoleDesc,");
@@ -208,8 +207,8 @@ namespace EvmeRia.DAL
                         RoleModuleDAL.Instance.DelRoleModule(ref cmd, model.Roleid, model.SiteID);
                         obj = cmd.ExecuteNonQuery();
                         // A role that has no permission rows yet makes this delete affect 0 rows,
-                        // which rolls the whole update back with -6.
-                        if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) <= 0)
+                        // which is allowed.
+                        if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) < 0)
                         {
                             trans.Rollback();
                             trans = null;
@@ -272,7 +271,7 @@ namespace EvmeRia.DAL
         {
 
             StringBuilder strSql = new StringBuilder();
-            strSql.Append(string.Format("delete from bsp_EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+            strSql.Append(string.Format("delete from {0}EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
             strSql.Append(" where Roleid=@Roleid and SiteID=@SiteID");
             SqlParameter[] parameters = {
 					new SqlParameter("@Roleid", SqlDbType.Int,4),
@@ -305,9 +304,9 @@ namespace EvmeRia.DAL
                     cmd.Parameters.Clear();
                     RoleModuleDAL.Instance.DelRoleModule(ref cmd, Roleid, SiteID);
                     obj = cmd.ExecuteNonQuery();
-                    // A role with no permission rows cannot be deleted here: the delete affects 0
-                    // rows, so everything rolls back and the result is -6.
-                    if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) <= 0)
+                    // A role with no permission rows makes this delete affect 0 rows, which is
+                    // allowed.
+                    if (obj == null || TypeHelper.ObjectToInt(obj.ToString().Trim()) < 0)
                     {
                         trans.Rollback();
                         trans = null;
@@ -366,7 +365,7 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                strSql.Append(string.Format("select  top 1 Roleid,SiteID,AgentsId,Type,RoleName,RoleDesc,State,AddTime,ModTime from bsp_EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+                strSql.Append(string.Format("select  top 1 Roleid,SiteID,AgentsId,Type,RoleName,RoleDesc,State,AddTime,ModTime from {0}EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
                 strSql.Append(" where Roleid=@Roleid and @SiteID=SiteID");
                 SqlParameter[] parameters = {					
 					new SqlParameter("@Roleid", SqlDbType.Int,4),
@@ -439,7 +438,7 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                strSql.Append(string.Format("select  Roleid ,RoleName from bsp_EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
+                strSql.Append(string.Format("select  Roleid ,RoleName from {0}EmployeesRole ", ConfigHelper.GetRDBSConfig().RDBSTablePre));
                 strSql.Append(" where SiteID=@SiteID and State=1");
                 SqlParameter[] parameters = {					                   
                     new SqlParameter("@SiteID", SqlDbType.Int,4)};               
