@@ -379,7 +379,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 根据站点获取一个列表
         /// </summary>
-        public DataTable GetDistriLevelListBycontion(int siteId,int condition)
+        public DataTable GetDistriLevelListByCondition(int siteId,int condition)
         {
             StringBuilder strSql = new StringBuilder();
             // The subquery counts distributors whose DistroLev equals this level, read from the

@@ -1033,7 +1033,7 @@ namespace EvmeRia.DAL
              int upcon = globset.UpgrandCondition;
              DistriLevelModel model = new DistriLevelModel();
              DistriLevelModel model1 = new DistriLevelModel();
-             var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListBycontion(siteId, upcon);
+             var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(siteId, upcon);
              if (levelDatatable.Rows.Count > 0)
              {
                  List<DistriLevelModel> list = new List<DistriLevelModel>();
@@ -1717,7 +1717,7 @@ namespace EvmeRia.DAL
                     else
                     {
                         var upcon = globset.UpgrandCondition;
-                        var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListBycontion(SiteID, upcon);
+                        var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(SiteID, upcon);
                         if (levelDatatable.Rows.Count > 0)
                         {
                             List<DistriLevelModel> levellist = new List<DistriLevelModel>();
@@ -1732,7 +1732,7 @@ namespace EvmeRia.DAL
                 else
                 {
                     var upcon = globset.UpgrandCondition;
-                    var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListBycontion(SiteID, upcon);
+                    var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(SiteID, upcon);
                     if (levelDatatable.Rows.Count > 0)
                     {
                         List<DistriLevelModel> levellist = new List<DistriLevelModel>();

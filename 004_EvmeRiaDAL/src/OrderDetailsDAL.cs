@@ -403,7 +403,7 @@ namespace EvmeRia.DAL
                     object haveCount = null;
                     //更改订单状态
                     cmd.Parameters.Clear();
-                    OrderDetailsDAL.Instance.UpdateOrserStateTrans(ref cmd, OSN, SiteID, 230, Note);
+                    OrderDetailsDAL.Instance.UpdateOrderStateTrans(ref cmd, OSN, SiteID, 230, Note);
                     haveCount = cmd.ExecuteNonQuery();
                     if (haveCount == null || Convert.ToInt32(haveCount) <= 0)
                     {
@@ -530,7 +530,7 @@ namespace EvmeRia.DAL
         /// <param name="SiteID"></param>
         /// <param name="OrderState"></param>
         /// <param name="Note"></param>
-        public void UpdateOrserStateTrans(ref SqlCommand cmd, string OSN, int SiteID, int OrderState, string Note)
+        public void UpdateOrderStateTrans(ref SqlCommand cmd, string OSN, int SiteID, int OrderState, string Note)
         {
             StringBuilder strSql = new StringBuilder();
             try
@@ -654,7 +654,7 @@ namespace EvmeRia.DAL
                     object haveCount = null;
                     //更改订单状态
                     cmd.Parameters.Clear();
-                    OrderDetailsDAL.Instance.UpdateOrserStateTrans(ref cmd, OSN, SiteID, 230, Note);
+                    OrderDetailsDAL.Instance.UpdateOrderStateTrans(ref cmd, OSN, SiteID, 230, Note);
                     haveCount = cmd.ExecuteNonQuery();
                     if (haveCount == null || haveCount.ToString().Trim().Length <= 0)
                     {

@@ -1048,7 +1048,7 @@ namespace EvmeRia.DAL
                 {
                     object obj = null;
                     sqlCmd.Parameters.Clear();
-                    Instance.UpdateOrserStateTrans(ref sqlCmd, OSN, SiteID, 230, Note);
+                    Instance.UpdateOrderStateTrans(ref sqlCmd, OSN, SiteID, 230, Note);
                     obj = sqlCmd.ExecuteNonQuery();
                     if (obj == null || obj.ToString().Trim().Length <= 0)
                     {
@@ -1175,7 +1175,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 更新订单状态
         /// </summary>
-        public void UpdateOrserStateTrans(ref SqlCommand cmd, string OSN, int SiteID, int OrderState, string Note)
+        public void UpdateOrderStateTrans(ref SqlCommand cmd, string OSN, int SiteID, int OrderState, string Note)
         {
             StringBuilder strSql = new StringBuilder();
             try

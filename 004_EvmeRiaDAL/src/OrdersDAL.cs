@@ -352,7 +352,7 @@ namespace EvmeRia.DAL
                     else
                     {
                         cmd.Parameters.Clear();
-                        Instance.AddOrderDetialTrans(ref cmd, promodel); 
+                        Instance.AddOrderDetailTrans(ref cmd, promodel); 
                         returnvalue = cmd.ExecuteNonQuery();
                         if (returnvalue == null || returnvalue.ToString().Trim().Length <= 0)
                         {
@@ -587,7 +587,7 @@ namespace EvmeRia.DAL
         /// 保存到数据库子表
         /// </summary>
         /// <returns></returns>
-        public void AddOrderDetialTrans(ref SqlCommand cmd, OrderDetailsModel model)
+        public void AddOrderDetailTrans(ref SqlCommand cmd, OrderDetailsModel model)
         {
 
             StringBuilder strSql = new StringBuilder();

@@ -561,7 +561,7 @@ namespace EvmeRia.DAL
                 cmd.Parameters.Clear();
                 // Image paths are appended to oldskuimg, not replaced, so the caller receives any
                 // earlier entries plus these. The files themselves are not removed here.
-                Getskuimg(ref cmd, SiteID, ProductCode, ref oldskuimg);
+                GetSkuImg(ref cmd, SiteID, ProductCode, ref oldskuimg);
                 cmd.Parameters.Clear();
                 strSql.AppendFormat("delete from {0}ProductSkus{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));
                 strSql.Append(" where ProductCode=@ProductCode and SiteID=@SiteID ");
@@ -582,7 +582,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 获取删除SKU图片的目录文件
         /// </summary>		
-        public void Getskuimg(ref SqlCommand cmd, int SiteID, string ProductCode, ref List<string> oldskuimg)
+        public void GetSkuImg(ref SqlCommand cmd, int SiteID, string ProductCode, ref List<string> oldskuimg)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.AppendFormat("select ClassImg from {0}ProductSkus{1} ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(SiteID));

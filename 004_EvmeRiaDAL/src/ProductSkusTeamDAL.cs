@@ -286,7 +286,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 删除一条数据
         /// </summary>
-        public void DeletePSkuTesmTrans(ref SqlCommand cmd, int SiteID, string ProductCode)
+        public void DeletePSkuTeamTrans(ref SqlCommand cmd, int SiteID, string ProductCode)
         {
             StringBuilder strSql = new StringBuilder();
             try
@@ -314,7 +314,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 删除一条数据
         /// </summary>
-        public void DeletePSkuTesmTrans(ref SqlCommand cmd, int SiteID, string SkuCode, string attrvalueidlist)
+        public void DeletePSkuTeamTrans(ref SqlCommand cmd, int SiteID, string SkuCode, string attrvalueidlist)
         {
             StringBuilder strSql = new StringBuilder();
             try

@@ -1823,7 +1823,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 插入多规格会员价格表
         /// </summary>
-        public void AddSignelPrice(ref SqlCommand sqlcmd, AddProductModel addproductmodel, ref SqlTransaction sqltrans, ref int obj, object result)
+        public void AddSinglePrice(ref SqlCommand sqlcmd, AddProductModel addproductmodel, ref SqlTransaction sqltrans, ref int obj, object result)
         {
             //插入单规格独有的会员价格
             foreach (List<ProductLevelPriceModel> list in addproductmodel.ProductLevelPriceList)
@@ -2081,7 +2081,7 @@ namespace EvmeRia.DAL
         {
             //删除多规格商品非primary规格的图片
             sqlcmd.Parameters.Clear();
-            ProductSkusDAL.Instance.Getskuimg(ref sqlcmd, addproductmodel.Products.SiteID, addproductmodel.Products.ProductCode, ref oldskuimg);
+            ProductSkusDAL.Instance.GetSkuImg(ref sqlcmd, addproductmodel.Products.SiteID, addproductmodel.Products.ProductCode, ref oldskuimg);
             foreach (ProductSkusModel v in addproductmodel.ProductSkusList)
             {
                 num = num + 1;
@@ -2192,7 +2192,7 @@ namespace EvmeRia.DAL
             }
             //删除单规格的多余属性
             sqlcmd.Parameters.Clear();
-            ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref sqlcmd, addproductmodel.Products.SiteID, addproductmodel.Products.SkuCode, ids);
+            ProductSkusTeamDAL.Instance.DeletePSkuTeamTrans(ref sqlcmd, addproductmodel.Products.SiteID, addproductmodel.Products.SkuCode, ids);
             result = sqlcmd.ExecuteNonQuery();
             if (result == null || result.ToString().Trim().Length <= 0)
             {
@@ -2208,7 +2208,7 @@ namespace EvmeRia.DAL
         public void DeleteSkuteam(ref SqlCommand sqlcmd, AddProductModel addproductmodel, ref SqlTransaction sqltrans, ref int obj, object result)
         {
             sqlcmd.Parameters.Clear();
-            ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref sqlcmd, addproductmodel.Products.SiteID, addproductmodel.Products.ProductCode);
+            ProductSkusTeamDAL.Instance.DeletePSkuTeamTrans(ref sqlcmd, addproductmodel.Products.SiteID, addproductmodel.Products.ProductCode);
             result = sqlcmd.ExecuteNonQuery();
             if (result == null || result.ToString().Trim().Length <= 0)
             {
@@ -2395,7 +2395,7 @@ namespace EvmeRia.DAL
                             DeleteLevelPrice(ref cmd, addproductmodel, ref trans, ref obj, result);
                             //是单规格,更新，不删除
                             UpdateSku(ref cmd, addproductmodel, ref trans, ref obj, result, ref num, ref oldskuimg);
-                            AddSignelPrice(ref cmd, addproductmodel, ref trans, ref obj, result);
+                            AddSinglePrice(ref cmd, addproductmodel, ref trans, ref obj, result);
                         }
 
                         //修改primary规格的属性
@@ -2774,7 +2774,7 @@ namespace EvmeRia.DAL
                         obj = -6;
                     }
                     cmd.Parameters.Clear();
-                    ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref cmd, SiteID, ProductCode);
+                    ProductSkusTeamDAL.Instance.DeletePSkuTeamTrans(ref cmd, SiteID, ProductCode);
                     result = cmd.ExecuteNonQuery();
                     if (result == null || result.ToString().Trim().Length <= 0)
                     {
@@ -2880,7 +2880,7 @@ namespace EvmeRia.DAL
                             obj = -6;
                         }
                         cmd.Parameters.Clear();
-                        ProductSkusTeamDAL.Instance.DeletePSkuTesmTrans(ref cmd, SiteID, strId);
+                        ProductSkusTeamDAL.Instance.DeletePSkuTeamTrans(ref cmd, SiteID, strId);
                         result = cmd.ExecuteNonQuery();
                         if (result == null || result.ToString().Trim().Length <= 0)
                         {

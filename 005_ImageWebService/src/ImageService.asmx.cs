@@ -81,7 +81,7 @@ namespace ImageWebService
                     url += SaveUploadImageText(fs, fileName, siteId);
                     break;
                 case UploadStatus.Product:
-                    url += SaveUplaodProductImage(fs, fileName, siteId);
+                    url += SaveUploadProductImage(fs, fileName, siteId);
                     break;
                 case UploadStatus.Propaganda:
                     url += SaveUploadPropaganda(fs, fileName, siteId);
@@ -570,7 +570,7 @@ namespace ImageWebService
         /// 保存商品上传图片
         /// </summary>
         [WebMethod(Description = "保存上传的商品图片")]
-        private string SaveUplaodProductImage(byte[] fs, string fileName, int siteId)
+        private string SaveUploadProductImage(byte[] fs, string fileName, int siteId)
         {
             if (fs.Length < 1) { return "-1"; }
             var model = Set_UploadBLL.Instance.GetModel(siteId);
