@@ -105,8 +105,8 @@ namespace EvmeRia.BLL
         public System.Data.DataTable GetCateGoriesListByParentId(string tb, string where, string orderby, string orderbyo, int pagesize, int page, ref int records)
         {
             string connectionString = ConfigHelper.GetRDBSConfig().RDBSConnectString;
-            string Fileds = "CateId,Title,ParentId,SiteId,CateImg,AddTime";
-            return FYHelper.GetPageList3(connectionString, tb, Fileds, where, orderby, orderbyo, pagesize, page, ref records);
+            string fields = "CateId,Title,ParentId,SiteId,CateImg,AddTime";
+            return FYHelper.GetPageList3(connectionString, tb, fields, where, orderby, orderbyo, pagesize, page, ref records);
         }
     }
 }

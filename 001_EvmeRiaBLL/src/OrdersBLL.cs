@@ -110,9 +110,9 @@ namespace EvmeRia.BLL
         /// <summary>
         /// Handles the return of one product (ReCode) within an order.
         /// </summary>
-        public int ReturnOrderProduct(string OSN, string ReCode, int OrderState, OrderActionsModel model, int SiteID, OrderDetailsModel pmdoel)
+        public int ReturnOrderProduct(string OSN, string ReCode, int OrderState, OrderActionsModel model, int SiteID, OrderDetailsModel detailModel)
         {
-            return OrdersDAL.Instance.ReturnOrderProduct(OSN, ReCode, OrderState, model, SiteID, pmdoel);
+            return OrdersDAL.Instance.ReturnOrderProduct(OSN, ReCode, OrderState, model, SiteID, detailModel);
         }
 
         public static OrdersBLL Instance

@@ -37,10 +37,10 @@ namespace EvmeRia.BLL
             return Since_AddressesDAL.Instance.Update(model);
         }
 
-        public bool UpdateActive(int SiteID, int Sid,bool isenble)
+        public bool UpdateActive(int SiteID, int Sid,bool isEnable)
         {
-            // isenble switches one pickup point on or off without touching its other fields.
-            return Since_AddressesDAL.Instance.UpdateActive(SiteID, Sid, isenble);
+            // isEnable switches one pickup point on or off without touching its other fields.
+            return Since_AddressesDAL.Instance.UpdateActive(SiteID, Sid, isEnable);
         }
         /// <summary>
         /// 删除一条数据
@@ -86,11 +86,11 @@ namespace EvmeRia.BLL
             return Since_AddressesDAL.Instance.GetActiveModelList(SiteID);
         }
 
-        public List<Since_AddressesModel> GetModelListBySome(int SiteID, string NamepHone, string fromTime, string toTime, int pageIndex, int pageSize, ref int records)
+        public List<Since_AddressesModel> GetModelListBySome(int SiteID, string namePhone, string fromTime, string toTime, int pageIndex, int pageSize, ref int records)
         {
             // The data layer receives the page index and size, and the filters are name or phone
             // and a time range given as strings.
-            DataSet ds = Since_AddressesDAL.Instance.GetModelListBySome(SiteID, NamepHone, fromTime, toTime,pageIndex,pageSize);
+            DataSet ds = Since_AddressesDAL.Instance.GetModelListBySome(SiteID, namePhone, fromTime, toTime,pageIndex,pageSize);
             // records receives the rows in this table divided by pageSize and rounded up. For
             // example, 25 rows with pageSize 10 gives 3.
             records = TypeHelper.ObjectToInt(Math.Ceiling(Convert.ToDouble(ds.Tables[0].Rows.Count) / Convert.ToDouble(pageSize)));

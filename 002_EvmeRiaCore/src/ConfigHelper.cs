@@ -31,8 +31,8 @@ namespace EvmeRia.Core
         /// <param name="configInfo"></param>
         private static bool SaveConfigInfo(IConfigInfo configInfo, string configInfoFile)
         {
-            bool isSaveSuccesful = IOHelper.SerializeToXml(configInfo, configInfoFile);
-            return isSaveSuccesful;
+            bool saved = IOHelper.SerializeToXml(configInfo, configInfoFile);
+            return saved;
 
         }
 

@@ -24,17 +24,17 @@ namespace EvmeRia.Core
             // DivideByZeroException.
             int i = TypeHelper.StringToInt(numStrs[0]);
             int siteCount = TypeHelper.StringToInt(ConfigHelper.GetRDBSConfig().RDBSModulo);
-            int dyi = 0;
-            dyi = i % siteCount;
+            int tableIndex = 0;
+            tableIndex = i % siteCount;
             // One-digit indices are padded so 5 becomes "_05". Indices of 100 or more keep three
             // digits.
-            if (dyi < 10)
+            if (tableIndex < 10)
             {
-                tname = "0" + dyi;
+                tname = "0" + tableIndex;
             }
             else
             {
-                tname = dyi.ToString();
+                tname = tableIndex.ToString();
             }
             return "_" + tname;
         }
@@ -47,17 +47,17 @@ namespace EvmeRia.Core
         {
             string tname = string.Empty;
             int siteCount = TypeHelper.StringToInt(ConfigHelper.GetRDBSConfig().RDBSModulo);
-            int dyi = 0;
+            int tableIndex = 0;
             // Uses the same rule as GetTableNum, so a site id and every code built from it map to
             // the same table.
-            dyi = siteId % siteCount;
-            if (dyi < 10)
+            tableIndex = siteId % siteCount;
+            if (tableIndex < 10)
             {
-                tname = "0" + dyi;
+                tname = "0" + tableIndex;
             }
             else
             {
-                tname = dyi.ToString();
+                tname = tableIndex.ToString();
             }
             return "_" + tname;
         }

@@ -19,8 +19,8 @@ namespace ALRITRA.ClassLibrary {
 		public static string GetJsonResult(string json, string key) {
 			// JObject.Parse throws unless the text is a JSON object. A missing first-level key
 			// gives null here, which is handed to To_String with the "" default.
-			JObject o_j = JObject.Parse(json);
-			string result = TypeParse.To_String(o_j[key], "");
+			JObject jObject = JObject.Parse(json);
+			string result = TypeParse.To_String(jObject[key], "");
 			return result;
 		}
 
@@ -32,10 +32,10 @@ namespace ALRITRA.ClassLibrary {
 		/// <param name="name">第二层Key值</param>
 		/// <returns></returns>
 		public static string GetJsonResult(string json, string key, string name) {
-			JObject o_j = JObject.Parse(json);
-			// If key is absent, o_j[key] is null and indexing it by name throws. Only a missing
+			JObject jObject = JObject.Parse(json);
+			// If key is absent, jObject[key] is null and indexing it by name throws. Only a missing
 			// second-level key reaches the "" default.
-			string result = TypeParse.To_String(o_j[key][name], "");
+			string result = TypeParse.To_String(jObject[key][name], "");
 			return result;
 		}
 

@@ -64,8 +64,8 @@ namespace ALRITRA.ClassLibrary
         {
             HttpWebRequest webrequest=WebRequest.Create(url) as HttpWebRequest;
             webrequest.Method = "GET";
-            HttpWebResponse webreponse=webrequest.GetResponse() as HttpWebResponse;
-            using (StreamReader stream = new StreamReader(webreponse.GetResponseStream(), encode))
+            HttpWebResponse webResponse=webrequest.GetResponse() as HttpWebResponse;
+            using (StreamReader stream = new StreamReader(webResponse.GetResponseStream(), encode))
             {
                 string result = stream.ReadToEnd();
                 return result;
@@ -107,8 +107,8 @@ namespace ALRITRA.ClassLibrary
             {
                 stream.Write(buffer, 0, buffer.Length);
             }
-            HttpWebResponse webreponse = webrequest.GetResponse() as HttpWebResponse;
-            using (StreamReader stream = new StreamReader(webreponse.GetResponseStream(), encode))
+            HttpWebResponse webResponse = webrequest.GetResponse() as HttpWebResponse;
+            using (StreamReader stream = new StreamReader(webResponse.GetResponseStream(), encode))
             {
                 string result = stream.ReadToEnd();
                 return result;
@@ -161,9 +161,9 @@ namespace ALRITRA.ClassLibrary
         {
             Uri uri = new Uri(url);
             WebRequest webrequest = WebRequest.Create(uri);
-            using (WebResponse webreponse = webrequest.GetResponse())
+            using (WebResponse webResponse = webrequest.GetResponse())
             {
-                Stream stream = webreponse.GetResponseStream();
+                Stream stream = webResponse.GetResponseStream();
                 using (StreamReader sr = new StreamReader(stream, encode))
                 {
                     string htmlCode = sr.ReadToEnd();

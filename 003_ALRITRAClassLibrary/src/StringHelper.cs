@@ -344,8 +344,8 @@ namespace ALRITRA.ClassLibrary
             rc2.Key = Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(key).Substring(0, 8));
             rc2.IV = Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(iv).Substring(0, 8));
 
-            var memte = new MemoryStream();
-            var csTransform = new CryptoStream(memte, rc2.CreateEncryptor(), CryptoStreamMode.Write);
+            var memoryStream = new MemoryStream();
+            var csTransform = new CryptoStream(memoryStream, rc2.CreateEncryptor(), CryptoStreamMode.Write);
 
             csTransform.Write(decryptedBytes, 0, decryptedBytes.Length);
             csTransform.FlushFinalBlock();
@@ -355,7 +355,7 @@ namespace ALRITRA.ClassLibrary
 
             // Loop through each byte of the hashed data  
             // and format each one as a hexadecimal string.
-            foreach (var b in memte.ToArray())
+            foreach (var b in memoryStream.ToArray())
             {
                 sBuilder.AppendFormat("{0:X2}", b);
             }
@@ -388,12 +388,12 @@ namespace ALRITRA.ClassLibrary
             rc2.Key = System.Text.Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(key).Substring(0, 8));
             rc2.IV = System.Text.Encoding.ASCII.GetBytes(StringHelper.GetMD5Hash(iv).Substring(0, 8));
 
-            var memte = new MemoryStream();
-            var csStream = new CryptoStream(memte, rc2.CreateDecryptor(), CryptoStreamMode.Write);
+            var memoryStream = new MemoryStream();
+            var csStream = new CryptoStream(memoryStream, rc2.CreateDecryptor(), CryptoStreamMode.Write);
 
             csStream.Write(inputByteArray, 0, inputByteArray.Length);
             csStream.FlushFinalBlock();
-            return Encoding.UTF8.GetString(memte.ToArray());
+            return Encoding.UTF8.GetString(memoryStream.ToArray());
         }
 
         /// <summary>

@@ -175,8 +175,8 @@ namespace ALRITRA.ClassLibrary
             // reply is read.
             requestStream.Close();
             fs.Dispose();
-            WebResponse responce = webrequest.GetResponse();
-            Stream s = responce.GetResponseStream();
+            WebResponse response = webrequest.GetResponse();
+            Stream s = response.GetResponseStream();
             StreamReader sr = new StreamReader(s, Encoding.UTF8);
             string content = sr.ReadToEnd();
             sr.Close();
@@ -239,8 +239,8 @@ namespace ALRITRA.ClassLibrary
             requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
             requestStream.Close();
             fs.Dispose();
-            WebResponse responce = webrequest.GetResponse();
-            Stream s = responce.GetResponseStream();
+            WebResponse response = webrequest.GetResponse();
+            Stream s = response.GetResponseStream();
             StreamReader sr = new StreamReader(s, Encoding.UTF8);
             string content = sr.ReadToEnd();
             sr.Close();

@@ -299,13 +299,13 @@ namespace EvmeRia.DAL
             }
 
             string e_orderby = "order by dca.AdjustTime desc";
-            string e_govjg = "order by LogCode desc";
+            string e_outerOrderBy = "order by LogCode desc";
 
             try
             {
                 string database_1 = ConfigHelper.GetRDBSConfig().RDBSConnectString;
                 //获取分页的数据
-                DataTable result = FYHelper.GetPageList3(database_1, e_from, e_selectedFields, e_where, e_orderby, e_govjg, pageSize, pageIndex, ref record);
+                DataTable result = FYHelper.GetPageList3(database_1, e_from, e_selectedFields, e_where, e_orderby, e_outerOrderBy, pageSize, pageIndex, ref record);
                 return result;
             }
             catch (Exception ex)

@@ -1029,11 +1029,11 @@ namespace EvmeRia.DAL
             nickName = AooFu.Tools.FitInput.CheckStr(nickName);
             distroLev = AooFu.Tools.FitInput.CheckStr(distroLev);
             orderBy = AooFu.Tools.FitInput.CheckStr(orderBy);
-             var globset=Set_DistrShopDAL.Instance.GetDistrShopInfo(siteId);
-             int upcon = globset.UpgrandCondition;
+             var shopSettings=Set_DistrShopDAL.Instance.GetDistrShopInfo(siteId);
+             int upgradeCondition = shopSettings.UpgrandCondition;
              DistriLevelModel model = new DistriLevelModel();
              DistriLevelModel model1 = new DistriLevelModel();
-             var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(siteId, upcon);
+             var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(siteId, upgradeCondition);
              if (levelDatatable.Rows.Count > 0)
              {
                  List<DistriLevelModel> list = new List<DistriLevelModel>();
@@ -1073,7 +1073,7 @@ namespace EvmeRia.DAL
             }
             if (distroLev.Length == 30)
             {
-                switch (upcon)
+                switch (upgradeCondition)
                 {
                     case 0:
                         if (model1 != null)
@@ -1703,9 +1703,9 @@ namespace EvmeRia.DAL
         /// </summary>
         public void TellDisLevel(int SiteID, string DirCode, ref DistriLevelModel LevelName)
         {
-            var globset = Set_DistrShopDAL.Instance.GetDistrShopInfo(SiteID);
+            var shopSettings = Set_DistrShopDAL.Instance.GetDistrShopInfo(SiteID);
             var distrbModel = Instance.GetDistributorInfoByCode(SiteID, DirCode);
-            if (globset != null && distrbModel != null)
+            if (shopSettings != null && distrbModel != null)
             {
                 if (distrbModel.DistroLev != null)
                 {
@@ -1716,8 +1716,8 @@ namespace EvmeRia.DAL
                     }
                     else
                     {
-                        var upcon = globset.UpgrandCondition;
-                        var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(SiteID, upcon);
+                        var upgradeCondition = shopSettings.UpgrandCondition;
+                        var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(SiteID, upgradeCondition);
                         if (levelDatatable.Rows.Count > 0)
                         {
                             List<DistriLevelModel> levellist = new List<DistriLevelModel>();
@@ -1725,14 +1725,14 @@ namespace EvmeRia.DAL
                             {
                                 levellist.Add(DistriLevelDAL.Instance.DataRowToModel(levelDatatable.Rows[i]));
                             }
-                            GetLevelName(upcon, levellist, distrbModel, ref LevelName);
+                            GetLevelName(upgradeCondition, levellist, distrbModel, ref LevelName);
                         }
                     }
                 }
                 else
                 {
-                    var upcon = globset.UpgrandCondition;
-                    var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(SiteID, upcon);
+                    var upgradeCondition = shopSettings.UpgrandCondition;
+                    var levelDatatable = DistriLevelDAL.Instance.GetDistriLevelListByCondition(SiteID, upgradeCondition);
                     if (levelDatatable.Rows.Count > 0)
                     {
                         List<DistriLevelModel> levellist = new List<DistriLevelModel>();
@@ -1740,21 +1740,21 @@ namespace EvmeRia.DAL
                         {
                             levellist.Add(DistriLevelDAL.Instance.DataRowToModel(levelDatatable.Rows[i]));
                         }
-                        GetLevelName(upcon, levellist, distrbModel, ref LevelName);
+                        GetLevelName(upgradeCondition, levellist, distrbModel, ref LevelName);
                     }
                 }
             }
         }
 
 
-        public void GetLevelName(int condition, List<DistriLevelModel> levellist, DistributorsModel butorsmodel, ref DistriLevelModel LevelName)
+        public void GetLevelName(int condition, List<DistriLevelModel> levellist, DistributorsModel distributor, ref DistriLevelModel LevelName)
         {
             switch (condition)
             {
                 case 0:
                     foreach (var levelmodel in levellist)
                     {
-                        if (butorsmodel.CountCommissions >= levelmodel.TotalCommission)
+                        if (distributor.CountCommissions >= levelmodel.TotalCommission)
                         {
                             LevelName = levelmodel;
                             break;
@@ -1764,7 +1764,7 @@ namespace EvmeRia.DAL
                 case 1:
                     foreach (var levelmodel in levellist)
                     {
-                        var usermodel = UsersDAL.Instance.GetModel(butorsmodel.UserCode, butorsmodel.SiteId);
+                        var usermodel = UsersDAL.Instance.GetModel(distributor.UserCode, distributor.SiteId);
                         if (usermodel.PayBalance >= levelmodel.TotalOrderMoney)
                         {
                             LevelName = levelmodel;
@@ -1775,7 +1775,7 @@ namespace EvmeRia.DAL
                 case 2:
                     foreach (var levelmodel in levellist)
                     {
-                        if (butorsmodel.CountSales >= levelmodel.TotalDistrOrderMoney)
+                        if (distributor.CountSales >= levelmodel.TotalDistrOrderMoney)
                         {
                             LevelName = levelmodel;
                             break;
@@ -1785,7 +1785,7 @@ namespace EvmeRia.DAL
                 case 3:
                     foreach (var levelmodel in levellist)
                     {
-                        if (butorsmodel.CountSubDistro >= levelmodel.SubDistrAllCount)
+                        if (distributor.CountSubDistro >= levelmodel.SubDistrAllCount)
                         {
                             LevelName = levelmodel;
                             break;
@@ -1795,7 +1795,7 @@ namespace EvmeRia.DAL
                 case 4:
                     foreach (var levelmodel in levellist)
                     {
-                        if (butorsmodel.CountDistro2 >= levelmodel.SubDistrCount)
+                        if (distributor.CountDistro2 >= levelmodel.SubDistrCount)
                         {
                             LevelName = levelmodel;
                             break;

@@ -156,7 +156,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 删除省市区运费事务
         /// </summary>
-        public void DeleteTrans(ref SqlCommand cmd,int SiteID,int Eid,int SendTyle,string areacodelist,string parnetcodelist)
+        public void DeleteTrans(ref SqlCommand cmd,int SiteID,int Eid,int SendTyle,string areacodelist,string parentcodelist)
         {
             StringBuilder sqlstr = new StringBuilder();
             try
@@ -166,11 +166,11 @@ namespace EvmeRia.DAL
                 // The two prefixes differ so that the area and province parameters can share one
                 // command without name clashes.
                 string areaparams = BuildInParams(areacodelist, "@AreaCodeIn", codeparameters);
-                string parnetparams = BuildInParams(parnetcodelist, "@ProvinceCodeIn", codeparameters);
+                string parentparams = BuildInParams(parentcodelist, "@ProvinceCodeIn", codeparameters);
                 // A row is deleted only when its AreaCode is not in the area list and its
                 // ProvinceCode is not in the province list. So a row survives if it matches either
                 // list.
-                sqlstr.Append(" where Eid=@Eid and SendTyle=@SendTyle and SiteID=@SiteID and AreaCode not in(" + areaparams + ") and ProvinceCode not in(" + parnetparams + ")");
+                sqlstr.Append(" where Eid=@Eid and SendTyle=@SendTyle and SiteID=@SiteID and AreaCode not in(" + areaparams + ") and ProvinceCode not in(" + parentparams + ")");
                 SqlParameter[] parameters = {
 					new SqlParameter("@SiteID",SqlDbType.Int,4),
 					new SqlParameter("@Eid",SqlDbType.Int,4),
@@ -515,7 +515,7 @@ namespace EvmeRia.DAL
                     // empty, even when the input list has no rows. An empty list would give "not
                     // in()", which SQL Server rejects.
                     string areacodelist = "0";
-                    string parnetcodelist = "0";
+                    string parentcodelist = "0";
                     foreach (ExpressAreaModel model in ExpressArealist)
                     {
                         // Rows for these three province codes are matched by ProvinceCode. They
@@ -523,7 +523,7 @@ namespace EvmeRia.DAL
                         // AreaCode and goes into the area list.
                         if ((model.ProvinceCode == "710000") || (model.ProvinceCode == "810000") || (model.ProvinceCode == "820000"))
                         {
-                            parnetcodelist = parnetcodelist + "," + model.ProvinceCode;
+                            parentcodelist = parentcodelist + "," + model.ProvinceCode;
                             // One command is reused for every statement, so old parameters must be
                             // cleared before each new build. Otherwise parameter names would be
                             // duplicated and the query would fail.
@@ -565,7 +565,7 @@ namespace EvmeRia.DAL
                     // were just saved. It removes rows for this site, Eid and SendTyle that were
                     // not part of this batch. It runs inside the same transaction, so a failure
                     // keeps the old rows.
-                    Instance.DeleteTrans(ref cmd, SiteID, Eid, SendTyle, areacodelist, parnetcodelist);
+                    Instance.DeleteTrans(ref cmd, SiteID, Eid, SendTyle, areacodelist, parentcodelist);
                     result = cmd.ExecuteNonQuery();
 
                     // The commit happens only after every upsert and the delete have succeeded.

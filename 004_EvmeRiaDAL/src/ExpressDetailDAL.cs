@@ -331,22 +331,22 @@ namespace EvmeRia.DAL
         /// </summary>
         public string GetName(int style,int type)
         {
-            string szstr = "";
+            string chargeText = "";
             if (type == 1)
             {
                 switch (style)
                 {
                     case 1:
-                        szstr = "按件数";
+                        chargeText = "按件数";
                         break;
                     case 2:
-                        szstr = "按重量";
+                        chargeText = "按重量";
                         break;
                     case 3:
-                        szstr = "按体积";
+                        chargeText = "按体积";
                         break;
                     default:
-                        szstr = "其他";
+                        chargeText = "其他";
                         break;
                 }
             }
@@ -356,29 +356,29 @@ namespace EvmeRia.DAL
                 switch (style)
                 {
                     case 1:
-                        szstr = "货到付款";
+                        chargeText = "货到付款";
                         break;
                     case 2:
-                        szstr = "普通快递";
+                        chargeText = "普通快递";
                         break;
                     case 3:
-                        szstr = "EMS";
+                        chargeText = "EMS";
                         break;
                     case 4:
-                        szstr = "顺丰";
+                        chargeText = "顺丰";
                         break;
                     case 5:
-                        szstr = "平邮";
+                        chargeText = "平邮";
                         break;
                     case 6:
-                        szstr = "全国平邮";
+                        chargeText = "全国平邮";
                         break;
                     default:
-                        szstr = "其他";
+                        chargeText = "其他";
                         break;
                 }
             }
-            return szstr;
+            return chargeText;
         }
         #endregion  BasicMethod
 

@@ -263,7 +263,7 @@ namespace EvmeRia.DAL
             }
         }
 
-        public DataSet GetList(int siteId, int Top, string strWhere, string filedOrder)
+        public DataSet GetList(int siteId, int Top, string strWhere, string fieldOrder)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select ");
@@ -277,7 +277,7 @@ namespace EvmeRia.DAL
             {
                 strSql.Append(" where " + strWhere);
             }
-            strSql.Append(" order by " + filedOrder);
+            strSql.Append(" order by " + fieldOrder);
             try
             {
                 return SQLHelper.ExecuteDataset(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString());

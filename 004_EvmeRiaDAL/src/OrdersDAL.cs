@@ -1737,9 +1737,9 @@ namespace EvmeRia.DAL
         /// <param name="OrderState"></param>
         /// <param name="model"></param>
         /// <param name="SiteID"></param>
-        /// <param name="pmdoel"></param>
+        /// <param name="detailModel"></param>
         /// <returns></returns>
-        public int ReturnOrderProduct(string OSN, string ReCode, int OrderState, OrderActionsModel model, int SiteID, OrderDetailsModel pmdoel)
+        public int ReturnOrderProduct(string OSN, string ReCode, int OrderState, OrderActionsModel model, int SiteID, OrderDetailsModel detailModel)
         {
             int flag = 0;
             using (SqlConnection conn = new SqlConnection())
@@ -1756,14 +1756,14 @@ namespace EvmeRia.DAL
                     #region 更新商品库存
 
 
-                    // A null pmdoel skips the stock update, but pmdoel is still used below when
+                    // A null detailModel skips the stock update, but detailModel is still used below when
                     // OrderState is 200.
-                    if (pmdoel != null)
+                    if (detailModel != null)
                     {
                         ProductsModel promodel = null;
                         ProductSkusModel skumodel = null;
-                        promodel = ProductsDAL.Instance.GetModel(pmdoel.PCode, SiteID);
-                        skumodel = ProductSkusDAL.Instance.GetModel(pmdoel.PCode, pmdoel.SkuCode, SiteID);
+                        promodel = ProductsDAL.Instance.GetModel(detailModel.PCode, SiteID);
+                        skumodel = ProductSkusDAL.Instance.GetModel(detailModel.PCode, detailModel.SkuCode, SiteID);
                         if (promodel != null)
                         {
                             #region 更新商品库存
@@ -1772,7 +1772,7 @@ namespace EvmeRia.DAL
                             // When all stock is being returned this way (StoreAllNumber equal to
                             // BuyCount), the state becomes 2. A product that was already in state
                             // 2 goes back to 1.
-                            if (promodel.StoreAllNumber - pmdoel.BuyCount == 0)
+                            if (promodel.StoreAllNumber - detailModel.BuyCount == 0)
                             {
                                 sta = 2;
                             }
@@ -1783,7 +1783,7 @@ namespace EvmeRia.DAL
                             // The warning flag is set when the remaining stock is at or below
                             // WarnStore. When there is a SKU, its LimitNumber check replaces the
                             // product's result.
-                            if ((promodel.StoreAllNumber - pmdoel.BuyCount) > promodel.WarnStore)
+                            if ((promodel.StoreAllNumber - detailModel.BuyCount) > promodel.WarnStore)
                             {
                                 iswarring = false;
                             }
@@ -1793,7 +1793,7 @@ namespace EvmeRia.DAL
                             }
                             if (skumodel != null)
                             {
-                                if ((skumodel.StoreNumber - pmdoel.BuyCount) > skumodel.LimitNumber)
+                                if ((skumodel.StoreNumber - detailModel.BuyCount) > skumodel.LimitNumber)
                                 {
                                     iswarring = false;
                                 }
@@ -1804,12 +1804,12 @@ namespace EvmeRia.DAL
                             }
 
                             //单个属性库存
-                            if (TypeHelper.To_String(pmdoel.SkuCode, "") != "")
+                            if (TypeHelper.To_String(detailModel.SkuCode, "") != "")
                             {
                                 cmd.Parameters.Clear();
                                 // For a SKU item, SKU stock is changed first and the product total
                                 // second, with the same sta and iswarring values worked out above.
-                                bool success = ProductSkusDAL.Instance.UpdateStoreTrans(SiteID, pmdoel.BuyCount, pmdoel.SkuCode, pmdoel.PCode, 1);
+                                bool success = ProductSkusDAL.Instance.UpdateStoreTrans(SiteID, detailModel.BuyCount, detailModel.SkuCode, detailModel.PCode, 1);
                                 if (!success)
                                 {
                                     tx.Rollback();
@@ -1819,7 +1819,7 @@ namespace EvmeRia.DAL
                                 else
                                 {
                                     cmd.Parameters.Clear();
-                                    success = ProductsDAL.Instance.UpdateAllStoreTrans(SiteID, pmdoel.BuyCount, pmdoel.PCode, 1, sta, iswarring);
+                                    success = ProductsDAL.Instance.UpdateAllStoreTrans(SiteID, detailModel.BuyCount, detailModel.PCode, 1, sta, iswarring);
                                     if (!success)
                                     {
                                         tx.Rollback();
@@ -1832,7 +1832,7 @@ namespace EvmeRia.DAL
                             {
                                 //更新总库存
                                 cmd.Parameters.Clear();
-                                bool success = ProductsDAL.Instance.UpdateAllStoreTrans(SiteID, pmdoel.BuyCount, pmdoel.PCode, 1, sta, iswarring);
+                                bool success = ProductsDAL.Instance.UpdateAllStoreTrans(SiteID, detailModel.BuyCount, detailModel.PCode, 1, sta, iswarring);
                                 if (!success)
                                 {
                                     tx.Rollback();
@@ -1865,7 +1865,7 @@ namespace EvmeRia.DAL
                             // Each amount is the unit value times BuyCount. For example, VipPrice
                             // 12.50 with BuyCount 3 removes 37.50 from PayFee. BonusLev1 2.00 with
                             // BuyCount 3 removes 6.00 from CommissionLev1.
-                            OrdersDAL.Instance.UpdatePayFee(ref cmd, OSN, SiteID, pmdoel.VipPrice * pmdoel.BuyCount, pmdoel.BonusLev1 * pmdoel.BuyCount, pmdoel.BonusLev2 * pmdoel.BuyCount, pmdoel.BonusLev3 * pmdoel.BuyCount);
+                            OrdersDAL.Instance.UpdatePayFee(ref cmd, OSN, SiteID, detailModel.VipPrice * detailModel.BuyCount, detailModel.BonusLev1 * detailModel.BuyCount, detailModel.BonusLev2 * detailModel.BuyCount, detailModel.BonusLev3 * detailModel.BuyCount);
                             returnvalue = cmd.ExecuteNonQuery();
                             if (returnvalue == null || returnvalue.ToString().Trim().Length <= 0)
                             {

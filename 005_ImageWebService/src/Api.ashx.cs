@@ -18,13 +18,13 @@ namespace ImageWebService
         public void ProcessRequest(HttpContext context)
         {
             // A missing or unmatched Function value falls to default and writes an empty response.
-            string functionnname = "";
+            string functionName = "";
             if (context.Request.QueryString["Function"] != null)
             {
-                functionnname = context.Request.QueryString["Function"];
+                functionName = context.Request.QueryString["Function"];
             }
 
-            switch (functionnname)
+            switch (functionName)
             {
                 case "PostMessage":
                     // Plain text plus nosniff stops browsers treating the echoed user text as HTML

@@ -537,7 +537,7 @@ namespace ImageWebService
                             string randomFileName = DateTime.Now.ToString("yyMMddHHmmssfffffff") + randomHelper.GetRandom(4, randomHandle);
                             string smallFileName = string.Format("p_{0}{1}", randomFileName, extension);
                             string filename = string.Format("p_{0}", randomFileName);
-                            string filenameExternsion = string.Format("{0}{1}", filename, extension);
+                            string filenameWithExtension = string.Format("{0}{1}", filename, extension);
                             CopyFile(sourceFile, string.Format("{0}{1}", destinationDir, smallFileName));
                             string uploadPath = HttpContext.Current.Request.Url.Host.ToString() + "/upload/" + siteId + "/Product/" + smallFileName;
                             Regex reg = new Regex("(" + src + "){1}");
@@ -552,7 +552,7 @@ namespace ImageWebService
                                     string destDirectoryPath = string.Format("{0}thumb{1}/", destinationDir, thumb);
                                     if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
                                     var sizeArr = StringHelper.SplitString(thumb, "_");
-                                    IOHelper.GenerateThumb(sourceFile, destDirectoryPath + filenameExternsion, TypeHelper.StringToInt(sizeArr[0]), TypeHelper.StringToInt(sizeArr[1]), "H");
+                                    IOHelper.GenerateThumb(sourceFile, destDirectoryPath + filenameWithExtension, TypeHelper.StringToInt(sizeArr[0]), TypeHelper.StringToInt(sizeArr[1]), "H");
                                 }
                             }
                         }
@@ -580,11 +580,11 @@ namespace ImageWebService
             if (dataLength > model.UploadimgSize) { return "-3"; }
             string dirPath = IOHelper.GetMapPath("/upload/" + siteId + "/Product/show/");
             string destFileName = "ps_" + DateTime.Now.ToString("yyMMddHHmmssfffffff");
-            string destFileNameExternsion = destFileName + extension;
+            string destFileNameWithExtension = destFileName + extension;
             string[] productShowThumbSize = StringHelper.SplitString(RunTimeConfig.ProductShowThumbSize);
             string destDirectoryPath = dirPath + "source/";
             if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
-            string filename = destDirectoryPath + destFileNameExternsion;//当前文件名
+            string filename = destDirectoryPath + destFileNameWithExtension;//当前文件名
 
             MemoryStream stream = new MemoryStream(fs);
             FileStream fileStream = new FileStream(filename, FileMode.Create);
@@ -598,7 +598,7 @@ namespace ImageWebService
                 string jumpName = string.Format("{0}{1}_text{2}", destDirectoryPath, destFileName, extension);
                 IOHelper.GenerateTextWatermark(filename, jumpName, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
                 filename = jumpName;
-                destFileNameExternsion = string.Format("{0}_text{1}", destFileName, extension);
+                destFileNameWithExtension = string.Format("{0}_text{1}", destFileName, extension);
             }
             else if (model.WatermarkType == 2)
             {
@@ -606,7 +606,7 @@ namespace ImageWebService
                 string imageWatermarkPath = IOHelper.GetMapPath(string.Format("/upload/{0}/watermarks/{1}", model.SiteId, model.WatermarkImg));
                 IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, jumpName, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
                 filename = jumpName;
-                destFileNameExternsion = string.Format("{0}_img{1}", destFileName, extension);
+                destFileNameWithExtension = string.Format("{0}_img{1}", destFileName, extension);
             }
 
             foreach (var thumb in productShowThumbSize)
@@ -614,9 +614,9 @@ namespace ImageWebService
                 string destDirectoryPath1 = string.Format("{0}thumb{1}/", dirPath, thumb);
                 if (!Directory.Exists(destDirectoryPath1)) { Directory.CreateDirectory(destDirectoryPath1); }
                 var sizeArr = StringHelper.SplitString(thumb, "_");
-                IOHelper.GenerateThumb(filename, destDirectoryPath1 + destFileNameExternsion, TypeHelper.StringToInt(sizeArr[0]), TypeHelper.StringToInt(sizeArr[1]), "H");
+                IOHelper.GenerateThumb(filename, destDirectoryPath1 + destFileNameWithExtension, TypeHelper.StringToInt(sizeArr[0]), TypeHelper.StringToInt(sizeArr[1]), "H");
             }
-            return destFileNameExternsion;
+            return destFileNameWithExtension;
         }
 
         /// <summary>
@@ -877,10 +877,10 @@ namespace ImageWebService
             try
             {
 
-                string[] chileArry = imageSrcList.Split(',');
-                for (var i = 0; i < chileArry.Length; i++)
+                string[] imageNames = imageSrcList.Split(',');
+                for (var i = 0; i < imageNames.Length; i++)
                 {
-                    string target = dirPath + chileArry[i];
+                    string target = dirPath + imageNames[i];
                     if (!IsInsideDirectory(dirPath, target)) { continue; }
                     File.Delete(target);
                 }
