@@ -31,8 +31,7 @@ namespace EvmeRia.Core
         /// <param name="configInfo"></param>
         private static bool SaveConfigInfo(IConfigInfo configInfo, string configInfoFile)
         {
-            bool saved = IOHelper.SerializeToXml(configInfo, configInfoFile);
-            return saved;
+            return IOHelper.SerializeToXml(configInfo, configInfoFile);
 
         }
 

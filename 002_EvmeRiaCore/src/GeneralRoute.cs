@@ -24,8 +24,7 @@ namespace EvmeRia.Core
             // DivideByZeroException.
             int i = TypeHelper.StringToInt(numStrs[0]);
             int siteCount = TypeHelper.StringToInt(ConfigHelper.GetRDBSConfig().RDBSModulo);
-            int tableIndex = 0;
-            tableIndex = i % siteCount;
+            int tableIndex = i % siteCount;
             // One-digit indices are padded so 5 becomes "_05". Indices of 100 or more keep three
             // digits.
             if (tableIndex < 10)

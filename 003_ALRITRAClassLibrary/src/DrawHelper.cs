@@ -34,7 +34,7 @@ namespace ALRITRA.ClassLibrary
                 //裁剪
                 case 3:
                     //图片宽高比比例大于新图片比例
-                    if ((double)image.Width / (double)image.Height > (double)width / (double)height)
+                    if ((double)image.Width / image.Height > (double)width / height)
                     {
                         imageWidth = image.Height * width / height;
                         imageHeight = image.Height;

@@ -2071,7 +2071,7 @@ namespace ALRITRA.ClassLibrary
             usecard["card_type"] = card.card_type.ToString();
             JObject inner = new JObject();
             // The fields built so far become base_info inside the type-specific object.
-            inner["base_info"] = (Newtonsoft.Json.Linq.JToken)json;
+            inner["base_info"] = json;
             // Each card type adds its own detail field. Types not listed here send base_info only.
             if (card.card_type == CardType.GROUPON)
             {

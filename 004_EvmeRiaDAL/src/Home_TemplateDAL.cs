@@ -128,7 +128,7 @@ namespace EvmeRia.DAL
                     isOK = cmd.ExecuteNonQuery();
                     // The insert must add at least one row, or the whole transaction is rolled
                     // back.
-                    if (isOK == null || TypeHelper.ObjectToInt((object)isOK) <= 0)
+                    if (isOK == null || TypeHelper.ObjectToInt(isOK) <= 0)
                     {
                         trans.Rollback();
                         trans = null;

@@ -134,7 +134,7 @@ namespace ImageWebService
                 File.Delete(filename);
             }
 
-            return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+            return HttpContext.Current.Request.Url.Host + "|" + destFileName;
 
         }
 
@@ -177,7 +177,7 @@ namespace ImageWebService
             fileStream = null;
 
 
-            return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+            return HttpContext.Current.Request.Url.Host + "|" + destFileName;
         }
 
         [WebMethod(Description = "获得该路径下的所有图片")]
@@ -217,7 +217,7 @@ namespace ImageWebService
             fileStream.Close();
             stream = null;
             fileStream = null;
-            return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+            return HttpContext.Current.Request.Url.Host + "|" + destFileName;
         }
 
         /// <summary>
@@ -346,7 +346,7 @@ namespace ImageWebService
             if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
             var destFileDirectoryPath = destDirectoryPath + destFileName;
             File.Copy(sourceDirPath + fileName, destFileDirectoryPath, true);
-            return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+            return HttpContext.Current.Request.Url.Host + "|" + destFileName;
         }
 
         /// <summary>
@@ -424,7 +424,7 @@ namespace ImageWebService
                             var extension = Path.GetExtension(fileName).ToLower();
                             string smallFileName = string.Format("pe_{0}{1}", randomFileName, extension);
                             CopyFile(sourceFile, string.Format("{0}{1}", destinationDir, smallFileName));
-                            string uploadPath = HttpContext.Current.Request.Url.Host.ToString() + "/upload/" + siteId + "/editor/" + smallFileName;
+                            string uploadPath = HttpContext.Current.Request.Url.Host + "/upload/" + siteId + "/editor/" + smallFileName;
                             Regex reg = new Regex("(" + src + "){1}");
                             htmlText = reg.Replace(htmlText, "Http://" + uploadPath, 1);
                             returnList.Add("Http://" + uploadPath);
@@ -468,7 +468,7 @@ namespace ImageWebService
                             var extension = Path.GetExtension(fileName).ToLower();
                             string smallFileName = string.Format("h_{0}{1}", randomFileName, extension);
                             CopyFile(sourceFile, string.Format("{0}{1}", destinationDir, smallFileName));
-                            string uploadPath = HttpContext.Current.Request.Url.Host.ToString() + "/upload/" + siteId + "/Home/" + smallFileName;
+                            string uploadPath = HttpContext.Current.Request.Url.Host + "/upload/" + siteId + "/Home/" + smallFileName;
                             Regex reg = new Regex("(" + src + "){1}");
                             htmlText = reg.Replace(htmlText, "Http://" + uploadPath, 1);
                             returnList.Add("Http://" + uploadPath);
@@ -483,7 +483,7 @@ namespace ImageWebService
                                 var extension = Path.GetExtension(fileName).ToLower();
                                 string smallFileName = string.Format("h_{0}{1}", randomFileName, extension);
                                 CopyFile(destinationDir + src.Split('/').Last(), string.Format("{0}{1}", destinationDir, smallFileName));
-                                string uploadPath = HttpContext.Current.Request.Url.Host.ToString() + "/upload/" + siteId + "/Home/" + smallFileName;
+                                string uploadPath = HttpContext.Current.Request.Url.Host + "/upload/" + siteId + "/Home/" + smallFileName;
                                 Regex reg = new Regex("(" + src + "){1}");
                                 htmlText = reg.Replace(htmlText, "Http://" + uploadPath, 1);
                                 returnList.Add("Http://" + uploadPath);
@@ -539,7 +539,7 @@ namespace ImageWebService
                             string filename = string.Format("p_{0}", randomFileName);
                             string filenameWithExtension = string.Format("{0}{1}", filename, extension);
                             CopyFile(sourceFile, string.Format("{0}{1}", destinationDir, smallFileName));
-                            string uploadPath = HttpContext.Current.Request.Url.Host.ToString() + "/upload/" + siteId + "/Product/" + smallFileName;
+                            string uploadPath = HttpContext.Current.Request.Url.Host + "/upload/" + siteId + "/Product/" + smallFileName;
                             Regex reg = new Regex("(" + src + "){1}");
                             htmlText = reg.Replace(htmlText, "Http://" + uploadPath, 1);
                             returnList.Add("Http://" + uploadPath);
@@ -657,7 +657,7 @@ namespace ImageWebService
                 }
 
 
-                return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+                return HttpContext.Current.Request.Url.Host + "|" + destFileName;
             }
             catch (Exception exc)
             {
@@ -780,7 +780,7 @@ namespace ImageWebService
                 IOHelper.GenerateThumb(dirPath + fileName, destDirectoryPath1 + destFileName, TypeHelper.StringToInt(sizeArr[0]), TypeHelper.StringToInt(sizeArr[1]), "H");
             }
 
-            return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+            return HttpContext.Current.Request.Url.Host + "|" + destFileName;
 
         }
 
@@ -863,7 +863,7 @@ namespace ImageWebService
                 }
             }
 
-            return HttpContext.Current.Request.Url.Host.ToString() + "|" + destFileName;
+            return HttpContext.Current.Request.Url.Host + "|" + destFileName;
 
         }
 
