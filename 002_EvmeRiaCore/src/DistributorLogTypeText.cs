@@ -14,25 +14,25 @@ namespace EvmeRia.Core
             string typenotetext= string.Empty;
             switch (type)
 	            {
-		                case 0:
+		                case (int)DistributorLogType.ModifyCommissionRule:
                             typenotetext = "修改佣金规则";
 		                    break;
-                        case 1:
+                        case (int)DistributorLogType.ModifyDistriLockRule:
                             typenotetext = "修改分销商锁定规则";
                             break;
-                        case 2:
+                        case (int)DistributorLogType.NewDistributorReg:
                             typenotetext = "新分销商注册";
                             break;
-                        case 3:
+                        case (int)DistributorLogType.ChangeSupervisor:
                             typenotetext = "变更上级";
                             break;
-                        case 4:
+                        case (int)DistributorLogType.ModifyDistriUpgrade:
                             typenotetext = "修改分销商升级条件";
                             break;
-                        case 5:
+                        case (int)DistributorLogType.ModifyDistriUpgradeInfo:
                             typenotetext = "修改分销商等级信息";
                             break;
-                        case 6:
+                        case (int)DistributorLogType.ModifyDistriLevel:
                             typenotetext = "调整分销商等级";
                             break;
                         // Catches codes with no label yet, so adding a new code means adding a

@@ -14,16 +14,16 @@ namespace EvmeRia.Core
             string statenotetext = string.Empty;
             switch (type)
             {
-                case 1:
+                case (int)DistributorState.Pending:
                     statenotetext = "待审核";
                     break;
-                case 2:
+                case (int)DistributorState.Normal:
                     statenotetext = "正常";
                     break;
-                case 3:
+                case (int)DistributorState.Cancel:
                     statenotetext = "取消";
                     break;
-                case 4:
+                case (int)DistributorState.Negative:
                     statenotetext = "拒绝";
                     break;
                 default:

@@ -1831,15 +1831,15 @@ namespace EvmeRia.DAL
                 commissionModel.BonusLev3 = orderInfo.CommissionLev3;
                 if (setModel.IsCheckCommission) //后台设置需要审核
                 {
-                    commissionModel.CommissionStatus1 = 0;
-                    commissionModel.CommissionStatus2 = 0;
-                    commissionModel.CommissionStatus3 = 0;
+                    commissionModel.CommissionStatus1 = (int)CommissionStatus.Checking;
+                    commissionModel.CommissionStatus2 = (int)CommissionStatus.Checking;
+                    commissionModel.CommissionStatus3 = (int)CommissionStatus.Checking;
                 }
                 else
                 {
-                    commissionModel.CommissionStatus1 = 1;
-                    commissionModel.CommissionStatus2 = 1;
-                    commissionModel.CommissionStatus3 = 1;
+                    commissionModel.CommissionStatus1 = (int)CommissionStatus.Using;
+                    commissionModel.CommissionStatus2 = (int)CommissionStatus.Using;
+                    commissionModel.CommissionStatus3 = (int)CommissionStatus.Using;
                 }
 
                 if (CommissionLogsDAL.Instance.AddCommissionLog(commissionModel))
@@ -1953,15 +1953,15 @@ namespace EvmeRia.DAL
                 commissionModel.BonusLev3 = orderInfo.CommissionLev3;
                 if (setModel.IsCheckCommission) //后台设置需要审核
                 {
-                    commissionModel.CommissionStatus1 = 0;
-                    commissionModel.CommissionStatus2 = 0;
-                    commissionModel.CommissionStatus3 = 0;
+                    commissionModel.CommissionStatus1 = (int)CommissionStatus.Checking;
+                    commissionModel.CommissionStatus2 = (int)CommissionStatus.Checking;
+                    commissionModel.CommissionStatus3 = (int)CommissionStatus.Checking;
                 }
                 else
                 {
-                    commissionModel.CommissionStatus1 = 1;
-                    commissionModel.CommissionStatus2 = 1;
-                    commissionModel.CommissionStatus3 = 1;
+                    commissionModel.CommissionStatus1 = (int)CommissionStatus.Using;
+                    commissionModel.CommissionStatus2 = (int)CommissionStatus.Using;
+                    commissionModel.CommissionStatus3 = (int)CommissionStatus.Using;
                 }
 
                 if (CommissionLogsDAL.Instance.AddCommissionLog(commissionModel))

@@ -366,16 +366,16 @@ namespace EvmeRia.DAL
                     switch (model.ExpreeValue)
                     {
                         case "ems":
-                            model.ExpreeInt = 3;
+                            model.ExpreeInt = (int)ExpressState.ems;
                             break;
                         case "shunfeng":
-                            model.ExpreeInt = 4;
+                            model.ExpreeInt = (int)ExpressState.shunfeng;
                             break;
                         case "youzhengguoji":
-                            model.ExpreeInt = 6;
+                            model.ExpreeInt = (int)ExpressState.youzhengguoji;
                             break;
                         case "youzhengguonei":
-                            model.ExpreeInt = 5;
+                            model.ExpreeInt = (int)ExpressState.youzhengguonei;
                             break;
                         default:
                            

@@ -425,7 +425,7 @@ namespace EvmeRia.DAL
                         model.ExpressNo = "";
                         model.ExpressName = "";
                         model.ActionType = 1;
-                        if (ProductState == 160)
+                        if (ProductState == (int)OrderState.Returned)
                         {
                             model.ActionDes = WebHelper.GetCookie("headname") + "申请商品【" + Pname + "】退货";
                         }
@@ -676,7 +676,7 @@ namespace EvmeRia.DAL
                         model.ExpressNo = "";
                         model.ExpressName = "";
                         model.ActionType = 1;
-                        if (ProductState == 160)
+                        if (ProductState == (int)OrderState.Returned)
                         {
                             model.ActionDes = WebHelper.GetCookie("headname") + "申请商品【" + Pname + "】退货";
                         }

@@ -974,7 +974,7 @@ namespace EvmeRia.DAL
                     }
                     else
                     {
-                        if (OrderState == 140)
+                        if (OrderState == (int)EvmeRia.Core.OrderState.Completed)
                         {
                             cmd.Parameters.Clear();
                             // This read reuses the transaction command, so it sees the state
@@ -1858,7 +1858,7 @@ namespace EvmeRia.DAL
                         #region 判断是不是都退款完成了，如果是退成功了，为退款状态则修改订单状态
                         // State 200 takes this item's share off the order's PayFee and its three
                         // commission levels.
-                        if (OrderState == 200)
+                        if (OrderState == (int)EvmeRia.Core.OrderState.Cancelled)
                         {
                             ////修改订单支付金额
                             cmd.Parameters.Clear();
@@ -2012,7 +2012,7 @@ namespace EvmeRia.DAL
             Set_DistrShopModel setInfo = Set_DistrShopDAL.Instance.GetDistrShopInfo(orderInfo.SiteID);
             model.AgentsId = orderInfo.AgentsId;
             model.SiteId = orderInfo.SiteID;
-            model.ActionType = 10;
+            model.ActionType = (int)CommissionActionType.Sales;
             model.Osn = orderInfo.OSN;
             model.OrderPayFee = orderInfo.PayFee;
             model.Distribution1Code = orderInfo.DistroId1;
@@ -2031,15 +2031,15 @@ namespace EvmeRia.DAL
             // and the distributor totals are credited right away in the else branch.
             if (setInfo.IsCheckCommission)
             {
-                model.CommissionStatus1 = 0;
-                model.CommissionStatus2 = 0;
-                model.CommissionStatus3 = 0;
+                model.CommissionStatus1 = (int)CommissionStatus.Checking;
+                model.CommissionStatus2 = (int)CommissionStatus.Checking;
+                model.CommissionStatus3 = (int)CommissionStatus.Checking;
             }
             else
             {
-                model.CommissionStatus1 = 1;
-                model.CommissionStatus2 = 1;
-                model.CommissionStatus3 = 1;
+                model.CommissionStatus1 = (int)CommissionStatus.Using;
+                model.CommissionStatus2 = (int)CommissionStatus.Using;
+                model.CommissionStatus3 = (int)CommissionStatus.Using;
             }
             #region 先添加佣金记录
             if (CommissionLogsDAL.Instance.AddCommissionLog(model) == true)
