@@ -8,7 +8,7 @@ using EvmeRia.Core;
 namespace EvmeRia.DAL
 {
 	/// <summary>
-	/// 数据访问类:DistrShopLogsDal
+	/// 数据访问类:DistrShopLogsDAL
 	/// </summary>
 	public class DistrShopLogsDAL
 	{
