@@ -9,7 +9,7 @@ using EvmeRia.Core;
 namespace EvmeRia.Tests
 {
     /// <summary>
-    /// For the image web service tests (J1–J4): a site's Set_Upload row, real image bytes and the files the service writes.
+    /// For the image web service tests: a site's Set_Upload row, real image bytes and the files the service writes.
     /// </summary>
     public static class ImageSite
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J5: the ping and echo calls of the web service and Api.ashx.</summary>
+    /// <summary>The ping and echo calls of the web service and Api.ashx.</summary>
     public class PingTests
     {
         [Fact]

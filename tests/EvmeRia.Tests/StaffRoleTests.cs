@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J8: back-office staff, roles, their menu permissions and the shop's menus.</summary>
-    public class J8StaffRoleTests
+    /// <summary>Back-office staff, roles, their menu permissions and the shop's menus.</summary>
+    public class StaffRoleTests
     {
         private static string Codes(DataTable dt, string column)
         {

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J28: PageHelper inside a web request.</summary>
-    public class J28PageHelperTests
+    /// <summary>PageHelper inside a web request.</summary>
+    public class PageHelperTests
     {
         [Fact]
         public void ReadsTheRequestAndRoundTripsEncryptedCookies()

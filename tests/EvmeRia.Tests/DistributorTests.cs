@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J15: distributors: registration, the tree, state, level, expiry, lists, shop QR code, settings, logs, payout accounts.</summary>
-    public class J15DistributorTests
+    /// <summary>Distributors: registration, the tree, state, level, expiry, lists, shop QR code, settings, logs, payout accounts.</summary>
+    public class DistributorTests
     {
         internal static void Settings(int siteId, bool checkCommission, int relationRule = 1)
         {
@@ -19,8 +19,8 @@ namespace EvmeRia.Tests
         /// <summary>A member with a parent, made a distributor (Add, status 1) when shopName is given.</summary>
         internal static DistributorsModel Member(int siteId, string nick, string parentUserCode, string shopName)
         {
-            UsersModel user = J14MemberTests.NewUser(siteId, nick, DateTime.Now);
-            J14MemberTests.Relate(siteId, user.UserCode, parentUserCode);
+            UsersModel user = MemberTests.NewUser(siteId, nick, DateTime.Now);
+            MemberTests.Relate(siteId, user.UserCode, parentUserCode);
             DistributorsModel d = new DistributorsModel { DistributionCode = CodeHelper.GetCode(siteId, new Random()), AgentsId = 1, SiteId = siteId, UserCode = user.UserCode, ShopName = shopName, TrueName = nick, Mobile = "138" + siteId, DistroStatus = 1, RegisterTime = DateTime.Now };
             if (shopName != null)
             {

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J9: the product catalogue with its SKUs, SKU teams, images, level prices, keywords and stock.</summary>
-    public class J9ProductTests
+    /// <summary>The product catalogue with its SKUs, SKU teams, images, level prices, keywords and stock.</summary>
+    public class ProductTests
     {
         private static readonly ProductsBLL Products = ProductsBLL.Instance;
 

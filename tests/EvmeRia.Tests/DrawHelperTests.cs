@@ -5,8 +5,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J26: DrawHelper's thumbnails, wave distortion and verification image.</summary>
-    public class J26DrawHelperTests
+    /// <summary>DrawHelper's thumbnails, wave distortion and verification image.</summary>
+    public class DrawHelperTests
     {
         /// <summary>200x100: green up to x 30, red up to x 100, blue after.</summary>
         private static Bitmap Bands()

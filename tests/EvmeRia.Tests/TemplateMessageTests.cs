@@ -7,8 +7,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J18: template-message settings: message types, who gets each one, extra seller recipients.</summary>
-    public class J18TemplateMessageTests
+    /// <summary>Template-message settings: message types, who gets each one, extra seller recipients.</summary>
+    public class TemplateMessageTests
     {
         private static TemplateMessageSetModel Set(int siteId, TemplateMessageListModel type)
         {

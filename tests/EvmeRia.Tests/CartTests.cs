@@ -7,8 +7,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J11: the shopping cart (OrderProducts rows with OSN '0').</summary>
-    public class J11CartTests
+    /// <summary>The shopping cart (OrderProducts rows with OSN '0').</summary>
+    public class CartTests
     {
         internal static OrderProductsModel CartLine(int siteId, string userCode, string pCode, string spec, int count, decimal price, string osn = "0")
         {
@@ -60,8 +60,8 @@ namespace EvmeRia.Tests
             // asking to exchange a line marks the line and its order and records who asked
             using (new FakeRequest("cart.aspx", cookie: "agentsID=1; headname=" + HttpUtility.UrlEncode("张三")))
             {
-                OrdersModel order = J12OrderTests.Order(site, J12OrderTests.Osn(site, DateTime.Now.Year), user, 10m, 1);
-                Assert.Equal(1, OrdersBLL.Instance.AddOrder(order, J12OrderTests.Line(order, "P1", null, 1, 10m)));
+                OrdersModel order = OrderTests.Order(site, OrderTests.Osn(site, DateTime.Now.Year), user, 10m, 1);
+                Assert.Equal(1, OrdersBLL.Instance.AddOrder(order, OrderTests.Line(order, "P1", null, 1, 10m)));
                 Assert.Equal(1, OrderProductsBLL.Instance.UpdateOrderProductsProductState(order.OSN, red.RecordCode, site, 170, "换货", red.Name));
                 Assert.Equal(170, OrderProductsBLL.Instance.GetModel(red.RecordCode, site).OrderPState);
                 Assert.Equal(230, OrdersBLL.Instance.GetModel(order.OSN, site).OrderState);

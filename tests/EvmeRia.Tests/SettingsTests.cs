@@ -5,8 +5,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J6: one settings row per site, through the BLL on the SQL Server stand-in (sites 100-109).</summary>
-    public class J6SettingsTests
+    /// <summary>One settings row per site, through the BLL on the SQL Server stand-in (sites 100-109).</summary>
+    public class SettingsTests
     {
         [Fact]
         public void SiteSettingsAreAddedReadUpdatedAndDeleted()

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J10: categories with their attribute groups, attributes and values, and brands.</summary>
-    public class J10CatalogueTests
+    /// <summary>Categories with their attribute groups, attributes and values, and brands.</summary>
+    public class CatalogueTests
     {
         private static readonly CateGoriesBLL Cates = CateGoriesBLL.Instance;
 

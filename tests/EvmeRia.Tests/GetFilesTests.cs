@@ -4,8 +4,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J4: GetFiles lists the files under a site path, subfolders included, as paths on the server.</summary>
-    public class J4GetFilesTests
+    /// <summary>GetFiles lists the files under a site path, subfolders included, as paths on the server.</summary>
+    public class GetFilesTests
     {
         [Fact]
         public void GetFilesListsEveryFileUnderThePathWithItsSubfolders()

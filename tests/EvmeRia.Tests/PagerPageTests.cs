@@ -5,8 +5,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J29: PagerPage's page query on the SQL Server stand-in and its pager HTML.</summary>
-    public class J29PagerPageTests
+    /// <summary>PagerPage's page query on the SQL Server stand-in and its pager HTML.</summary>
+    public class PagerPageTests
     {
         [Fact]
         public void PagesRowsOfATable()

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J22: NetHelper (HTTP, mail, IP look-ups) and ImgDownLoaderHelper.</summary>
-    public class J22NetTests
+    /// <summary>NetHelper (HTTP, mail, IP look-ups) and ImgDownLoaderHelper.</summary>
+    public class NetTests
     {
         [Fact]
         public void HttpHelpersGetAndPost()

@@ -12,8 +12,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J20, the callers joined to the WeChat client: the site's token, template ids, distributor QR codes.</summary>
-    public class J20WechatCallerTests
+    /// <summary>The callers joined to the WeChat client: the site's token, template ids, distributor QR codes.</summary>
+    public class WechatCallerTests
     {
         private static void AddSite(int id, string appId, string appSecret)
         {

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J14: members, their profiles, ranks and referral relationships.</summary>
-    public class J14MemberTests
+    /// <summary>Members, their profiles, ranks and referral relationships.</summary>
+    public class MemberTests
     {
         internal static UsersModel NewUser(int siteId, string nick, DateTime addTime)
         {

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J7: the WeChat site account (W_SitesBLL) on the WeiSite catalog.</summary>
-    public class J7WeChatSiteTests
+    /// <summary>The WeChat site account (W_SitesBLL) on the WeiSite catalog.</summary>
+    public class WeChatSiteTests
     {
         private static readonly W_SitesBLL Sites = W_SitesBLL.Instance;
 

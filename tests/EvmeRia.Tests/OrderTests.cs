@@ -9,8 +9,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J12: orders from the cart, their states, delivery, returns and refunds.</summary>
-    public class J12OrderTests
+    /// <summary>Orders from the cart, their states, delivery, returns and refunds.</summary>
+    public class OrderTests
     {
         /// <summary>Makes a product with the given stock; with a SKU, returns its code (a site code, as the program makes them).</summary>
         internal static string Product(int siteId, string code, int stock, bool withSku = false)
@@ -70,7 +70,7 @@ namespace EvmeRia.Tests
             string user = "00000421_buyer", skb = Product(site, "PB", 5, true);
             using (Staff())
             {
-                OrderProductsModel cart = J11CartTests.CartLine(site, user, "PB", "大", 2, 15m);
+                OrderProductsModel cart = CartTests.CartLine(site, user, "PB", "大", 2, 15m);
                 OrdersModel order = Order(site, Osn(site, DateTime.Now.Year), user, 30m);
                 bool over = false;
                 Assert.Equal(1, OrdersBLL.Instance.SelectedShoppingCarPay(order, cart.RecordCode, order.OSN, site, new List<OrderDetailsModel> { Line(order, "PB", skb, 2, 15m) }, Action(order, "下单"), ref over));
@@ -108,7 +108,7 @@ namespace EvmeRia.Tests
         public void CompletedOrderCountsForTheBuyerAndTheProductAndTheLogNamesTheStaff()
         {
             const int site = 435;
-            string user = J14MemberTests.NewUser(site, "买家", DateTime.Now).UserCode;
+            string user = MemberTests.NewUser(site, "买家", DateTime.Now).UserCode;
             Product(site, "PA", 10);
             using (Staff())
             {
@@ -133,7 +133,7 @@ namespace EvmeRia.Tests
             using (Staff())
             {
                 // more than the SKU holds: the whole order is rolled back and the cart kept
-                OrderProductsModel cart = J11CartTests.CartLine(site, user, "PB", "", 4, 15m);
+                OrderProductsModel cart = CartTests.CartLine(site, user, "PB", "", 4, 15m);
                 OrdersModel order = Order(site, Osn(site, DateTime.Now.Year), user, 60m);
                 bool over = false;
                 Assert.Equal(-6, OrdersBLL.Instance.SelectedShoppingCarPay(order, cart.RecordCode, order.OSN, site, new List<OrderDetailsModel> { Line(order, "PB", skb, 4, 15m) }, Action(order, "下单"), ref over));
@@ -156,10 +156,10 @@ namespace EvmeRia.Tests
         public void ReturnedLineIsRestockedAndOnlyTheRestCountsAsSpendingAndCommission()
         {
             const int site = 425;
-            string user = J14MemberTests.NewUser(site, "退货人", DateTime.Now).UserCode;
-            J15DistributorTests.Settings(site, false);
-            DistributorsModel shop1 = J15DistributorTests.Member(site, "一级", "", "一级店");
-            DistributorsModel shop3 = J15DistributorTests.Member(site, "三级", shop1.UserCode, "三级店");
+            string user = MemberTests.NewUser(site, "退货人", DateTime.Now).UserCode;
+            DistributorTests.Settings(site, false);
+            DistributorsModel shop1 = DistributorTests.Member(site, "一级", "", "一级店");
+            DistributorsModel shop3 = DistributorTests.Member(site, "三级", shop1.UserCode, "三级店");
             Product(site, "PA", 10);
             string skb = Product(site, "PB", 10, true);
             using (Staff())
@@ -174,7 +174,7 @@ namespace EvmeRia.Tests
                 b.BonusLev1 = 1m;
                 b.BonusLev3 = 2m;
                 bool over = false;
-                Assert.Equal(1, OrdersBLL.Instance.SelectedShoppingCarPay(order, J11CartTests.CartLine(site, user, "PA", "", 2, 10m).RecordCode, order.OSN, site, new List<OrderDetailsModel> { a, b }, Action(order, "下单"), ref over));
+                Assert.Equal(1, OrdersBLL.Instance.SelectedShoppingCarPay(order, CartTests.CartLine(site, user, "PA", "", 2, 10m).RecordCode, order.OSN, site, new List<OrderDetailsModel> { a, b }, Action(order, "下单"), ref over));
                 Assert.Equal(1, OrderDetailsBLL.Instance.UpdateOrderProductsProductState(order.OSN, b.RecordCode, site, 160, "退货", b.Name));
                 Assert.Equal(160, OrderDetailsBLL.Instance.GetModel(b.RecordCode, site, order.OSN).OrderPState);
 
@@ -195,7 +195,7 @@ namespace EvmeRia.Tests
         public void BoughtProductIsFoundInAnEarlierYearsCatalog()
         {
             const int site = 427;
-            string user = J14MemberTests.NewUser(site, "老客", DateTime.Now).UserCode;
+            string user = MemberTests.NewUser(site, "老客", DateTime.Now).UserCode;
             Product(site, "PZ", 10);
             using (Staff())
             {

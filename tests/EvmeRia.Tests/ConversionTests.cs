@@ -9,8 +9,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J30: conversions, validation, strings, JSON, random values, record codes and status labels.</summary>
-    public class J30ConversionTests
+    /// <summary>Conversions, validation, strings, JSON, random values, record codes and status labels.</summary>
+    public class ConversionTests
     {
         public class Line
         {

@@ -7,10 +7,10 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J2: images uploaded to source/ are copied into the editor, home and product folders, the HTML rewritten to them.</summary>
-    public class J2RehomeTests
+    /// <summary>Images uploaded to source/ are copied into the editor, home and product folders, the HTML rewritten to them.</summary>
+    public class RehomeTests
     {
-        public J2RehomeTests()
+        public RehomeTests()
         {
             ImageSite.Settings(204, 0);
         }

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J23: DbHelperSql on the SQL Server stand-in.</summary>
-    public class J23DbHelperSqlTests
+    /// <summary>DbHelperSql on the SQL Server stand-in.</summary>
+    public class DbHelperSqlTests
     {
         private static readonly DbHelperSql Db = new DbHelperSql(ConfigHelper.GetRDBSConfig().RDBSConnectString);
 

@@ -6,10 +6,10 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J3: the delete calls remove what J1 and J2 stored, and only inside the folders they confine to.</summary>
-    public class J3DeleteTests
+    /// <summary>The delete calls remove what the upload and re-homing calls stored, and only inside the folders they confine to.</summary>
+    public class DeleteTests
     {
-        public J3DeleteTests()
+        public DeleteTests()
         {
             ImageSite.Settings(205, 0);
         }

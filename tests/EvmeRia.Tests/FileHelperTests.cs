@@ -7,12 +7,12 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J27: FileHelper's file hashes and file encryption.</summary>
-    public class J27FileHelperTests : IDisposable
+    /// <summary>FileHelper's file hashes and file encryption.</summary>
+    public class FileHelperTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "j27-" + Guid.NewGuid().ToString("N"));
 
-        public J27FileHelperTests()
+        public FileHelperTests()
         {
             Directory.CreateDirectory(dir);
         }

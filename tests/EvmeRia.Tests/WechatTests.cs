@@ -14,8 +14,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J20: the WeChat client (WechatApi) and the template notices, against the outside stand-in.</summary>
-    public class J20WechatTests
+    /// <summary>The WeChat client (WechatApi) and the template notices, against the outside stand-in.</summary>
+    public class WechatTests
     {
         private static string Sha1(string s)
         {

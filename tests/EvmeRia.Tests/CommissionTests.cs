@@ -7,20 +7,20 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J16: three-level commission on an order, commission totals, cash withdrawals and adjustment logs.</summary>
-    public class J16CommissionTests
+    /// <summary>Three-level commission on an order, commission totals, cash withdrawals and adjustment logs.</summary>
+    public class CommissionTests
     {
         private static DistributorsModel[] Chain(int siteId)
         {
-            DistributorsModel a = J15DistributorTests.Member(siteId, "一级", "", "一级店");
-            DistributorsModel b = J15DistributorTests.Member(siteId, "二级", a.UserCode, "二级店");
-            DistributorsModel c = J15DistributorTests.Member(siteId, "三级", b.UserCode, "三级店");
+            DistributorsModel a = DistributorTests.Member(siteId, "一级", "", "一级店");
+            DistributorsModel b = DistributorTests.Member(siteId, "二级", a.UserCode, "二级店");
+            DistributorsModel c = DistributorTests.Member(siteId, "三级", b.UserCode, "三级店");
             return new[] { a, b, c };
         }
 
         private static OrdersModel Sold(int siteId, DistributorsModel[] chain)
         {
-            OrdersModel order = J12OrderTests.Order(siteId, J12OrderTests.Osn(siteId, DateTime.Now.Year), "00000000_buyer", 50m);
+            OrdersModel order = OrderTests.Order(siteId, OrderTests.Osn(siteId, DateTime.Now.Year), "00000000_buyer", 50m);
             order.DistroId1 = chain[0].DistributionCode;
             order.DistroId2 = chain[1].DistributionCode;
             order.DistroId3 = chain[2].DistributionCode;
@@ -39,7 +39,7 @@ namespace EvmeRia.Tests
         public void CommissionSplitByLevelThenCashedAndRefused()
         {
             const int site = 451;
-            J15DistributorTests.Settings(site, false);
+            DistributorTests.Settings(site, false);
             DistributorsModel[] chain = Chain(site);
             OrdersModel order = Sold(site, chain);
             Assert.True(DistributorsBLL.Instance.CulcalationDistributionCommison(order));
@@ -77,7 +77,7 @@ namespace EvmeRia.Tests
         public void CheckedCommissionWaitsForAuditByLevel()
         {
             const int site = 453;
-            J15DistributorTests.Settings(site, true);
+            DistributorTests.Settings(site, true);
             DistributorsModel[] chain = Chain(site);
             OrdersModel order = Sold(site, chain);
             Assert.True(DistributorsBLL.Instance.CulcalationDistributionCommison(order));
@@ -93,7 +93,7 @@ namespace EvmeRia.Tests
             Assert.Empty(CommissionLogsBLL.Instance.GetWaitAdjustCommission(site, "", "", 0, "", "", 10, 1, ref record).Rows);
 
             // an order sold outside any shop earns nothing
-            OrdersModel direct = J12OrderTests.Order(site, J12OrderTests.Osn(site, DateTime.Now.Year), "00000000_buyer", 10m);
+            OrdersModel direct = OrderTests.Order(site, OrderTests.Osn(site, DateTime.Now.Year), "00000000_buyer", 10m);
             Assert.True(DistributorsBLL.Instance.CulcalationDistributionCommison(direct));
             Assert.Null(CommissionActionBLL.Instance.GetModel(site, direct.OSN));
         }

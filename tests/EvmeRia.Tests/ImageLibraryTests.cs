@@ -6,8 +6,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J19: image folders and images, through the BLL on the SQL Server stand-in (sites 110-119).</summary>
-    public class J19ImageLibraryTests
+    /// <summary>Image folders and images, through the BLL on the SQL Server stand-in (sites 110-119).</summary>
+    public class ImageLibraryTests
     {
         private static UploadImageModel Image(int site, string fileCode, string name, DateTime at)
         {

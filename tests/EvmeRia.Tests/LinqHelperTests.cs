@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J24: LinqHelper on the SQL Server stand-in, through a context mapped by its caller.</summary>
-    public class J24LinqHelperTests
+    /// <summary>LinqHelper on the SQL Server stand-in, through a context mapped by its caller.</summary>
+    public class LinqHelperTests
     {
         private const int Site = 624;
 

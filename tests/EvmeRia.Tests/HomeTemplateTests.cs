@@ -6,8 +6,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J17: storefront home-page templates with their three backups and the site default.</summary>
-    public class J17HomeTemplateTests
+    /// <summary>Storefront home-page templates with their three backups and the site default.</summary>
+    public class HomeTemplateTests
     {
         private static Home_TemplateModel Template(int siteId, string url, string xml, bool moren)
         {

@@ -8,10 +8,10 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J1: uploads to ImageService.asmx, checked by the returned string and the files on disk.</summary>
-    public class J1UploadTests
+    /// <summary>Uploads to ImageService.asmx, checked by the returned string and the files on disk.</summary>
+    public class UploadTests
     {
-        public J1UploadTests()
+        public UploadTests()
         {
             ImageSite.Settings(201, 0);
         }

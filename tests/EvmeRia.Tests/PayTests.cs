@@ -10,8 +10,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J21: WeChat Pay through the stand-in, which answers unpaid and refuses red packets and coupons.</summary>
-    public class J21PayTests
+    /// <summary>WeChat Pay through the stand-in, which answers unpaid and refuses red packets and coupons.</summary>
+    public class PayTests
     {
         private static readonly string Cert = Path.Combine(Site.Repo, "stubs", "Outside", ".certs", "apiclient_cert.p12");
 

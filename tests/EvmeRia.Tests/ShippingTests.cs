@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EvmeRia.Tests
 {
-    /// <summary>J13: freight templates and their areas, couriers, delivery slots, pickup points, buyer addresses, regions.</summary>
-    public class J13ShippingTests
+    /// <summary>Freight templates and their areas, couriers, delivery slots, pickup points, buyer addresses, regions.</summary>
+    public class ShippingTests
     {
         private static readonly ExpressBLL Express = ExpressBLL.Instance;
 
