@@ -7,7 +7,7 @@
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 RUN=$ROOT/.run
-SITE=$ROOT/005_ImageWebService
+SITE=$ROOT/ImageWebService
 SITE_PORT=${SITE_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9009}
 SQL_PORT=$(sed -nE 's/.*Data Source=127\.0\.0\.1,([0-9]+).*/\1/p' "$SITE/App_Data/rdbs.config" | head -1)
@@ -30,7 +30,7 @@ wait_for() { # wait_for <log> <text> <what>
   echo "$3 did not start; see $1"; exit 1
 }
 
-setsid dotnet stubs/SqlServer/bin/Release/net10.0/SqlServer.dll --port "$SQL_PORT" --data "$RUN/sqldata" --schema 004_EvmeRiaDAL/Schema.sql >"$RUN/sqlserver.log" 2>&1 &
+setsid dotnet stubs/SqlServer/bin/Release/net10.0/SqlServer.dll --port "$SQL_PORT" --data "$RUN/sqldata" --schema EvmeRia.DAL/Schema.sql >"$RUN/sqlserver.log" 2>&1 &
 echo $! >"$RUN/sqlserver.pid"
 if [ "$OUTSIDE" != "0" ]; then
   setsid dotnet stubs/Outside/bin/Release/net10.0/Outside.dll --data "$RUN/outside" --cert stubs/Outside/.certs/server.pfx >"$RUN/outside.log" 2>&1 &

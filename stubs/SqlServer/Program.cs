@@ -4,7 +4,7 @@
 // NewShopping.db (main), ShoppingOrder.db (every ShoppingOrder_<year>), WeiSite.db.
 //
 // Start (from the repo root):
-//   dotnet run --project stubs/SqlServer -c Release -- --port 14330 --data <folder> --schema 004_EvmeRiaDAL/Schema.sql
+//   dotnet run --project stubs/SqlServer -c Release -- --port 14330 --data <folder> --schema EvmeRia.DAL/Schema.sql
 // On an empty data folder it first runs the schema. It listens on 127.0.0.1 only and prints
 // "listening 127.0.0.1:<port>" once ready. Connection string:
 //   Data Source=127.0.0.1,14330;Initial Catalog=NewShopping;User ID=sa;Password=sa;Encrypt=false

@@ -19,9 +19,9 @@ namespace EvmeRia.Tests
         public static readonly string Repo = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
 
         /// <summary>
-        /// The site's folder on disk (005_ImageWebService): SITE_ROOT, or the one in the checkout.
+        /// The site's folder on disk (ImageWebService): SITE_ROOT, or the one in the checkout.
         /// </summary>
-        public static readonly string Folder = System.Environment.GetEnvironmentVariable("SITE_ROOT") ?? Path.Combine(Repo, "005_ImageWebService");
+        public static readonly string Folder = System.Environment.GetEnvironmentVariable("SITE_ROOT") ?? Path.Combine(Repo, "ImageWebService");
 
         /// <summary>
         /// Sends a SOAP call and returns the envelope of the reply.
