@@ -92,7 +92,7 @@ public class Reply
     }
 }
 
-public static class J
+public static class Json
 {
     // A JSON string value, or the text of a number or bool; null when absent.
     public static string Str(JsonNode n)

@@ -85,18 +85,18 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        string action = J.Str(body["action_name"]);
+        string action = Json.Str(body["action_name"]);
         var scene = body["action_info"]?["scene"];
         bool temporary = action is "QR_SCENE" or "QR_STR_SCENE";
         string sceneText;
         if (action is "QR_STR_SCENE" or "QR_LIMIT_STR_SCENE")
         {
-            sceneText = J.Str(scene?["scene_str"]);
+            sceneText = Json.Str(scene?["scene_str"]);
             if (string.IsNullOrEmpty(sceneText) || sceneText.Length > 64) throw new WxError(40097, "invalid args");
         }
         else if (action is "QR_SCENE" or "QR_LIMIT_SCENE")
         {
-            long? id = J.Num(scene?["scene_id"]);
+            long? id = Json.Num(scene?["scene_id"]);
             bool ok = action == "QR_SCENE" ? id is > 0 and <= uint.MaxValue : id is >= 1 and <= 100000;
             if (!ok) throw new WxError(40097, "invalid args");
             sceneText = id.ToString();
@@ -104,7 +104,7 @@ public class Wechat(Store s)
         else throw new WxError(40097, "invalid args");
 
         long expire = 0;
-        if (temporary) expire = Math.Clamp(J.Num(body["expire_seconds"]) ?? 60, 60, 2592000);
+        if (temporary) expire = Math.Clamp(Json.Num(body["expire_seconds"]) ?? 60, 60, 2592000);
         // A permanent code is the same ticket for the same scene; a temporary one is new each time.
         string ticket = "gQ" + Store.Derive(40, appid, action, sceneText, temporary ? Store.RandomHex(16) : "");
         var qr = new Qr
@@ -132,8 +132,8 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        string longUrl = J.Str(body["long_url"]);
-        if (J.Str(body["action"]) != "long2short") throw new WxError(40097, "invalid args");
+        string longUrl = Json.Str(body["long_url"]);
+        if (Json.Str(body["action"]) != "long2short") throw new WxError(40097, "invalid args");
         if (string.IsNullOrEmpty(longUrl) || !(longUrl.StartsWith("http://") || longUrl.StartsWith("https://") || longUrl.StartsWith("weixin://")))
             throw new WxError(40097, "invalid args");
         string shortUrl = "https://w.url.cn/s/" + Store.Derive(7, appid, longUrl);
@@ -176,8 +176,8 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        var u = s.UserOf(appid, J.Str(body["openid"])) ?? throw new WxError(40003, "invalid openid");
-        string remark = J.Str(body["remark"]) ?? "";
+        var u = s.UserOf(appid, Json.Str(body["openid"])) ?? throw new WxError(40003, "invalid openid");
+        string remark = Json.Str(body["remark"]) ?? "";
         if (remark.Length >= 30) throw new WxError(45009, "remark too long");
         s.St.Remarks[appid + "|" + u.Openid] = remark;
         return Reply.Ok();
@@ -280,29 +280,29 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        var user = Follower(appid, J.Str(body["touser"]));
-        string type = J.Str(body["msgtype"]);
+        var user = Follower(appid, Json.Str(body["touser"]));
+        string type = Json.Str(body["msgtype"]);
         if (!CustomTypes.Contains(type)) throw new WxError(40008, "invalid message type");
         var inner = body[type] as JsonObject ?? throw new WxError(47001, "data format error");
         switch (type)
         {
             case "text":
-                if (string.IsNullOrEmpty(J.Str(inner["content"]))) throw new WxError(44004, "empty content");
+                if (string.IsNullOrEmpty(Json.Str(inner["content"]))) throw new WxError(44004, "empty content");
                 break;
-            case "image": CheckMedia(appid, J.Str(inner["media_id"]), "image"); break;
-            case "voice": CheckMedia(appid, J.Str(inner["media_id"]), "voice"); break;
-            case "mpnews": CheckMedia(appid, J.Str(inner["media_id"]), "news"); break;
+            case "image": CheckMedia(appid, Json.Str(inner["media_id"]), "image"); break;
+            case "voice": CheckMedia(appid, Json.Str(inner["media_id"]), "voice"); break;
+            case "mpnews": CheckMedia(appid, Json.Str(inner["media_id"]), "news"); break;
             case "video":
-                CheckMedia(appid, J.Str(inner["media_id"]), "video");
-                CheckMedia(appid, J.Str(inner["thumb_media_id"]), "thumb", "image");
+                CheckMedia(appid, Json.Str(inner["media_id"]), "video");
+                CheckMedia(appid, Json.Str(inner["thumb_media_id"]), "thumb", "image");
                 break;
-            case "music": CheckMedia(appid, J.Str(inner["thumb_media_id"]), "thumb", "image"); break;
+            case "music": CheckMedia(appid, Json.Str(inner["thumb_media_id"]), "thumb", "image"); break;
             case "news":
                 if (inner["articles"] is not JsonArray { Count: >= 1 and <= 8 }) throw new WxError(47001, "data format error");
                 break;
             case "wxcard":
                 // The user receives one code of the card; card/user/getcardlist and card/code/get see it.
-                string cardId = J.Str(inner["card_id"]);
+                string cardId = Json.Str(inner["card_id"]);
                 if (cardId == null || !s.St.Cards.TryGetValue(cardId, out var card) || card.Appid != appid)
                     throw new WxError(40073, "invalid card id");
                 long begin = card.DateType == "DATE_TYPE_FIX_TIME_RANGE" ? card.BeginTimestamp : Store.Now() + card.FixedBeginTerm * 86400L;
@@ -320,19 +320,19 @@ public class Wechat(Store s)
 
     JsonObject MassContent(string appid, JsonObject body)
     {
-        string type = J.Str(body["msgtype"]);
+        string type = Json.Str(body["msgtype"]);
         if (!MassTypes.Contains(type)) throw new WxError(40008, "invalid message type");
         var inner = body[type] as JsonObject ?? throw new WxError(47001, "data format error");
         switch (type)
         {
             case "text":
-                if (string.IsNullOrEmpty(J.Str(inner["content"]))) throw new WxError(44004, "empty content");
+                if (string.IsNullOrEmpty(Json.Str(inner["content"]))) throw new WxError(44004, "empty content");
                 break;
             case "wxcard":
-                if (!s.St.Cards.TryGetValue(J.Str(inner["card_id"]) ?? "", out var c) || c.Appid != appid) throw new WxError(40073, "invalid card id");
+                if (!s.St.Cards.TryGetValue(Json.Str(inner["card_id"]) ?? "", out var c) || c.Appid != appid) throw new WxError(40073, "invalid card id");
                 break;
             default:
-                CheckMedia(appid, J.Str(inner["media_id"]), type == "mpnews" ? "news" : type);
+                CheckMedia(appid, Json.Str(inner["media_id"]), type == "mpnews" ? "news" : type);
                 break;
         }
         return inner;
@@ -358,10 +358,10 @@ public class Wechat(Store s)
         var filter = body["filter"] as JsonObject ?? throw new WxError(47001, "data format error");
         MassContent(appid, body);
         var followers = s.Reg.Users.Where(u => u.Appid == appid && u.Subscribe == 1);
-        if (J.Bool(filter["is_to_all"]) != true)
+        if (Json.Bool(filter["is_to_all"]) != true)
         {
             // group_id (older API) or tag_id: the followers in that group or carrying that tag.
-            long? group = J.Num(filter["group_id"]) ?? J.Num(filter["tag_id"]);
+            long? group = Json.Num(filter["group_id"]) ?? Json.Num(filter["tag_id"]);
             if (group == null) throw new WxError(40050, "invalid group id");
             followers = followers.Where(u => u.Groupid == group || u.TagidList.Contains((int)group));
         }
@@ -374,7 +374,7 @@ public class Wechat(Store s)
         var body = r.Json();
         var list = body["touser"] as JsonArray ?? throw new WxError(47001, "data format error");
         if (list.Count < 2) throw new WxError(40130, "invalid openid list size, at least two openid");
-        var to = list.Select(n => s.UserOf(appid, J.Str(n)) ?? throw new WxError(40003, "invalid openid")).ToList();
+        var to = list.Select(n => s.UserOf(appid, Json.Str(n)) ?? throw new WxError(40003, "invalid openid")).ToList();
         MassContent(appid, body);
         return KeepMass(appid, body, to.Where(u => u.Subscribe == 1));
     }
@@ -383,7 +383,7 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        long? a = J.Num(body["industry_id1"]), b = J.Num(body["industry_id2"]);
+        long? a = Json.Num(body["industry_id1"]), b = Json.Num(body["industry_id2"]);
         if (a is not (>= 1 and <= 41) || b is not (>= 1 and <= 41)) throw new WxError(40102, "invalid industry id");
         s.St.Industries[appid] = a + "," + b;
         return Reply.Ok();
@@ -394,7 +394,7 @@ public class Wechat(Store s)
     public Reply AddTemplate(Req r)
     {
         string appid = AppOf(r);
-        string shortId = J.Str(r.Json()["template_id_short"]);
+        string shortId = Json.Str(r.Json()["template_id_short"]);
         if (string.IsNullOrWhiteSpace(shortId)) throw new WxError(40037, "invalid template_id");
         string templateId = Store.Derive(43, appid, "template", shortId);
         s.St.Templates[templateId] = appid + "|" + shortId;
@@ -405,10 +405,10 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        string templateId = J.Str(body["template_id"]) ?? "";
+        string templateId = Json.Str(body["template_id"]) ?? "";
         if (!s.St.Templates.TryGetValue(templateId, out var owner) || !owner.StartsWith(appid + "|"))
             throw new WxError(40037, "invalid template_id");
-        Follower(appid, J.Str(body["touser"]));
+        Follower(appid, Json.Str(body["touser"]));
         if (body["data"] is not JsonObject) throw new WxError(47001, "data format error");
         long id = s.Next();
         s.Keep("messages", "template", new JsonObject
@@ -468,8 +468,8 @@ public class Wechat(Store s)
         if (body["articles"] is not JsonArray { Count: >= 1 and <= 8 } articles) throw new WxError(47001, "data format error");
         foreach (var a in articles)
         {
-            CheckMedia(appid, J.Str(a?["thumb_media_id"]), "thumb", "image");
-            if (string.IsNullOrEmpty(J.Str(a["title"])) || string.IsNullOrEmpty(J.Str(a["content"]))) throw new WxError(47001, "data format error");
+            CheckMedia(appid, Json.Str(a?["thumb_media_id"]), "thumb", "image");
+            if (string.IsNullOrEmpty(Json.Str(a["title"])) || string.IsNullOrEmpty(Json.Str(a["content"]))) throw new WxError(47001, "data format error");
         }
         string id = SaveMedia(appid, "news", System.Text.Encoding.UTF8.GetBytes(body.ToJsonString()));
         return Reply.Json(new JsonObject { ["type"] = "news", ["media_id"] = id, ["created_at"] = Store.Now() });
@@ -479,7 +479,7 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        string source = J.Str(body["media_id"]);
+        string source = Json.Str(body["media_id"]);
         CheckMedia(appid, source, "video");
         string id = SaveMedia(appid, "mpvideo", File.ReadAllBytes(Path.Combine(s.DataDir, s.St.Media[source].File)));
         return Reply.Json(new JsonObject { ["type"] = "video", ["media_id"] = id, ["created_at"] = Store.Now() });
@@ -502,31 +502,31 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var card = r.Json()["card"] as JsonObject ?? throw new WxError(47001, "data format error");
-        string type = J.Str(card["card_type"]) ?? "";
+        string type = Json.Str(card["card_type"]) ?? "";
         if (!CardDetail.TryGetValue(type, out var detailKeys)) throw new WxError(40072, "invalid card type");
         var inner = card[type.ToLowerInvariant()] as JsonObject ?? throw new WxError(47001, "data format error");
         var info = inner["base_info"] as JsonObject ?? throw new WxError(47001, "data format error");
         foreach (var k in BaseInfoKeys.Concat(detailKeys.Select(d => "@" + d)))
         {
             var node = k[0] == '@' ? inner[k[1..]] : info[k];
-            if (node == null || (node is JsonValue && string.IsNullOrEmpty(J.Str(node)))) throw new WxError(47001, "data format error");
+            if (node == null || (node is JsonValue && string.IsNullOrEmpty(Json.Str(node)))) throw new WxError(47001, "data format error");
         }
         var date = info["date_info"];
-        var c = new Card { Appid = appid, CardType = type, DateType = J.Str(date["type"]) };
+        var c = new Card { Appid = appid, CardType = type, DateType = Json.Str(date["type"]) };
         if (c.DateType == "DATE_TYPE_FIX_TIME_RANGE")
         {
-            c.BeginTimestamp = J.Num(date["begin_timestamp"]) ?? 0;
-            c.EndTimestamp = J.Num(date["end_timestamp"]) ?? 0;
+            c.BeginTimestamp = Json.Num(date["begin_timestamp"]) ?? 0;
+            c.EndTimestamp = Json.Num(date["end_timestamp"]) ?? 0;
             if (c.BeginTimestamp <= 0 || c.EndTimestamp <= c.BeginTimestamp) throw new WxError(40079, "invalid expire time");
         }
         else if (c.DateType == "DATE_TYPE_FIX_TERM")
         {
-            c.FixedTerm = (int)(J.Num(date["fixed_term"]) ?? 0);
-            c.FixedBeginTerm = (int)(J.Num(date["fixed_begin_term"]) ?? 0);
+            c.FixedTerm = (int)(Json.Num(date["fixed_term"]) ?? 0);
+            c.FixedBeginTerm = (int)(Json.Num(date["fixed_begin_term"]) ?? 0);
             if (c.FixedTerm <= 0 || c.FixedBeginTerm < 0) throw new WxError(40079, "invalid expire time");
         }
         else throw new WxError(40079, "invalid expire time");
-        if (J.Num(info["sku"]?["quantity"]) is not >= 0) throw new WxError(40080, "invalid sku");
+        if (Json.Num(info["sku"]?["quantity"]) is not >= 0) throw new WxError(40080, "invalid sku");
         string cardId = "p" + Store.Derive(27, appid, "card", Store.RandomHex(16));
         s.St.Cards[cardId] = c;
         return Reply.Ok(new JsonObject { ["card_id"] = cardId });
@@ -535,7 +535,7 @@ public class Wechat(Store s)
     public Reply CardList(Req r)
     {
         string appid = AppOf(r);
-        var u = s.UserOf(appid, J.Str(r.Json()["openid"])) ?? throw new WxError(40003, "invalid openid");
+        var u = s.UserOf(appid, Json.Str(r.Json()["openid"])) ?? throw new WxError(40003, "invalid openid");
         var list = s.St.CardCodes
             .Where(kv => kv.Value.Openid == u.Openid && s.St.Cards.TryGetValue(kv.Value.CardId, out var c) && c.Appid == appid)
             .Select(kv => (JsonNode)new JsonObject { ["code"] = kv.Key, ["card_id"] = kv.Value.CardId });
@@ -545,7 +545,7 @@ public class Wechat(Store s)
     public Reply CardCodeGet(Req r)
     {
         string appid = AppOf(r);
-        string code = J.Str(r.Json()["code"]) ?? "";
+        string code = Json.Str(r.Json()["code"]) ?? "";
         if (!s.St.CardCodes.TryGetValue(code, out var cc) || s.St.Cards[cc.CardId].Appid != appid)
             throw new WxError(40056, "invalid serial code");
         long now = Store.Now();
@@ -567,8 +567,8 @@ public class Wechat(Store s)
     {
         string appid = AppOf(r);
         var body = r.Json();
-        if (!s.St.Cards.TryGetValue(J.Str(body["card_id"]) ?? "", out var c) || c.Appid != appid) throw new WxError(40073, "invalid card id");
-        c.PayCell = J.Bool(body["is_open"]) ?? false;
+        if (!s.St.Cards.TryGetValue(Json.Str(body["card_id"]) ?? "", out var c) || c.Appid != appid) throw new WxError(40073, "invalid card id");
+        c.PayCell = Json.Bool(body["is_open"]) ?? false;
         return Reply.Ok();
     }
 
@@ -577,16 +577,16 @@ public class Wechat(Store s)
     public Reply ComponentToken(Req r)
     {
         var body = r.Json();
-        var c = s.ComponentById(J.Str(body["component_appid"]) ?? "") ?? throw new WxError(40013, "invalid appid");
-        if (c.ComponentAppsecret != J.Str(body["component_appsecret"])) throw new WxError(40125, "invalid appsecret");
-        if (c.ComponentVerifyTicket != J.Str(body["component_verify_ticket"])) throw new WxError(61006, "component ticket is invalid");
+        var c = s.ComponentById(Json.Str(body["component_appid"]) ?? "") ?? throw new WxError(40013, "invalid appid");
+        if (c.ComponentAppsecret != Json.Str(body["component_appsecret"])) throw new WxError(40125, "invalid appsecret");
+        if (c.ComponentVerifyTicket != Json.Str(body["component_verify_ticket"])) throw new WxError(61006, "component ticket is invalid");
         string token = s.Issue(new Grant { Kind = "component", Component = c.ComponentAppid }, 128);
         return Reply.Json(new JsonObject { ["component_access_token"] = token, ["expires_in"] = 7200 });
     }
 
     public Reply PreAuthCode(Req r)
     {
-        var g = ComponentOf(r, J.Str(r.Json()["component_appid"]) ?? "");
+        var g = ComponentOf(r, Json.Str(r.Json()["component_appid"]) ?? "");
         string code = "preauthcode@@@" + Store.RandomHex(48);
         s.St.Grants[code] = new Grant { Kind = "preauth", Component = g.Component };
         return Reply.Json(new JsonObject { ["pre_auth_code"] = code, ["expires_in"] = 600 });
@@ -612,8 +612,8 @@ public class Wechat(Store s)
     public Reply QueryAuth(Req r)
     {
         var body = r.Json();
-        var comp = ComponentOf(r, J.Str(body["component_appid"]) ?? "");
-        var code = s.Find(J.Str(body["authorization_code"]), "auth_code");
+        var comp = ComponentOf(r, Json.Str(body["component_appid"]) ?? "");
+        var code = s.Find(Json.Str(body["authorization_code"]), "auth_code");
         if (code == null || code.Component != comp.Component || code.Used) throw new WxError(61009, "code is invalid");
         code.Used = true;
         s.St.Authorizations.Add(comp.Component + "|" + code.Appid);
@@ -637,12 +637,12 @@ public class Wechat(Store s)
     public Reply AuthorizerToken(Req r)
     {
         var body = r.Json();
-        var comp = ComponentOf(r, J.Str(body["component_appid"]) ?? "");
-        var app = s.AppById(J.Str(body["authorizer_appid"]) ?? "") ?? throw new WxError(40013, "invalid appid");
+        var comp = ComponentOf(r, Json.Str(body["component_appid"]) ?? "");
+        var app = s.AppById(Json.Str(body["authorizer_appid"]) ?? "") ?? throw new WxError(40013, "invalid appid");
         if (!s.St.Authorizations.Contains(comp.Component + "|" + app.Appid)) throw new WxError(61003, "component is not authorized by this account");
         if (body.ContainsKey("authorizer_refresh_token"))
         {
-            string refresh = J.Str(body["authorizer_refresh_token"]);
+            string refresh = Json.Str(body["authorizer_refresh_token"]);
             var g = s.Find(refresh, "authorizer_refresh");
             if (g == null || g.Appid != app.Appid || g.Component != comp.Component) throw new WxError(61023, "refresh_token is invalid");
             string token = s.Issue(new Grant { Kind = "app", Appid = app.Appid, Component = comp.Component }, 128);

@@ -38,16 +38,16 @@ sealed class Session
                     }
                     else if ((status & 0x10) != 0) resetAck = true;
                     var t = new Tokens();
-                    if (resetAck && type != T.Attention) { t.EnvResetAck(); resetAck = false; }
+                    if (resetAck && type != TdsConst.Attention) { t.EnvResetAck(); resetAck = false; }
                     switch (type)
                     {
-                        case T.Batch: Batch(t, data); break;
-                        case T.Rpc: Rpc(t, data); break;
-                        case T.TransMgr: TransMgr(t, data); break;
-                        case T.Attention: t.Done(0xFD, T.Attn, 0, 0); break;
-                        default: t.Error(50000, $"Unsupported TDS message 0x{type:X2}."); t.Done(0xFD, T.Error, 0, 0); break;
+                        case TdsConst.Batch: Batch(t, data); break;
+                        case TdsConst.Rpc: Rpc(t, data); break;
+                        case TdsConst.TransMgr: TransMgr(t, data); break;
+                        case TdsConst.Attention: t.Done(0xFD, TdsConst.Attn, 0, 0); break;
+                        default: t.Error(50000, $"Unsupported TDS message 0x{type:X2}."); t.Done(0xFD, TdsConst.Error, 0, 0); break;
                     }
-                    io.Send(T.Reply, t.ToArray());
+                    io.Send(TdsConst.Reply, t.ToArray());
                 }
             }
         }
@@ -60,7 +60,7 @@ sealed class Session
     bool Login()
     {
         var pre = io.Read();
-        if (pre == null || pre.Value.type != T.PreLogin) return false;
+        if (pre == null || pre.Value.type != TdsConst.PreLogin) return false;
         // PRELOGIN reply: VERSION, ENCRYPTION = ENCRYPT_NOT_SUP, INSTOPT, THREADID, MARS off
         var opts = new (byte tok, byte[] val)[]
         {
@@ -75,10 +75,10 @@ sealed class Session
             vals.Bytes(val); at += val.Length;
         }
         table.U8(0xFF); table.Bytes(vals.ToArray());
-        io.Send(T.Reply, table.ToArray());
+        io.Send(TdsConst.Reply, table.ToArray());
 
         var login = io.Read();
-        if (login == null || login.Value.type != T.Login7) return false;
+        if (login == null || login.Value.type != TdsConst.Login7) return false;
         var L = new Reader(login.Value.data);
         L.Pos = 8; int packetSize = L.I32();
         L.Pos = 36 + 8 * 4; int dbOff = L.U16(), dbLen = L.U16();
@@ -88,13 +88,13 @@ sealed class Session
         try { db = new Db(catalog); }
         catch (SqlError e)
         {
-            t.Error(e.Number, e.Message, 11); t.Done(0xFD, T.Error, 0, 0);
-            io.Send(T.Reply, t.ToArray());
+            t.Error(e.Number, e.Message, 11); t.Done(0xFD, TdsConst.Error, 0, 0);
+            io.Send(TdsConst.Reply, t.ToArray());
             return false;
         }
         int size = Math.Clamp(packetSize, 512, 32767);
         t.EnvDatabase(catalog); t.EnvCollation(); t.EnvPacketSize(size); t.LoginAck(); t.Done(0xFD, 0, 0, 0);
-        io.Send(T.Reply, t.ToArray());
+        io.Send(TdsConst.Reply, t.ToArray());
         io.Size = size;
         return true;
     }
@@ -142,7 +142,7 @@ sealed class Session
             }
             catch (SqlError e)
             {
-                t.Error(e.Number, e.Message); t.Done(0xFE, T.Error, 0, 0);
+                t.Error(e.Number, e.Message); t.Done(0xFE, TdsConst.Error, 0, 0);
                 return;
             }
         }
@@ -165,28 +165,28 @@ sealed class Session
                 catch (Exception e)
                 {
                     t.Error(e is SqlError se ? se.Number : 50000, e.Message);
-                    if (!rpc) t.Done(0xFD, T.Error, 0, 0);
-                    else { t.Done(0xFF, T.Error | T.More, 0, 0); t.ReturnStatus(0); t.Done(0xFE, T.Error, 0, 0); }
+                    if (!rpc) t.Done(0xFD, TdsConst.Error, 0, 0);
+                    else { t.Done(0xFF, TdsConst.Error | TdsConst.More, 0, 0); t.ReturnStatus(0); t.Done(0xFE, TdsConst.Error, 0, 0); }
                     return;
                 }
-                ushort more = last ? (ushort)0 : T.More;
+                ushort more = last ? (ushort)0 : TdsConst.More;
                 if (res.Cols != null)
                 {
                     t.ColMetadata(res.Cols);
                     foreach (var row in res.Rows) t.Row(res.Cols, row);
-                    t.Done(done, (ushort)(more | T.CountOk), T.CmdSelect, res.Rows.Count);
+                    t.Done(done, (ushort)(more | TdsConst.CountOk), TdsConst.CmdSelect, res.Rows.Count);
                 }
                 else if (res.Count >= 0)
                 {
-                    ushort cmd = res.Verb == "insert" ? T.CmdInsert : res.Verb == "delete" ? T.CmdDelete : T.CmdUpdate;
-                    t.Done(done, (ushort)(more | T.CountOk), cmd, res.Count);
+                    ushort cmd = res.Verb == "insert" ? TdsConst.CmdInsert : res.Verb == "delete" ? TdsConst.CmdDelete : TdsConst.CmdUpdate;
+                    t.Done(done, (ushort)(more | TdsConst.CountOk), cmd, res.Count);
                 }
                 else t.Done(done, more, 0, 0);
             }
             if (stmts.Count == 0 && !rpc) t.Done(0xFD, 0, 0, 0);
         }
-        else if (!rpc) { t.Done(0xFD, T.Error, 0, 0); return; }
-        if (rpc) { t.ReturnStatus(0); t.Done(0xFE, stmts == null ? T.Error : (ushort)0, 0, 0); }
+        else if (!rpc) { t.Done(0xFD, TdsConst.Error, 0, 0); return; }
+        if (rpc) { t.ReturnStatus(0); t.Done(0xFE, stmts == null ? TdsConst.Error : (ushort)0, 0, 0); }
     }
 
     // Transaction-manager request: begin / commit / rollback, answered with ENVCHANGE 8 / 9 / 10.
@@ -217,6 +217,6 @@ sealed class Session
             }
             t.Done(0xFD, 0, 0, 0);
         }
-        catch (SqlError e) { t.Error(e.Number, e.Message); t.Done(0xFD, T.Error, 0, 0); }
+        catch (SqlError e) { t.Error(e.Number, e.Message); t.Done(0xFD, TdsConst.Error, 0, 0); }
     }
 }

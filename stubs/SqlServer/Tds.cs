@@ -7,7 +7,7 @@ using System.Text;
 
 namespace SqlServerStub;
 
-static class T
+static class TdsConst
 {
     // packet types
     public const byte Batch = 0x01, Rpc = 0x03, Reply = 0x04, Attention = 0x06, TransMgr = 0x0E, Login7 = 0x10, PreLogin = 0x12;
@@ -100,7 +100,7 @@ sealed class Tokens
         U8(0xE3); U16(1 + newVal.Length + oldVal.Length); U8(type); Bytes(newVal); Bytes(oldVal);
     }
     public void EnvDatabase(string db) => EnvChange(1, BV(db), BV("master"));
-    public void EnvCollation() => EnvChange(7, BB(T.Collation), Empty);
+    public void EnvCollation() => EnvChange(7, BB(TdsConst.Collation), Empty);
     public void EnvPacketSize(int n) => EnvChange(4, BV(n.ToString()), BV("4096"));
     public void EnvBegin(byte[] desc) => EnvChange(8, BB(desc), Empty);
     public void EnvCommit(byte[] desc) => EnvChange(9, Empty, BB(desc));
@@ -144,8 +144,8 @@ sealed class Tokens
                 case Kind.Dec: U8(0x6A); U8(DecLen(c.Prec)); U8(c.Prec); U8(c.Scale); break;
                 case Kind.Float: U8(0x6D); U8(8); break;
                 case Kind.Date: U8(0x6F); U8(8); break;
-                case Kind.NVar: U8(0xE7); U16(8000); Bytes(T.Collation); break;
-                case Kind.NVarMax: U8(0xE7); U16(0xFFFF); Bytes(T.Collation); break;
+                case Kind.NVar: U8(0xE7); U16(8000); Bytes(TdsConst.Collation); break;
+                case Kind.NVarMax: U8(0xE7); U16(0xFFFF); Bytes(TdsConst.Collation); break;
             }
             BVarchar(c.Name);
         }
@@ -187,7 +187,7 @@ sealed class Tokens
                 case Kind.Date:
                 {
                     var t = (DateTime)v;
-                    int days = (int)Math.Floor((t.Date - T.Epoch).TotalDays);
+                    int days = (int)Math.Floor((t.Date - TdsConst.Epoch).TotalDays);
                     var ticks = (uint)Math.Round((t - t.Date).TotalMilliseconds * 0.3);
                     if (ticks >= 25920000) { days++; ticks = 0; }
                     U8(8); I32(days); U32(ticks);
@@ -326,10 +326,10 @@ sealed class Reader
     string Date8()
     {
         int days = I32(); uint ticks = U32();
-        return Fmt(T.Epoch.AddDays(days).AddMilliseconds(Math.Round(ticks * 10 / 3.0)));
+        return Fmt(TdsConst.Epoch.AddDays(days).AddMilliseconds(Math.Round(ticks * 10 / 3.0)));
     }
 
-    string Date4() { int days = U16(); int mins = U16(); return Fmt(T.Epoch.AddDays(days).AddMinutes(mins)); }
+    string Date4() { int days = U16(); int mins = U16(); return Fmt(TdsConst.Epoch.AddDays(days).AddMinutes(mins)); }
 
     public static string Fmt(DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 }
