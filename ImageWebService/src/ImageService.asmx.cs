@@ -115,21 +115,19 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             //若开启了图片水印
             if (model.WatermarkType == 1)
             {
-                string jumpName = string.Format("{0}{1}_text{2}", destDirectoryPath, destFileName.Split('.')[0], extension);
-                IOHelper.GenerateTextWatermark(filename, jumpName, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
+                string watermarkedPath = string.Format("{0}{1}_text{2}", destDirectoryPath, destFileName.Split('.')[0], extension);
+                IOHelper.GenerateTextWatermark(filename, watermarkedPath, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
                 destFileName = string.Format("{0}_text{1}", destFileName.Split('.')[0], extension);
                 File.Delete(filename);
             }
             else if (model.WatermarkType == 2)
             {
-                string jumpName = string.Format("{0}{1}_img{2}", destDirectoryPath, destFileName.Split('.')[0], extension);
+                string watermarkedPath = string.Format("{0}{1}_img{2}", destDirectoryPath, destFileName.Split('.')[0], extension);
                 string imageWatermarkPath = IOHelper.GetMapPath(string.Format("/upload/{0}/watermarks/{1}", model.SiteId, model.WatermarkImg));
-                IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, jumpName, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
+                IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, watermarkedPath, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
                 destFileName = string.Format("{0}_img{1}", destFileName.Split('.')[0], extension);
                 File.Delete(filename);
             }
@@ -173,8 +171,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
 
 
             return HttpContext.Current.Request.Url.Host + "|" + destFileName;
@@ -215,8 +211,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             return HttpContext.Current.Request.Url.Host + "|" + destFileName;
         }
 
@@ -242,8 +236,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
 
             foreach (string thumb in userAvatarArr)
             {
@@ -276,8 +268,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             UploadImageModel uploadImageModel = new UploadImageModel();
             uploadImageModel.AddTime = DateTime.Now;
             uploadImageModel.FileCode = "00000001_20160802142440638432I";
@@ -316,8 +306,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             foreach (string thumb in userRankAvatarArr)
             {
                 string destDirectoryPath1 = string.Format("{0}thumb{1}/", dirPath, thumb);
@@ -373,21 +361,19 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
 
             //若开启了图片水印
             if (model.WatermarkType == 1)
             {
-                string jumpName = string.Format("{0}{1}_text{2}", dirPath, dirName, extension);
-                IOHelper.GenerateTextWatermark(filename, jumpName, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
+                string watermarkedPath = string.Format("{0}{1}_text{2}", dirPath, dirName, extension);
+                IOHelper.GenerateTextWatermark(filename, watermarkedPath, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
                 destFileName = string.Format("{0}_text{1}", dirName, extension);
             }
             else if (model.WatermarkType == 2)
             {
-                string jumpName = string.Format("{0}{1}_img{2}", dirPath, dirName, extension);
+                string watermarkedPath = string.Format("{0}{1}_img{2}", dirPath, dirName, extension);
                 string imageWatermarkPath = IOHelper.GetMapPath(string.Format("/upload/{0}/watermarks/{1}", model.SiteId, model.WatermarkImg));
-                IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, jumpName, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
+                IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, watermarkedPath, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
                 destFileName = string.Format("{0}_img{1}", dirName, extension);
             }
             return destFileName;
@@ -590,22 +576,20 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             //若开启了图片水印 
             if (model.WatermarkType == 1)
             {
-                string jumpName = string.Format("{0}{1}_text{2}", destDirectoryPath, destFileName, extension);
-                IOHelper.GenerateTextWatermark(filename, jumpName, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
-                filename = jumpName;
+                string watermarkedPath = string.Format("{0}{1}_text{2}", destDirectoryPath, destFileName, extension);
+                IOHelper.GenerateTextWatermark(filename, watermarkedPath, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
+                filename = watermarkedPath;
                 destFileNameWithExtension = string.Format("{0}_text{1}", destFileName, extension);
             }
             else if (model.WatermarkType == 2)
             {
-                string jumpName = string.Format("{0}{1}_img{2}", destDirectoryPath, destFileName, extension);
+                string watermarkedPath = string.Format("{0}{1}_img{2}", destDirectoryPath, destFileName, extension);
                 string imageWatermarkPath = IOHelper.GetMapPath(string.Format("/upload/{0}/watermarks/{1}", model.SiteId, model.WatermarkImg));
-                IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, jumpName, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
-                filename = jumpName;
+                IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, watermarkedPath, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
+                filename = watermarkedPath;
                 destFileNameWithExtension = string.Format("{0}_img{1}", destFileName, extension);
             }
 
@@ -644,15 +628,15 @@ namespace ImageWebService
                 //若开启了图片水印
                 if (model.WatermarkType == 1)
                 {
-                    string jumpName = string.Format("{0}{1}_text{2}", dirPath, dirName, extension);
-                    IOHelper.GenerateTextWatermark(filename, jumpName, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
+                    string watermarkedPath = string.Format("{0}{1}_text{2}", dirPath, dirName, extension);
+                    IOHelper.GenerateTextWatermark(filename, watermarkedPath, model.WatermarkText, model.WatermarkTextSize.Value, model.WatermarkTextFont, model.WatermarkPosition.Value, model.WatermarkQuality.Value);
                     destFileName = string.Format("{0}_text{1}", dirName, extension);
                 }
                 else if (model.WatermarkType == 2)
                 {
-                    string jumpName = string.Format("{0}{1}_img{2}", dirPath, dirName, extension);
+                    string watermarkedPath = string.Format("{0}{1}_img{2}", dirPath, dirName, extension);
                     string imageWatermarkPath = IOHelper.GetMapPath(string.Format("/upload/{0}/watermarks/{1}", model.SiteId, model.WatermarkImg));
-                    IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, jumpName, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
+                    IOHelper.GenerateImageWatermark(filename, imageWatermarkPath, watermarkedPath, model.WatermarkPosition.Value, model.WatermarkImgopacity.Value, model.WatermarkQuality.Value);
                     destFileName = string.Format("{0}_img{1}", dirName, extension);
                 }
 
@@ -688,8 +672,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             return destFileName;
         }
 
@@ -720,8 +702,6 @@ namespace ImageWebService
                 FileStream fileStream = new FileStream(filename, FileMode.Create);
                 stream.WriteTo(fileStream);
                 fileStream.Close();
-                stream = null;
-                fileStream = null;
                 return destFileName;
             }
             catch (Exception exc)
@@ -753,8 +733,6 @@ namespace ImageWebService
             FileStream fileStream = new FileStream(filename, FileMode.Create);
             stream.WriteTo(fileStream);
             fileStream.Close();
-            stream = null;
-            fileStream = null;
             return destFileName;
         }
 
