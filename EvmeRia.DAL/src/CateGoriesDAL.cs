@@ -1073,7 +1073,7 @@ namespace EvmeRia.DAL
                     cmd.Parameters.Clear();
                     //判断有没下级分类
 
-                      IsXia = CateGoriesDAL.Instance.CheckIsXiaji(SiteID, CateId);
+                      IsXia = CateGoriesDAL.Instance.HasChildCategories(SiteID, CateId);
                     // A category with sub-categories is not deleted, and neither is one used by
                     // products. In both cases the transaction commits with nothing written and
                     // returns 1, so callers must check IsXia and IsUse.
@@ -1177,7 +1177,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 判断类别下是否有子类
         /// </summary>
-        public bool CheckIsXiaji(int SiteID, int CateId)
+        public bool HasChildCategories(int SiteID, int CateId)
         {
             StringBuilder strSql = new StringBuilder();
             try

@@ -1949,10 +1949,10 @@ namespace EvmeRia.DAL
                                 if (orderInfo.DistroId3 != "" && orderInfo.CommissionLev3 > 0)
                                 {
                                     cmd.Parameters.Clear();
-                                    // SetYJ writes commission logs and distributor totals through
+                                    // SetCommission writes commission logs and distributor totals through
                                     // other DAL calls. It does not use this command's transaction,
                                     // so those writes survive a rollback of this one.
-                                    SetYJ(orderInfo, ref cmd, orderInfo.PayFee);
+                                    SetCommission(orderInfo, ref cmd, orderInfo.PayFee);
                                 }
                                 #endregion
                             }
@@ -2004,7 +2004,7 @@ namespace EvmeRia.DAL
         /// <param name="orderInfo"></param>
         /// <param name="sqlcmd"></param>
         /// <param name="payfee"></param>
-        public void SetYJ(OrdersModel orderInfo, ref SqlCommand sqlcmd, decimal payfee)
+        public void SetCommission(OrdersModel orderInfo, ref SqlCommand sqlcmd, decimal payfee)
         {
             CommissionLogsModel model = new CommissionLogsModel();
             // Everything below depends on setInfo. A null result from GetDistrShopInfo throws
