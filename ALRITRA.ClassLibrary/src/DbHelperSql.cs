@@ -85,6 +85,7 @@ namespace ALRITRA.ClassLibrary
             {
                 PrepareCommand(conn, cmd, cmdType, cmdText, cmdParms);
                 int result = cmd.ExecuteNonQuery();
+                cmd.Parameters.Clear();
                 return result;
             }
         }
@@ -218,6 +219,7 @@ namespace ALRITRA.ClassLibrary
                     // 创建查询结果接收对象
                     DataTable dt = new DataTable();
                     adapter.Fill(dt);
+                    cmd.Parameters.Clear();
                     return dt;
                 }
             }
@@ -258,6 +260,7 @@ namespace ALRITRA.ClassLibrary
                 SqlCommand cmd = new SqlCommand();
                 PrepareCommand(conn, cmd, cmdType, cmdText, cmdParms);
                 object retobj = cmd.ExecuteScalar();
+                cmd.Parameters.Clear();
                 if (object.Equals(retobj, null) || object.Equals(retobj, DBNull.Value))
                 {
                     return null;

@@ -1892,7 +1892,7 @@ namespace ALRITRA.ClassLibrary
         /// <returns></returns>
         public static AuthorizerInfo GetAuthorizerInfo(string appid, string authorizer_appid, string token)
         {
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/component/api_authorizer_token?component_access_token={0}", token);
+            string url = string.Format("https://api.weixin.qq.com/cgi-bin/component/api_get_authorizer_info?component_access_token={0}", token);
             JObject json = new JObject();
             json["component_appid"] = appid;
             json["authorizer_appid"] = authorizer_appid;
@@ -2051,7 +2051,7 @@ namespace ALRITRA.ClassLibrary
             json["sub_title"] = card.sub_title;//券标题，最多12个字。
             json["color"] = card.color;//券背景色，需要为Color010……、Color020……格式。
             json["notice"] = card.notice;//使用提醒，字数上限是16个汉字；当cardtype为“GENERAL_COUPON”类型的时候为必填， 例如：请出示二维码完成核销。
-            json["service_phone"] = card.quantity;//服务电话
+            json["service_phone"] = card.service_phone;//服务电话
             json["description"] = card.description;//使用说明，长文本描述，建议分条罗列，做到言简意赅，上限为1000字。当cardtype为“GENERAL_COUPON”类型的时候为必填，显示在卡券详情页底部，按换行符分行显示
             // Only DATE_TYPE_FIX_TIME_RANGE sends begin/end timestamps. Any other type sends
             // fixed_term and fixed_begin_term.

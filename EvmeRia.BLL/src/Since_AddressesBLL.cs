@@ -91,9 +91,9 @@ namespace EvmeRia.BLL
             // The data layer receives the page index and size, and the filters are name or phone
             // and a time range given as strings.
             DataSet ds = Since_AddressesDAL.Instance.GetModelListBySome(SiteID, namePhone, fromTime, toTime,pageIndex,pageSize);
-            // records receives the rows in this table divided by pageSize and rounded up. For
-            // example, 25 rows with pageSize 10 gives 3.
-            records = TypeHelper.ObjectToInt(Math.Ceiling(Convert.ToDouble(ds.Tables[0].Rows.Count) / Convert.ToDouble(pageSize)));
+            // records receives the matching rows of all pages (RecordCount on each row) divided by
+            // pageSize and rounded up. For example, 25 rows with pageSize 10 gives 3.
+            records = TypeHelper.ObjectToInt(Math.Ceiling(Convert.ToDouble(ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0]["RecordCount"] : 0) / Convert.ToDouble(pageSize)));
             return DataTableToList(ds.Tables[0]);
         }
          

@@ -455,10 +455,11 @@ namespace EvmeRia.DAL
             try
             {
                 // Unlike the insert, this routes by site id. The code must live in the table that
-                // GetTableNumBySiteId(siteId) picks, or zero rows are updated.
+                // GetTableNumBySiteId(siteId) picks, or zero rows are updated. A request already in
+                // this state is not updated either, so the same audit is not made twice.
                 strSql.AppendFormat("update {0}CommissionCash{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId));
                 strSql.Append("CStatus=@CStatus");
-                strSql.Append(" where CommissionCashCode=@CommissionCashCode and SiteId=@SiteId");
+                strSql.Append(" where CommissionCashCode=@CommissionCashCode and SiteId=@SiteId and CStatus<>@CStatus");
                 SqlParameter[] parameters = {					
 					new SqlParameter("@CStatus", SqlDbType.TinyInt,4),					
 					new SqlParameter("@CommissionCashCode", SqlDbType.NVarChar,30),
@@ -531,9 +532,9 @@ namespace EvmeRia.DAL
                     if (isUpdateDistri)
                     {
                         cmd.Parameters.Clear();
-                        // This sets CountExtract to the value computed above rather than adding to
-                        // it. A second audit of the same request would subtract CPrice again.
-                        Instance.UpdateDistributors(ref cmd, siteId, opeSum, distriCode);
+                        // The change from the total read above (that is, -CPrice) is added to the
+                        // stored CountExtract, so a change made since that read is kept.
+                        Instance.UpdateDistributors(ref cmd, siteId, opeSum - distriModel.CountExtract, distriCode, true);
                         rowNum = cmd.ExecuteNonQuery();
                         if (rowNum == null || rowNum.ToString().Trim().Length <= 0)
                         {
@@ -574,13 +575,14 @@ namespace EvmeRia.DAL
         /// <param name="cmd"></param>
         /// <param name="CountExtract"></param>
         /// <param name="distriCode"></param>
-        public void UpdateDistributors(ref SqlCommand cmd,int siteId, decimal CountExtract, string distriCode)
+        public void UpdateDistributors(ref SqlCommand cmd,int siteId, decimal CountExtract, string distriCode, bool byChange = false)
         {
             StringBuilder strSql = new StringBuilder();
             try
             {
                 strSql.AppendFormat("update {0}Distributors{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(siteId));
-                strSql.Append("CountExtract=@CountExtract");
+                // byChange adds CountExtract to the stored total; otherwise it is written as given.
+                strSql.Append(byChange ? "CountExtract=CountExtract+@CountExtract" : "CountExtract=@CountExtract");
                 strSql.Append(" where DistributionCode=@DistributionCode and SiteId=@SiteId");
                 SqlParameter[] parameters = {					
 					new SqlParameter("@CountExtract", SqlDbType.Decimal,9),					

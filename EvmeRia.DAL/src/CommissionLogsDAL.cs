@@ -121,7 +121,6 @@ namespace EvmeRia.DAL
             SqlParameter[] parameters ={ new SqlParameter("@SiteId", SqlDbType.Int, 4) };
             parameters[0].Value = siteId;
 
-            CommissionLogsModel model = new CommissionLogsModel();
             try
             {
                 DataSet ds = SQLHelper.ExecuteDataset(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
@@ -138,7 +137,7 @@ namespace EvmeRia.DAL
             catch (System.Exception ex)
             {
                 Log.Error(ex, strSql.ToString());
-                return model;
+                return null;
             }
         }
 

@@ -89,7 +89,7 @@ namespace EvmeRia.DAL
             strSql.Append("ActionTime=@ActionTime,");
             strSql.Append("ActionDes=@ActionDes,");
             strSql.Append("OpperIP=@OpperIP");
-            strSql.Append(" where ");
+            strSql.Append(" where SiteId=@SiteId and Openid=@Openid");
             SqlParameter[] parameters = {
 					new SqlParameter("@Agentsid", SqlDbType.Int,4),
 					new SqlParameter("@SiteId", SqlDbType.Int,4),

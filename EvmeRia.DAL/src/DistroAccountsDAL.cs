@@ -175,7 +175,6 @@ namespace EvmeRia.DAL
             parameters[0].Value = DistroAccountCode;
             parameters[1].Value = SiteId;
 
-            DistroAccountsModel model = new DistroAccountsModel();
             try
             {
                 DataTable dt = SQLHelper.ExecuteDataTable(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
@@ -191,7 +190,7 @@ namespace EvmeRia.DAL
             catch (Exception ex)
             {
                 Log.Error(ex, strSql.ToString());
-                return model;
+                return null;
             }
         }
 

@@ -537,8 +537,8 @@ namespace EvmeRia.DAL
             StringBuilder strSql = new StringBuilder();
             try
             {
-                strSql.AppendFormat("select SID,SiteId,AgentsId,ShopName,IsEnable,LinkMan,LinkPhone,LinkMobile,Regioncode,Address,JingDu,WeiDu,AddressImg,Remark,DisplayOrder,AddTime,ModTime,Citycode,(select ParentCode from {0}Regions where tt.Citycode=Code) as ProvinceCode from (", ConfigHelper.GetRDBSConfig().RDBSTablePre);
-                strSql.AppendFormat("select row_number() over (order by DisplayOrder,SID desc) as rowid, SID,SiteId,AgentsId,ShopName,IsEnable,LinkMan,LinkPhone,LinkMobile,Regioncode,Address,JingDu,WeiDu,AddressImg,Remark,DisplayOrder,AddTime,ModTime,(select ParentCode from {0}Regions where {0}Since_Addresses.Regioncode=Code) as Citycode ", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+                strSql.AppendFormat("select SID,SiteId,AgentsId,ShopName,IsEnable,LinkMan,LinkPhone,LinkMobile,Regioncode,Address,JingDu,WeiDu,AddressImg,Remark,DisplayOrder,AddTime,ModTime,Citycode,RecordCount,(select ParentCode from {0}Regions where tt.Citycode=Code) as ProvinceCode from (", ConfigHelper.GetRDBSConfig().RDBSTablePre);
+                strSql.AppendFormat("select row_number() over (order by DisplayOrder,SID desc) as rowid, count(1) over () as RecordCount, SID,SiteId,AgentsId,ShopName,IsEnable,LinkMan,LinkPhone,LinkMobile,Regioncode,Address,JingDu,WeiDu,AddressImg,Remark,DisplayOrder,AddTime,ModTime,(select ParentCode from {0}Regions where {0}Since_Addresses.Regioncode=Code) as Citycode ", ConfigHelper.GetRDBSConfig().RDBSTablePre);
 
                 strSql.AppendFormat(" FROM {0}Since_Addresses ", ConfigHelper.GetRDBSConfig().RDBSTablePre);
                 strSql.Append(" where SiteID=@SiteID ");

@@ -184,6 +184,7 @@ namespace ImageWebService
                 List<string> list = new List<string>();//创建图片集合
                 string path = Server.MapPath("/");
                 path = path + filepath;
+                if (!IsInsideDirectory(Server.MapPath("/"), path)) { throw new ArgumentException("The path is outside the site.", "filepath"); }
                 list.AddRange(Directory.GetFiles(path, "*", SearchOption.AllDirectories));//获取该路径下所有文件
                 return list;
             }
@@ -333,6 +334,7 @@ namespace ImageWebService
             var destDirectoryPath = dirPath + "source/";
             if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
             var destFileDirectoryPath = destDirectoryPath + destFileName;
+            if (!IsInsideDirectory(sourceDirPath, sourceDirPath + fileName)) { return "-2"; }
             File.Copy(sourceDirPath + fileName, destFileDirectoryPath, true);
             return HttpContext.Current.Request.Url.Host + "|" + destFileName;
         }
@@ -623,7 +625,9 @@ namespace ImageWebService
                 string destDirectoryPath = dirPath;
                 if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
                 string filename = destDirectoryPath + destFileName;
-                File.Copy(IOHelper.GetMapPath("/upload/" + siteId + "/source/") + fileName, filename, true);
+                string sourceDirPath = IOHelper.GetMapPath("/upload/" + siteId + "/source/");
+                if (!IsInsideDirectory(sourceDirPath, sourceDirPath + fileName)) { throw new ArgumentException("The file is outside the source folder.", "fileName"); }
+                File.Copy(sourceDirPath + fileName, filename, true);
                 EvmeRia.Core.ShopUtils.WriteLogFile(string.Format("当前选择水印状态：{0}",model.WatermarkType));
                 //若开启了图片水印
                 if (model.WatermarkType == 1)
@@ -749,6 +753,7 @@ namespace ImageWebService
             string destDirectoryPath = dirPath;
             if (!Directory.Exists(destDirectoryPath)) { Directory.CreateDirectory(destDirectoryPath); }
 
+            if (!IsInsideDirectory(dirPath, dirPath + fileName)) { throw new ArgumentException("The file is outside the source folder.", "fileName"); }
             var categoryImageSizeArr = StringHelper.SplitString(RunTimeConfig.CategoryImageSize);
             foreach (var thumb in categoryImageSizeArr)
             {
@@ -825,6 +830,7 @@ namespace ImageWebService
                 destFileName = string.Format("{0}{1}", AooFu.Tools.MsgUtils.GetFolder_Y_M_ByDataTime(), extension);
                 Log.Info("dirPath=" + sourceDirPath + ",newdirPath=" + dirPath + ",newFileName=" + destFileName);
             }
+            if (!IsInsideDirectory(sourceDirPath, sourceDirPath + fileName)) { throw new ArgumentException("The file is outside the source folder.", "fileName"); }
             if (!Directory.Exists(dirPath)) { Directory.CreateDirectory(dirPath); }
             //在指定目录复制文件
             System.IO.File.Copy(sourceDirPath + fileName, dirPath + destFileName, true);
@@ -1080,7 +1086,7 @@ namespace ImageWebService
             {
                 foreach (var s in src)
                 {
-                    if (!s.Contains("Product/"))
+                    if (s.Contains("Product/"))
                     {
 
                         string dirPath = "/upload/" + siteId + "/Product/";

@@ -632,22 +632,31 @@ public class Wechat(Store s)
         });
     }
 
-    // One URL, two uses: with authorizer_refresh_token it refreshes the authorizer's token; without it
-    // (the client's GetAuthorizerInfo) it answers the authorizer's account details.
-    public Reply AuthorizerToken(Req r)
+    // The authorized account named in the body, with the component that asks for it.
+    (Grant comp, App app) Authorized(Req r, JsonObject body)
     {
-        var body = r.Json();
         var comp = ComponentOf(r, Json.Str(body["component_appid"]) ?? "");
         var app = s.AppById(Json.Str(body["authorizer_appid"]) ?? "") ?? throw new WxError(40013, "invalid appid");
         if (!s.St.Authorizations.Contains(comp.Component + "|" + app.Appid)) throw new WxError(61003, "component is not authorized by this account");
-        if (body.ContainsKey("authorizer_refresh_token"))
-        {
-            string refresh = Json.Str(body["authorizer_refresh_token"]);
-            var g = s.Find(refresh, "authorizer_refresh");
-            if (g == null || g.Appid != app.Appid || g.Component != comp.Component) throw new WxError(61023, "refresh_token is invalid");
-            string token = s.Issue(new Grant { Kind = "app", Appid = app.Appid, Component = comp.Component }, 128);
-            return Reply.Json(new JsonObject { ["authorizer_access_token"] = token, ["expires_in"] = 7200, ["authorizer_refresh_token"] = refresh });
-        }
+        return (comp, app);
+    }
+
+    // Refreshes the authorizer's token with its authorizer_refresh_token.
+    public Reply AuthorizerToken(Req r)
+    {
+        var body = r.Json();
+        var (comp, app) = Authorized(r, body);
+        string refresh = Json.Str(body["authorizer_refresh_token"]);
+        var g = s.Find(refresh, "authorizer_refresh");
+        if (g == null || g.Appid != app.Appid || g.Component != comp.Component) throw new WxError(61023, "refresh_token is invalid");
+        string token = s.Issue(new Grant { Kind = "app", Appid = app.Appid, Component = comp.Component }, 128);
+        return Reply.Json(new JsonObject { ["authorizer_access_token"] = token, ["expires_in"] = 7200, ["authorizer_refresh_token"] = refresh });
+    }
+
+    // The authorizer's account details.
+    public Reply AuthorizerInfo(Req r)
+    {
+        var (_, app) = Authorized(r, r.Json());
         return Reply.Json(new JsonObject
         {
             ["authorizer_info"] = new JsonObject

@@ -63,6 +63,9 @@ namespace EvmeRia.Tests
             Assert.Equal("三级店", CommissionCashBLL.Instance.GetCommissionCashList(site, "三级店", 1, 10, 1, ref record).Rows[0]["ShopName"]);
             Assert.Equal(1, CommissionCashBLL.Instance.AuditCommissionCash(Extract(site, cash, 10, "拒绝"), site, 10, cash.CommissionCashCode, true, c.DistributionCode));
             Assert.Equal(5m, Total(site, c, "CanCashCount"));
+            // the same refusal again gives nothing back twice
+            Assert.Equal(-6, CommissionCashBLL.Instance.AuditCommissionCash(Extract(site, cash, 10, "拒绝"), site, 10, cash.CommissionCashCode, true, c.DistributionCode));
+            Assert.Equal(5m, Total(site, c, "CanCashCount"));
             Assert.Equal(10, Convert.ToInt32(CommissionCashBLL.Instance.GetCommissionCashByCode(site, cash.CommissionCashCode).Rows[0]["CStatus"]));
             Assert.Equal(new[] { "申请", "拒绝" }, ExtractActionsBLL.Instance.GetExtactActionListByCashCode(site, cash.CommissionCashCode).Rows.Cast<DataRow>().Select(r => (string)r["OperationDes"]).OrderBy(x => x == "拒绝"));
             Assert.Equal(0, CommissionCashBLL.Instance.GetCommissionCashList(site, "", 1, 10, 1, ref record).Rows.Count);

@@ -46,6 +46,10 @@ namespace EvmeRia.Tests
             Assert.Null(Db.ExecuteScalar("select Logo from bsp_Brands where SiteID = @site and DisplyOrder = 4", CommandType.Text, Site(623)));
             Assert.Equal(4, Db.TableRowsCount("bsp_Brands", "SiteID = 623"));
             Assert.Equal(2, Db.TableRowsCount("bsp_Brands", "SiteID = @site and Logo = 'a.png'", Site(623)));
+            // one parameter array for the count and then the page
+            SqlParameter[] site623 = { Site(623) };
+            Assert.Equal(4, Db.TableRowsCount("bsp_Brands", "SiteID = @site", site623));
+            Assert.Equal(new[] { "four!" }, Titles(Db.ExecuteQuery("bsp_Brands", 1, 3, "DisplyOrder", "SiteID = @site", site623)));
             using (SqlDataReader reader = Db.ExecuteReader("select Title from bsp_Brands where SiteID = @site and DisplyOrder = 3", CommandType.Text, Site(623)))
             {
                 Assert.True(reader.Read());

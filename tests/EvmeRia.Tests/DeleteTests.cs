@@ -78,7 +78,7 @@ namespace EvmeRia.Tests
         {
             string[] sku = Rehome("SaveProductSkuImage", ImageSite.Upload(205) + "," + ImageSite.Upload(205), "idThumb", true, "Type", 0)
                 .Select(u => u.Split('/').Last()).ToArray();
-            Site.SoapResult("DeleteProductSkuImage", "htmlText", sku[0], "siteId", 205, "isThumb", true, "Type", 0);
+            Site.SoapResult("DeleteProductSkuImage", "htmlText", "Http://127.0.0.1/upload/205/Product/" + sku[0], "siteId", 205, "isThumb", true, "Type", 0);
             Site.SoapResult("DeletePSKUImg", "imagelist", List("Http://127.0.0.1/upload/205/Product/" + sku[1]), "SiteID", 205, "isThumb", true);
             Assert.False(sku.Any(s => new[] { "", "thumb100_100", "thumb350_350" }.Any(t => File.Exists(ImageSite.Disk("upload/205/Product", t, s)))));
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using EvmeRia.BLL;
 using EvmeRia.Core;
+using EvmeRia.DAL;
 using Xunit;
 
 namespace EvmeRia.Tests
@@ -148,6 +149,12 @@ namespace EvmeRia.Tests
             int record = 0;
             Assert.Equal("客服", DistributorLogBLL.Instance.GetDistributorLogListBySiteId(site, "客", 1, "", "", 10, 1, ref record).Rows.Cast<DataRow>().Single()["Operator"]);
             Assert.Equal(2, DistributorLogBLL.Instance.GetDistributorLogListBySiteId(site, "", -1, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), "", 10, 1, ref record).Rows.Count);
+            DistrShopLogsDAL shopLogs = new DistrShopLogsDAL();
+            DistrShopLogsModel shopLog = new DistrShopLogsModel { Agentsid = 1, SiteId = site, DistributorCode = shop.DistributionCode, PardentShopName = "", Mobile = "", UserName = "甲", Openid = "oShopLog443", ActionType = 1, ActionTime = DateTime.Now, ActionDes = "开店", OpperIP = "127.0.0.1" };
+            Assert.True(shopLogs.Add(shopLog));
+            shopLog.ActionDes = "关店";
+            Assert.True(shopLogs.Update(shopLog));
+            Assert.Equal("关店", shopLogs.GetModel(site, "oShopLog443").ActionDes);
 
             DistroAccountsModel account = new DistroAccountsModel { DistroAccountCode = CodeHelper.GetCode(site, new Random()), AgentsId = 1, SiteId = site, AccType = 30, UId = 0, DistributionCode = shop.DistributionCode, TrueName = "甲", AccountNo = "6222000011112222", Mobile = "13800000000", BankName = "工商银行", IsDefault = true, AddTime = DateTime.Now, ModTime = DateTime.Now };
             Assert.True(DistroAccountsBLL.Instance.Add(account));

@@ -98,6 +98,9 @@ namespace EvmeRia.Tests
             Assert.Equal("滨江店", pickup.GetModelListBySome(348, "1390", "", "", 0, 10, ref count).Single().ShopName);
             Assert.Equal(2, pickup.GetModelListBySome(348, "", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), 0, 10, ref count).Count);
             Assert.Empty(pickup.GetModelListBySome(348, "李", "", "", 0, 10, ref count));
+            // one point a page: the second page holds one, and there are two pages
+            Assert.Single(pickup.GetModelListBySome(348, "", "", "", 1, 1, ref count));
+            Assert.Equal(2, count);
             Assert.Equal("西湖店", pickup.GetActiveModelList(348).Single().ShopName);
             Assert.True(pickup.UpdateActive(348, westLake.SID, false));
             Assert.Null(pickup.GetActiveModelList(348));
