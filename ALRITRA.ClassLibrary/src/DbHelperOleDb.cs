@@ -395,11 +395,12 @@ namespace ALRITRA.ClassLibrary
         /// <returns></returns>
         public bool TableIsExists(string tableName)
         {
-            string cmdText = "select count(*) from sysobjects where id = object_id(?) and OBJECTPROPERTY(id, N'IsUserTable') = 1";
-            // OleDb binds ? marks by position and ignores the parameter name. The table name is
-            // wrapped in brackets before object_id resolves it, e.g. Orders becomes [Orders].
-            object obj2 = ExecuteScalar(cmdText, new OleDbParameter("@tableName", "[" + tableName + "]"));
-            return Convert.ToInt32(obj2) > 0;
+            // Access has no sysobjects or object_id: the provider's schema rowset lists its user tables.
+            using (OleDbConnection conn = new OleDbConnection(m_connectionString))
+            {
+                conn.Open();
+                return conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, tableName ?? string.Empty, "TABLE" }).Rows.Count > 0;
+            }
         }
         /// <summary>
         /// 检查一个表是否存在某列
@@ -409,11 +410,13 @@ namespace ALRITRA.ClassLibrary
         /// <returns></returns>
         public bool ColumnIsExists(string tableName, string columnName)
         {
-            string cmdText = "select count(1) from syscolumns where [id]=object_id(?) and [name]=?";
-            // Parameters must be added in the order of the ? marks: table first, then column. A
-            // null name is replaced by an empty string so that a value is always bound.
-            object obj2 = ExecuteScalar(cmdText, new OleDbParameter("@tableName", (object)tableName ?? string.Empty), new OleDbParameter("@columnName", (object)columnName ?? string.Empty));
-            return Convert.ToInt32(obj2) > 0;
+            // Access has no syscolumns or object_id: the provider's schema rowset lists the table's columns.
+            // A null name is sought as an empty one, which no table or column has.
+            using (OleDbConnection conn = new OleDbConnection(m_connectionString))
+            {
+                conn.Open();
+                return conn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, tableName ?? string.Empty, columnName ?? string.Empty }).Rows.Count > 0;
+            }
         }
         #endregion
     }

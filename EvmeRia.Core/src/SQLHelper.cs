@@ -21,6 +21,18 @@ namespace EvmeRia.Core
             }
         }
 
+        /// <summary>
+        /// 使用调用方命令的连接和事务
+        /// </summary>
+        public static int ExecuteNonQuery(SqlCommand transCommand, CommandType commandType, string commandText, params SqlParameter[] commandParameters)
+        {
+            SqlCommand cmd = PrepareCommand(transCommand.Connection, commandType, commandText, commandParameters);
+            cmd.Transaction = transCommand.Transaction;
+            int result = cmd.ExecuteNonQuery();
+            cmd.Parameters.Clear();
+            return result;
+        }
+
         public static DataSet ExecuteDataset(string connectionString, CommandType commandType, string commandText, params SqlParameter[] commandParameters)
         {
             using (SqlConnection conn = new SqlConnection(connectionString))

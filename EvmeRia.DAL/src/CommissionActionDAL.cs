@@ -21,7 +21,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 增加一条数据
         /// </summary>
-        public bool AddCommissionActionInfo(CommissionActionModel model)
+        public bool AddCommissionActionInfo(CommissionActionModel model, SqlCommand cmd = null)
         {
             StringBuilder strSql = new StringBuilder();
             // Table name is prefix plus a number derived from SiteId and cannot be a parameter, so
@@ -52,7 +52,8 @@ namespace EvmeRia.DAL
             {
                 // Returns true only when a row was inserted; any exception is logged with the SQL
                 // and reported as false, not rethrown.
-                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                // A given command writes inside its caller's transaction.
+                int rows = cmd == null ? SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters) : SQLHelper.ExecuteNonQuery(cmd, CommandType.Text, strSql.ToString(), parameters);
                 return rows > 0;
             }
             catch (Exception ex)

@@ -25,7 +25,7 @@ namespace EvmeRia.DAL
         /// <summary>
         ///  添加一条数据 
         /// </summary>
-        public bool AddCommissionLog(CommissionLogsModel model)
+        public bool AddCommissionLog(CommissionLogsModel model, SqlCommand cmd = null)
         {
             StringBuilder strSql = new StringBuilder();
             // The table name is the configured prefix plus a table number derived from the site
@@ -92,7 +92,8 @@ namespace EvmeRia.DAL
             param[23].Value = model.OperatorName;
             try
             {
-                int i = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), param);
+                // A given command writes inside its caller's transaction.
+                int i = cmd == null ? SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), param) : SQLHelper.ExecuteNonQuery(cmd, CommandType.Text, strSql.ToString(), param);
                 // Returns true when at least one row was written. A database error is logged and
                 // reported as false rather than thrown.
                 if (i > 0)

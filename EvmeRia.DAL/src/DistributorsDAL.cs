@@ -213,7 +213,7 @@ namespace EvmeRia.DAL
         /// <summary>
         /// 更新一条数据
         /// </summary>
-        public bool Update(DistributorsModel model)
+        public bool Update(DistributorsModel model, SqlCommand cmd = null)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.AppendFormat("update {0}Distributors{1} set ", ConfigHelper.GetRDBSConfig().RDBSTablePre, GeneralRoute.GetTableNumBySiteId(model.SiteId));
@@ -333,7 +333,8 @@ namespace EvmeRia.DAL
             parameters[36].Value = model.ExpireTime;
             try
             {
-                int rows = SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters);
+                // A given command writes inside its caller's transaction.
+                int rows = cmd == null ? SQLHelper.ExecuteNonQuery(ConfigHelper.GetRDBSConfig().RDBSConnectString, CommandType.Text, strSql.ToString(), parameters) : SQLHelper.ExecuteNonQuery(cmd, CommandType.Text, strSql.ToString(), parameters);
                 if (rows > 0)
                 {
                     return true;
@@ -1964,7 +1965,7 @@ namespace EvmeRia.DAL
                     commissionModel.CommissionStatus3 = (int)CommissionStatus.Using;
                 }
 
-                if (CommissionLogsDAL.Instance.AddCommissionLog(commissionModel))
+                if (CommissionLogsDAL.Instance.AddCommissionLog(commissionModel, cmd))
                 {
                     if (setModel.IsCheckCommission) //后台设置需要审核
                     {
@@ -1976,7 +1977,7 @@ namespace EvmeRia.DAL
                         dcamodel.RealName = "系统自动产生";
                         dcamodel.SiteId = orderInfo.SiteID;
                         dcamodel.UId = 0;
-                        if (CommissionActionDAL.Instance.AddCommissionActionInfo(dcamodel))
+                        if (CommissionActionDAL.Instance.AddCommissionActionInfo(dcamodel, cmd))
                         {
                             Log.Info("佣金记录添加成功动作添加成功");
                         }
@@ -1998,7 +1999,7 @@ namespace EvmeRia.DAL
                             {
                                 dis1.ModTime = DateTime.Now;
                                 dis1.CountCommissions += (commissionModel.CommissionLev1);
-                                Instance.Update(dis1);
+                                Instance.Update(dis1, cmd);
                             }
                         }
                         if (orderInfo.DistroId2.Length > 0 && commissionModel.BonusLev2 > 0)
@@ -2007,7 +2008,7 @@ namespace EvmeRia.DAL
                             {
                                 dis2.ModTime = DateTime.Now;
                                 dis2.CountCommissions += (commissionModel.CommissionLev2);
-                                Instance.Update(dis2);
+                                Instance.Update(dis2, cmd);
                             }
                         }
 
@@ -2018,7 +2019,7 @@ namespace EvmeRia.DAL
                                 dis3.ModTime = DateTime.Now;
                                 dis3.CountCommissions = commissionModel.CommissionStatus3 == (int)CommissionStatus.Using ? dis3.CountCommissions + commissionModel.CommissionLev3 : dis3.CountCommissions;
                                 dis3.DistrBalance += orderInfo.ProductAmount;
-                                Instance.Update(dis3);
+                                Instance.Update(dis3, cmd);
                             }
                         }
                         CommissionActionModel dcamodel = new CommissionActionModel();
@@ -2029,7 +2030,7 @@ namespace EvmeRia.DAL
                         dcamodel.RealName = "系统自动产生";
                         dcamodel.SiteId = orderInfo.SiteID;
                         dcamodel.UId = 0;
-                        if (CommissionActionDAL.Instance.AddCommissionActionInfo(dcamodel))
+                        if (CommissionActionDAL.Instance.AddCommissionActionInfo(dcamodel, cmd))
                         {
                             Log.Info("佣金记录添加成功动作添加成功");
                         }

@@ -62,17 +62,17 @@ namespace ImageWebService
                     url += SaveUploadUserAvatar(fs, fileName, siteId);
                     break;
                 case UploadStatus.Brand:
-                    url += SaveUploadBrandLogo(fileName, siteId);
+                    url += SaveUploadBrandLogo(fileName, siteId).Split('|').Last();
                     break;
                 case UploadStatus.Category:
-                    url += SaveUploadCategory(fileName, siteId);
+                    url += SaveUploadCategory(fileName, siteId).Split('|').Last();
                     break;
                 case UploadStatus.DisShopLogo:
                 case UploadStatus.ShopLogo:
                     url += SaveUploadDisShopLogo(fs, fileName, siteId);
                     break;
                 case UploadStatus.HomeColumnsImg:
-                    url += SaveUploadHomeColumnsImg(fileName, siteId);
+                    url += SaveUploadHomeColumnsImg(fileName, siteId).Split('|').Last();
                     break;
                 case UploadStatus.HomeColumnsImgEdit:
                     url += SaveHomeColumnsEditorImage(fs, fileName, siteId);
@@ -271,11 +271,11 @@ namespace ImageWebService
             fileStream.Close();
             UploadImageModel uploadImageModel = new UploadImageModel();
             uploadImageModel.AddTime = DateTime.Now;
-            uploadImageModel.FileCode = "00000001_20160802142440638432I";
+            uploadImageModel.FileCode = "-1";
             uploadImageModel.ImageFileName = fileName;
             uploadImageModel.ImgCode = CodeHelper.GetCode(siteId, new Random());
             uploadImageModel.ImgName = destFileName;
-            uploadImageModel.SiteId = 1;
+            uploadImageModel.SiteId = siteId;
             if (!UploadImageBLL.Instance.AddImage(uploadImageModel))
             {
                 Log.Error("图片信息添加数据库失败");
@@ -827,7 +827,7 @@ namespace ImageWebService
             {
                 sourceDirPath = IOHelper.GetMapPath("/UpLoadFile/" + siteId + "/");
                 dirPath = IOHelper.GetMapPath("/UpLoadFile/" + siteId + "/");
-                destFileName = string.Format("{0}{1}", AooFu.Tools.MsgUtils.GetFolder_Y_M_ByDataTime(), extension);
+                destFileName = string.Format("{0}{1}", DateTime.Now.ToString("yyMMddHHmmssfffffff"), extension);
                 Log.Info("dirPath=" + sourceDirPath + ",newdirPath=" + dirPath + ",newFileName=" + destFileName);
             }
             if (!IsInsideDirectory(sourceDirPath, sourceDirPath + fileName)) { throw new ArgumentException("The file is outside the source folder.", "fileName"); }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using EvmeRia.BLL;
 using EvmeRia.Core;
@@ -74,6 +75,27 @@ namespace EvmeRia.Tests
             Assert.True(DistributorsBLL.Instance.UpdateDistriCommission(site, b.DistributionCode, 4m));
             Assert.Equal("补发", DistriCommissionAdjustLogBLL.Instance.GetDistriCommissionAdjustLogBySiteId(site, "二级", "", "", "", 10, 1, ref record).Rows.Cast<DataRow>().Single()["AdjustReason"]);
             Assert.Empty(DistriCommissionAdjustLogBLL.Instance.GetDistriCommissionAdjustLogBySiteId(site, "一级", "", "", "", 10, 1, ref record).Rows);
+
+            // In a caller's transaction the commission is written with it: gone on rollback, kept on commit.
+            OrdersModel rolledBack = Sold(site, chain), committed = Sold(site, chain);
+            InTransaction(rolledBack, false);
+            Assert.Null(CommissionActionBLL.Instance.GetModel(site, rolledBack.OSN));
+            Assert.Equal(5m, DistributorsBLL.Instance.GetDistributorInfoByCode(site, c.DistributionCode).CountCommissions);
+            InTransaction(committed, true);
+            Assert.Contains("不审核", CommissionActionBLL.Instance.GetModel(site, committed.OSN).ActionDes);
+            Assert.Equal(10m, DistributorsBLL.Instance.GetDistributorInfoByCode(site, c.DistributionCode).CountCommissions);
+        }
+
+        private static void InTransaction(OrdersModel order, bool commit)
+        {
+            using (SqlConnection cn = new SqlConnection(ConfigHelper.GetRDBSConfig().RDBSConnectString))
+            {
+                cn.Open();
+                SqlCommand cmd = cn.CreateCommand();
+                cmd.Transaction = cn.BeginTransaction();
+                EvmeRia.DAL.DistributorsDAL.Instance.CulcalationDistributionCommison(ref cmd, order);
+                if (commit) { cmd.Transaction.Commit(); } else { cmd.Transaction.Rollback(); }
+            }
         }
 
         [Fact]

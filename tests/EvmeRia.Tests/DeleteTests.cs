@@ -52,9 +52,9 @@ namespace EvmeRia.Tests
 
             string month = DateTime.Now.ToString("yyyyMM");
             string file = Site.SoapResult("SaveFileImage", "fs", ImageSite.Jpeg, "fileName", "a.jpg", "siteId", 205, "fileLength", 100).Split('|')[1];
-            Site.SoapResult("CopyThumbImages", "fileName", month + "/" + file, "siteId", 205, "uploadType", 16, "IsThumb", true);
-            Site.SoapResult("DeleteThumbImages", "imageSrc", month + ".jpg", "siteId", 205, "uploadType", 16, "IsThumb", true);
-            Assert.False(new[] { "", "thumb200_200" }.Any(t => File.Exists(ImageSite.Disk("UpLoadFile/205", t, month + ".jpg"))));
+            string copy = Site.SoapResult("CopyThumbImages", "fileName", month + "/" + file, "siteId", 205, "uploadType", 16, "IsThumb", true).Split('|')[1];
+            Site.SoapResult("DeleteThumbImages", "imageSrc", copy, "siteId", 205, "uploadType", 16, "IsThumb", true);
+            Assert.False(new[] { "", "thumb200_200" }.Any(t => File.Exists(ImageSite.Disk("UpLoadFile/205", t, copy))));
         }
 
         [Fact]

@@ -84,10 +84,15 @@ namespace EvmeRia.Tests
         {
             string month = DateTime.Now.ToString("yyyyMM");
             string file = Site.SoapResult("SaveFileImage", "fs", ImageSite.Jpeg, "fileName", "a.jpg", "siteId", 204, "fileLength", 100).Split('|')[1];
-            // As written the copy is named for the month, so each one replaces the last.
-            Assert.Equal("127.0.0.1|" + month + ".jpg", Site.SoapResult("CopyThumbImages", "fileName", month + "/" + file, "siteId", 204, "uploadType", 16, "IsThumb", true));
-            Assert.Equal(ImageSite.Jpeg, File.ReadAllBytes(ImageSite.Disk("UpLoadFile/204", month + ".jpg")));
-            Assert.Equal(new Size(400, 200), ImageSite.SizeOf(ImageSite.Disk("UpLoadFile/204/thumb200_200", month + ".jpg")));
+            // Each copy gets a name of its own, so a second one in the month keeps the first.
+            string[] copies = Enumerable.Range(0, 2).Select(i => Site.SoapResult("CopyThumbImages", "fileName", month + "/" + file, "siteId", 204, "uploadType", 16, "IsThumb", true).Split('|')[1]).ToArray();
+            Assert.NotEqual(copies[0], copies[1]);
+            foreach (string copy in copies)
+            {
+                Assert.Matches(@"^\d{19}\.jpg$", copy);
+                Assert.Equal(ImageSite.Jpeg, File.ReadAllBytes(ImageSite.Disk("UpLoadFile/204", copy)));
+                Assert.Equal(new Size(400, 200), ImageSite.SizeOf(ImageSite.Disk("UpLoadFile/204/thumb200_200", copy)));
+            }
         }
     }
 }

@@ -28,6 +28,8 @@ namespace EvmeRia.Tests
             DataRow row = UploadImageBLL.Instance.GetList("ImageFileName='" + clientName + "'").Rows[0];
             Assert.Matches(@"^b_\d{19}\.jpg$", (string)row["ImgName"]);
             Assert.StartsWith("00000201_", (string)row["ImgCode"]);
+            // Filed under the uploading site, in no folder.
+            Assert.Equal(new object[] { 201, "-1" }, new[] { row["SiteId"], row["FileCode"] });
             Assert.Equal(ImageSite.Jpeg, File.ReadAllBytes(ImageSite.Disk("upload/201/picturelibrary", (string)row["ImgName"])));
 
             string logo = Site.SoapResult("SaveLoGo", "fs", ImageSite.Jpeg, "siteId", 201);
@@ -53,7 +55,7 @@ namespace EvmeRia.Tests
             string result = Site.SoapCallWithCookie("SiteId=207", "SaveUploadImage", "fs", ImageSite.Jpeg, "fileName", source, "siteId", 201, "uploadType", uploadType)
                 .Descendants(Site.Tempuri + "SaveUploadImageResult").Single().Value;
             Assert.StartsWith("127.0.0.1_", result);
-            string name = result.Substring("127.0.0.1_".Length).Split('|').Last();
+            string name = result.Substring("127.0.0.1_".Length);
             Assert.Matches(@"^[a-z]+_\d{19}\.jpg$", name);
             if (folder != null)
             {
